@@ -1,0 +1,220 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace Galdevia.ClientServices.Media
+{
+   /// <summary>
+   /// A class for playing audio files
+   /// </summary>
+   partial class AudioFilePlayerImpl : AudioFilePlayer, IDisposable
+   {
+      /// <summary>
+      /// Audio engine
+      /// </summary>
+      private unsafe clientsdk.media.IAudioEngine* m_pAudioEngine;
+
+      /// <summary>
+      /// AudioFilePlayerListener interface
+      /// </summary>
+      private AudioFilePlayerListener m_pAudioFilePlayerListener;
+
+      /// <summary>
+      /// Token for media start
+      /// </summary>
+      private int m_nToken;
+
+      /// <summary>
+      /// Tone data
+      /// </summary>
+      private AudioTone m_eTone;
+
+      /// <summary>
+      /// File data
+      /// </summary>
+      private string m_strFile;
+
+      /// <summary>
+      /// Play in loop setting
+      /// </summary>
+      private bool m_bLoop;
+
+      /// <summary>
+      /// Play duration setting
+      /// </summary>
+      private int m_nDuration;
+
+      /// <summary>
+      /// Gain setting
+      /// </summary>
+      private int m_nGain;
+
+      /// <summary>
+      /// Use speaker setting
+      /// </summary>
+      private bool m_bUseSpeaker;
+
+      /// <summary>
+      /// Use stream setting
+      /// </summary>
+      private bool m_bUseStream;
+
+      /// <summary>
+      /// Indicates if m_bUseStream has been set.
+      /// </summary>
+      private bool m_bUseStreamSet;
+
+      /// <summary>
+      /// Mutex to synchronize access to this class.
+      /// </summary>
+      System.Threading.Mutex m_AudioFilePlayerMutex;
+      /// <summary>
+      /// Sets tone to play
+      /// </summary>
+      [return: MarshalAs(UnmanagedType.U1)]
+      public virtual bool setTone(AudioTone tone)
+      {
+         // Every setter follows one rule. A value is accepted only while nothing is playing, and
+         // the return says whether it was taken. On false, the previous value stays in place.
+         bool ret = !isPlaying();
+         if (ret)
+         {
+            m_eTone = tone;
+         }
+         return ret;
+      }
+      /// <summary>
+      /// Gets tone to play
+      /// </summary>
+      public virtual AudioTone getTone()
+      {
+         // Getters do not check the playing state. They return the last accepted value.
+         return m_eTone;
+      }
+      /// <summary>
+      /// Sets file path to play
+      /// </summary>
+      [return: MarshalAs(UnmanagedType.U1)]
+      public virtual bool setFile(string file)
+      {
+         bool ret = !isPlaying();
+         if (ret)
+         {
+            m_strFile = file;
+         }
+         return ret;
+      }
+      /// <summary>
+      /// Gets file path to play
+      /// </summary>
+      public virtual string getFile()
+      {
+         return m_strFile;
+      }
+      /// <summary>
+      /// Sets flag to indicate if current tone/file should be looped
+      /// </summary>
+      [return: MarshalAs(UnmanagedType.U1)]
+      public virtual bool setLoop(bool loop)
+      {
+         bool ret = !isPlaying();
+         if (ret)
+         {
+            m_bLoop = loop;
+         }
+         return ret;
+      }
+      /// <summary>
+      /// Gets flag to indicate if current tone/file should be looped
+      /// </summary>
+      [return: MarshalAs(UnmanagedType.U1)]
+      public virtual bool isLoop()
+      {
+         return m_bLoop;
+      }
+      /// <summary>
+      /// Sets duration in seconds for current tone/file
+      /// </summary>
+      [return: MarshalAs(UnmanagedType.U1)]
+      public virtual bool setDuration(int duration)
+      {
+         bool ret = !isPlaying();
+         if (ret)
+         {
+            // Duration is stored as given, with no range check, so zero or negative values are
+            // kept.
+            m_nDuration = duration;
+         }
+         return ret;
+      }
+      /// <summary>
+      /// Gets duration in seconds for current tone/file
+      /// </summary>
+      public virtual int getDuration()
+      {
+         return m_nDuration;
+      }
+      /// <summary>
+      /// Sets flag to indicate if current tone/file should be played in the speaker or ringer (default)
+      /// </summary>
+      [return: MarshalAs(UnmanagedType.U1)]
+      public virtual bool setUseSpeaker(bool useSpeaker)
+      {
+         bool ret = !isPlaying();
+         if (ret)
+         {
+            m_bUseSpeaker = useSpeaker;
+         }
+         return ret;
+      }
+      /// <summary>
+      /// Gets flag to indicate if current tone/file should be played in the speaker or ringer (default)
+      /// </summary>
+      [return: MarshalAs(UnmanagedType.U1)]
+      public virtual bool isUsingSpeaker()
+      {
+         return m_bUseSpeaker;
+      }
+      /// <summary>
+      /// Sets flag to indicate if current tone/file should be played in the audio stream
+      /// </summary>
+      [return: MarshalAs(UnmanagedType.U1)]
+      public virtual bool setUseStream(bool useStream)
+      {
+         bool ret = !isPlaying();
+         if (ret)
+         {
+            m_bUseStream = useStream;
+            // This marks an explicit choice. From now on isUsingStream returns m_bUseStream
+            // instead of deriving it from the speaker flag. Nothing shown here clears it again.
+            m_bUseStreamSet = true;
+         }
+         return ret;
+      }
+      /// <summary>
+      /// Gets flag to indicate if current tone/file should be played in the audio stream
+      /// </summary>
+      [return: MarshalAs(UnmanagedType.U1)]
+      public virtual bool isUsingStream()
+      {
+         // Until setUseStream succeeds, the stream flag is the inverse of the speaker flag. For
+         // example, useSpeaker true gives stream false, and useSpeaker false gives stream true.
+         return m_bUseStreamSet ? m_bUseStream : !m_bUseSpeaker;
+      }
+      // Destructor (IDisposable.Dispose)
+      protected virtual void Dispose(bool bDisposing)
+      {
+         // Cleanup runs only when bDisposing is true. A call with false releases nothing here.
+         if (bDisposing)
+         {
+            Cleanup();
+         }
+      }
+      public void Dispose()
+      {
+         Dispose(true);
+         // Suppressing finalization after Cleanup means the release work is not attempted a second
+         // time during finalization.
+         System.GC.SuppressFinalize(this);
+      }
+   }
+} // namespace Galdevia.ClientServices.Media

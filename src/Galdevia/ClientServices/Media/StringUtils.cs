@@ -1,0 +1,9 @@
+namespace Galdevia.ClientServices.Media
+{
+   /// <summary>
+   /// String utility class
+   /// </summary>
+   class StringUtils
+   {
+   }
+}

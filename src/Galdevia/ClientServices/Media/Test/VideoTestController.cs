@@ -1,0 +1,55 @@
+using System;
+using clientsdk.media;
+
+namespace Galdevia.ClientServices.Media.Test
+{
+    public class VideoTestController : IDisposable
+    {
+        #region Fields
+
+        VideoRenderer2 m_renderer;
+        unsafe IVideoFrame* m_yuvFrame;
+
+        #endregion Fields
+
+        #region Public Methods
+
+        /// <summary>
+        /// Constructor - sets up the test controller
+        /// </summary>
+        /// <param name="renderer">The remote video renderer</param>
+        public VideoTestController(VideoRenderer2 renderer)
+        {
+            m_renderer = renderer;
+        }
+
+        /// <summary>
+        /// Public method to render the frame to the configured renderer.
+        /// </summary>
+        public unsafe void RenderFrame()
+        {
+            // Passes the held frame pointer to the renderer. The controller does no rendering of
+            // its own.
+            m_renderer.handleVideoFrame(m_yuvFrame);
+        }
+        #endregion Public Methods
+
+        #region Order of Destruction Methods
+
+        /// <summary>
+        /// The body is empty, so disposing the controller neither disposes the renderer passed to
+        /// the constructor nor frees m_yuvFrame.
+        /// </summary>
+        protected virtual void Dispose(System.Boolean disposing)
+        {
+        }
+
+        public void Dispose()
+        {
+            this.Dispose(true);
+            System.GC.SuppressFinalize(this);
+        }
+
+        #endregion Order of Destruction Methods
+    }
+}
