@@ -387,7 +387,7 @@ partial class Module1
 
     internal static unsafe CPayloadTypeCodecMapping* AssignCodecMapping(CPayloadTypeCodecMapping* self, CPayloadTypeCodecMapping* source)
     {
-        InitVector((CodecMappingList*)self, (CodecMappingList*)source);
+        AssignVector(InitVector((CodecMappingList*)self), (CodecMappingList*)source);
         return self;
     }
 

@@ -200,6 +200,17 @@ namespace Galdevia.ClientServices.Media
          // example, useSpeaker true gives stream false, and useSpeaker false gives stream true.
          return m_bUseStreamSet ? m_bUseStream : !m_bUseSpeaker;
       }
+      [return: MarshalAs(UnmanagedType.U1)]
+      public virtual bool setGain(int gain) { throw new NotImplementedException(); }
+      public virtual int getGain() { throw new NotImplementedException(); }
+      [return: MarshalAs(UnmanagedType.U1)]
+      public virtual bool startPlaying() { throw new NotImplementedException(); }
+      [return: MarshalAs(UnmanagedType.U1)]
+      public virtual bool stopPlaying() { throw new NotImplementedException(); }
+      [return: MarshalAs(UnmanagedType.U1)]
+      public virtual bool isPlaying() { throw new NotImplementedException(); }
+      internal unsafe AudioFilePlayerImpl(clientsdk.media.IAudioEngine* pAudioEngine, AudioFilePlayerListener pAudioFilePlayerListener) { throw new NotImplementedException(); }
+      void Cleanup() { throw new NotImplementedException(); }
       // Destructor (IDisposable.Dispose)
       protected virtual void Dispose(bool bDisposing)
       {

@@ -193,6 +193,34 @@ namespace Galdevia.ClientServices.Media
             m_ActiveMicrophoneDevice.Name == device.Name &&
             m_ActiveMicrophoneDevice.GUID == device.GUID;
       }
+      public virtual MicrophoneDevice getActiveMicrophone() { throw new NotImplementedException(); }
+      public virtual SpeakerDevice getActiveSpeaker() { throw new NotImplementedException(); }
+      public virtual AutomaticGainControlMode getAutomaticGainControlMode() { throw new NotImplementedException(); }
+      public virtual int getMicrophoneGain() { throw new NotImplementedException(); }
+      public virtual int getSpeakerGain() { throw new NotImplementedException(); }
+      public virtual bool getSpeakerMute() { throw new NotImplementedException(); }
+      public virtual MicrophoneDevice getUserRequestedMicrophone() { throw new NotImplementedException(); }
+      public virtual SpeakerDevice getUserRequestedSpeaker() { throw new NotImplementedException(); }
+      public virtual VoIPConfiguration getVoIPConfiguration() { throw new NotImplementedException(); }
+      public virtual bool isBluetoothActive() { throw new NotImplementedException(); }
+      public virtual bool isBluetoothConnected() { throw new NotImplementedException(); }
+      public virtual bool isMuted() { throw new NotImplementedException(); }
+      public virtual bool mute(bool mute) { throw new NotImplementedException(); }
+      public virtual void registerRecordPlayStatusListener(AudioRecordPlayStatusListener listener) { throw new NotImplementedException(); }
+      public virtual void selectMicrophone(MicrophoneDevice device) { throw new NotImplementedException(); }
+      public virtual void selectSpeaker(SpeakerDevice device) { throw new NotImplementedException(); }
+      public virtual bool setAudioMuteListener(AudioMuteListener pListener) { throw new NotImplementedException(); }
+      public virtual bool setAutomaticGainControlMode(AutomaticGainControlMode mode) { throw new NotImplementedException(); }
+      public virtual bool setMicrophoneAudioLevelListener(LevelListener pListener) { throw new NotImplementedException(); }
+      public virtual bool setMicrophoneGain(int nGain) { throw new NotImplementedException(); }
+      public virtual bool setSpeakerGain(int nGain) { throw new NotImplementedException(); }
+      public virtual bool setSpeakerMute(bool mute) { throw new NotImplementedException(); }
+      public virtual void startBluetooth() { throw new NotImplementedException(); }
+      public virtual void stopBluetooth() { throw new NotImplementedException(); }
+      internal unsafe AudioInterfaceWin(galdevia.IAudioEngineInternal* pAudioEngine, Dispatcher dispatcher) { throw new NotImplementedException(); }
+      void Cleanup() { throw new NotImplementedException(); }
+      void StopDeviceUpdateTimer() { throw new NotImplementedException(); }
+      void shutdownDispatcherOperation(DispatcherOperation dispatcherOperation) { throw new NotImplementedException(); }
       // Destructor (IDisposable.Dispose)
       [HandleProcessCorruptedStateExceptions]
       protected virtual void Dispose(bool bDisposing)

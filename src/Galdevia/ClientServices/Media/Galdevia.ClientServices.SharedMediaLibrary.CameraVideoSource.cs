@@ -166,6 +166,8 @@ namespace Galdevia.ClientServices.Media
 
         private unsafe clientsdk.media.IVideoSource* _videoSource = null;
 
+        public virtual bool setVideoSink(VideoSink pVideoSink) { throw new NotImplementedException(); }
+
 #region DISPOSE
 
         /// <summary>Public implementation of Dispose pattern callable by consumers.</summary>
@@ -201,6 +203,8 @@ namespace Galdevia.ClientServices.Media
         {
             DisposeUnmanaged();
         }
+        private void DisposeUnmanaged() { throw new NotImplementedException(); }
+
 #endregion DISPOSE
 
         /// <summary>
@@ -523,6 +527,13 @@ namespace Galdevia.ClientServices.Media
         {
             DisposeUnmanaged();
         }
+
+        public CameraVideoSource() { throw new NotImplementedException(); }
+        public virtual void Start(CameraDevice camera, VideoCaptureFormat format, CameraCaptureStartDelegate startDelegate) { throw new NotImplementedException(); }
+        public virtual void Stop() { throw new NotImplementedException(); }
+        private void VirtualBackgroundLoadFileAsync(string path, VirtualBackgroundLoadFileDelegate loadDelegate) { throw new NotImplementedException(); }
+        private void ProcessHandleTimeout() { throw new NotImplementedException(); }
+        private void DisposeUnmanaged() { throw new NotImplementedException(); }
 
         /// <summary>
         /// Start

@@ -27,6 +27,12 @@ namespace Galdevia.ClientServices.Media
             DisposeUnmanaged();
         }
 
+        internal unsafe DeviceWin(galdevia.IMediaEngineInternal* pMediaEngine) { throw new NotImplementedException(); }
+        private void DisposeUnmanaged() { throw new NotImplementedException(); }
+        public void enableVmon(string address, int port) { throw new NotImplementedException(); }
+        public void disableVmon() { throw new NotImplementedException(); }
+        public void shutdown() { throw new NotImplementedException(); }
+        public void setApplicationBackgroundStatus(bool backgroundStatus) { throw new NotImplementedException(); }
         /// <summary>
         /// Dispose() pattern: helper for explicit cleanup.
         /// </summary>

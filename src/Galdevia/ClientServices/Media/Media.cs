@@ -1,5 +1,24 @@
 namespace Galdevia.ClientServices.Media
 {
+    /// <summary>
+    /// The audio codecs the engine offers. The numeric values cross into native code.
+    /// </summary>
+    public enum AudioCodec
+    {
+        G711U,
+        G711A,
+        G722,
+        G729,
+        Opus
+    }
+
+    public interface AudioFilePlayerListener
+    {
+        void onAudioFileDidStartPlaying(AudioFilePlayer player);
+
+        void onAudioFileDidStopPlaying(AudioFilePlayer player);
+    }
+
     [System.Obsolete]
     public interface AudioRecordPlayStatusListener
     {
@@ -117,7 +136,7 @@ namespace Galdevia.ClientServices.Media
 
     public enum CongestionControlAlgorithm
     {
-        None,
+        Vendor,
         Google
     }
 
@@ -166,6 +185,22 @@ namespace Galdevia.ClientServices.Media
         Rfc109Red = 1,
         Rfc5109Fec = 2,
         FecProprietary = 3
+    }
+
+    /// <summary>
+    /// IEEE 802.1p priorities in their code point order, 0 to 7, then Automatic.
+    /// </summary>
+    public enum Layer2PriorityMarking
+    {
+        BestEffort,
+        Background,
+        ExcellentEffort,
+        CriticalApplication,
+        Video,
+        Voice,
+        InternetworkControl,
+        NetworkControl,
+        Automatic
     }
 
     public interface LevelListener

@@ -98,6 +98,10 @@ namespace Galdevia.ClientServices.Media
             finalizer();
         }
 
+        public MediaServicesInstance(VoIPConfigurationAudio audioConfig, VoIPConfigurationVideo videoConfig, Dispatcher dispatcher) { throw new NotImplementedException(); }
+
+        private void finalizer() { throw new NotImplementedException(); }
+
         #region Native structure conversion methods
 
         /// <summary>

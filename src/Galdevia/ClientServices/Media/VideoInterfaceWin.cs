@@ -40,6 +40,18 @@ namespace Galdevia.ClientServices.Media
         }
         #endregion Listener/Event methods
 
+        public virtual bool enableCPUAdaptiveVideo(bool enable) { throw new NotImplementedException(); }
+        public virtual VideoSink getLocalVideoSink(int videoChannelID) { throw new NotImplementedException(); }
+        public virtual VideoSource getRemoteVideoSource(int videoChannelID) { throw new NotImplementedException(); }
+        public virtual bool isThresholdAlreadyRegistered(CPUThresholdType thresholdType, CPUThresholdConfiguration threshold) { throw new NotImplementedException(); }
+        public virtual bool isVideoReceiving(int videoChannelID) { throw new NotImplementedException(); }
+        public virtual bool registerCPUThresholdConfig(CPUThresholdConfiguration threshold) { throw new NotImplementedException(); }
+        public virtual bool setDscp(int dscpValue) { throw new NotImplementedException(); }
+        public virtual bool unRegisterCPUThresholdConfig(CPUThresholdType thresholdType) { throw new NotImplementedException(); }
+        internal unsafe VideoInterfaceWin(galdevia.IVideoEngineInternal* pVideoEngine, System.Windows.Threading.Dispatcher dispatcher) { throw new NotImplementedException(); }
+        internal void OnVideoInactive(int nChannelId) { throw new NotImplementedException(); }
+        internal void OnVideoResumed(int nChannelId) { throw new NotImplementedException(); }
+        internal void shutdown() { throw new NotImplementedException(); }
         #endregion Public
         #region Private
 

@@ -117,8 +117,13 @@ namespace Galdevia.ClientServices.Media
         {
             raise_FrameSizeChanged(this, args);
         }
+        public unsafe void handleVideoFrame(IVideoFrame* pVideoFrame) { throw new NotImplementedException(); }
+        private void processFrame() { throw new NotImplementedException(); }
+        private void onIsFrontBufferAvailableChanged(object sender, System.Windows.DependencyPropertyChangedEventArgs e) { throw new NotImplementedException(); }
+        public void shutdown() { throw new NotImplementedException(); }
         #endregion Event methods
         #endregion Public
+
 
         #region Private
 

@@ -12,6 +12,10 @@ namespace Galdevia.ClientServices.Media
 
         #region Members
 
+        public unsafe void handleVideoFrame(IVideoFrame* pVideoFrame) { throw new NotImplementedException(); }
+
+        public void shutdown() { throw new NotImplementedException(); }
+
         #region Private
 
         ~VideoSinkImpl()

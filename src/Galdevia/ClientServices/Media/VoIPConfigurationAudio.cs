@@ -366,7 +366,7 @@ namespace Galdevia.ClientServices.Media
 
             if (_listCodecs != null)
             {
-                if (!_listCodecs.Equals(p._listCodecs))
+                if (p._listCodecs == null || !System.Linq.Enumerable.SequenceEqual(_listCodecs, p._listCodecs))
                     return false;
             }
             else if (p._listCodecs != null)

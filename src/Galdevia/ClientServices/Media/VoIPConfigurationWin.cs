@@ -2,7 +2,6 @@
 
 using System;
 using System.Runtime;
-using Galdevia.ClientServices.Core;
 
 namespace Galdevia.ClientServices.Media
 {
@@ -12,5 +11,10 @@ namespace Galdevia.ClientServices.Media
    [Obsolete("This interface is deprecated use VoIPConfigurationAudio or VoIPConfigurationVideo instead")]
    class VoIPConfigurationWin : VoIPConfiguration
    {
+      public bool setDscpValue(int dscpValue) { throw new NotImplementedException(); }
+      public int getDscpValue() { throw new NotImplementedException(); }
+      public AudioCodec[] getSupportedCodecList() { throw new NotImplementedException(); }
+      public AudioCodec[] getCurrentCodecList() { throw new NotImplementedException(); }
+      public bool setCurrentCodecList(AudioCodec[] codecs) { throw new NotImplementedException(); }
    }
 }

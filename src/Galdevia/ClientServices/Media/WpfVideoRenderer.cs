@@ -52,6 +52,9 @@ namespace Galdevia.ClientServices.Media
 			if (null != handler)
 				handler(this, args);
         }
+		public unsafe void handleVideoFrame(IVideoFrame* pVideoFrame) { throw new NotImplementedException(); }
+		private void processFrame() { throw new NotImplementedException(); }
+		public void shutdown() { throw new NotImplementedException(); }
 		#endregion Event methods
 
 		#region Accessors

@@ -1,0 +1,261 @@
+// Stand-in declarations of the native media engine types that the library names. Each is an
+// unmanaged struct with the 32-bit layout the code reads; fields are named only where the stand-in
+// reads them.
+using System.Runtime.InteropServices;
+
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct AbstractYUVFrame { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct AddressGroupAllocator { }
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct ApplicationCallbackHandler { }
+[StructLayout(LayoutKind.Explicit, Size = 24)] public struct AttrBase { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct BufferHandle24 { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct BufferHandle40 { }
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct BufferHolder { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct ByteAllocator { }
+[StructLayout(LayoutKind.Explicit, Size = 16)] public struct ByteStringStorage { }
+[StructLayout(LayoutKind.Explicit, Size = 16)] public struct ByteVector { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct ByteVectorConstIterator { }
+[StructLayout(LayoutKind.Explicit, Size = 16)] public struct ByteVectorData { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct ByteVectorIterator { }
+[StructLayout(LayoutKind.Explicit, Size = 228)] public struct CAudioConfig { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct CAudioDeviceListener { }
+[StructLayout(LayoutKind.Explicit, Size = 60)] public struct CAudioFormat { }
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct CAudioMuteListenerProxy { }
+[StructLayout(LayoutKind.Explicit, Size = 16)] public struct CAutomaticGainControlConfiguration { }
+[StructLayout(LayoutKind.Explicit, Size = 28)] public struct CCryptoInfo { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct CD3D11Renderer { }
+[StructLayout(LayoutKind.Explicit, Size = 24)] public struct CDSCPPrecedenceConfiguration { }
+[StructLayout(LayoutKind.Explicit, Size = 64)] public struct CFECFormat { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct CKeyInfo { }
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct CLevelListenerProxy { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct CMSSReceiveVideoCapability { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct CMediaAddressGroup { }
+[StructLayout(LayoutKind.Explicit, Size = 60)] public struct CMediaCapabilities { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct CMediaSession { }
+[StructLayout(LayoutKind.Explicit, Size = 8)] public struct CMediaState { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct COperationPointDescriptor { }
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct CPayloadTypeCodecMapping { }
+[StructLayout(LayoutKind.Explicit, Size = 32)] public struct CPayloadTypeCodecPair { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct CPortRange { }
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct CPortRangeConfig { }
+[StructLayout(LayoutKind.Explicit, Size = 56)] public struct CRTXFormat { }
+[StructLayout(LayoutKind.Explicit, Size = 32)] public struct CTraceroutePerHopInfo { }
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct CVideoChannelListenerImpl { }
+[StructLayout(LayoutKind.Explicit, Size = 104)] public struct CVideoConfig { }
+[StructLayout(LayoutKind.Explicit, Size = 20)] public struct CVideoDeviceListener { }
+[StructLayout(LayoutKind.Explicit, Size = 48)] public struct CVideoFormat { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct CWebRTCMediaEngine { }
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct CodecMappingList { }
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct CountedPointer { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct CryptoInfoCopyTag { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct Cscpmediadll { }
+[StructLayout(LayoutKind.Explicit, Size = 16)] public struct EqSection { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct GeneralPointerIteratorTag { }
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct HandlePair { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct IApplicationServices { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct IAudioDevice { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct IAudioDeviceListener { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct IAudioDeviceServices { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct IAudioFileListener { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct IAudioServices { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct IAudioStreamSink { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct IAudioStreamSource { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct IMediaEngineListener { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct IRefCount { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct IVideoEngine { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct IntCopyTag { }
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct IntVector { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct KeyBuffer { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct KeyInfoCopyTag { }
+[StructLayout(LayoutKind.Explicit, Size = 112)] public struct ListenerRegistry { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct ManagedBlock { }
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct ManagedBlockBase { }
+[StructLayout(LayoutKind.Explicit, Size = 8)] public struct MediaServicesRoot { }
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct MicrophoneDeviceList { }
+[StructLayout(LayoutKind.Explicit, Size = 48)] public struct NV12Frame { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct OperationPointPointerSlot { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct PayloadPairCopyTag { }
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct PlaybackDeviceList { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct SessionList { }
+[StructLayout(LayoutKind.Explicit, Size = 16)] public struct UninitializedBackout { }
+[StructLayout(LayoutKind.Explicit, Size = 8)] public struct VideoInterfaceRoot { }
+[StructLayout(LayoutKind.Explicit, Size = 52)] public struct YUV420Prog { }
+[StructLayout(LayoutKind.Explicit, Size = 48)] public struct YUV422Prog { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct YUV444Prog { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct YyAllocator { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct _Value_init_tag { }
+[StructLayout(LayoutKind.Explicit, Size = 8)] public struct __MIDL___MIDL_itf_mmdeviceapi_0000_0000_0002 { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct _variant_t { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct tagVARIANT { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct hk { }
+[StructLayout(LayoutKind.Explicit, Size = 68)] public struct hw { }
+[StructLayout(LayoutKind.Explicit, Size = 16)] public struct hx { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct iq { }
+[StructLayout(LayoutKind.Explicit, Size = 8)] public struct nn { }
+[StructLayout(LayoutKind.Explicit, Size = 8)] public struct no { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct pw { }
+[StructLayout(LayoutKind.Explicit, Size = 8)] public struct rc { }
+[StructLayout(LayoutKind.Explicit, Size = 8)] public struct rd { }
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct re { }
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct rf { }
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct rg { }
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct rh { }
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct ri { }
+[StructLayout(LayoutKind.Explicit, Size = 8)] public struct rj { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct rk { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct rm { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct rn { }
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct ro { }
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct rp { }
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct rq { }
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct rr { }
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct rs { }
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct rt { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct sRTCPFbAttr { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct sRtcpFbPayloadMode { }
+[StructLayout(LayoutKind.Explicit, Size = 16)] public struct _GUID { }
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct _EXCEPTION_POINTERS { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct EHExceptionRecord { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct ListenerBase { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct ErrorMessageRoot { }
+public enum etAUTOMATIC_GAIN_CONTROL_MODE { etAUTOMATIC_GAIN_CONTROL_MODE_OFF, etAUTOMATIC_GAIN_CONTROL_MODE_DEFAULT, etAUTOMATIC_GAIN_CONTROL_MODE_NATIVE, etAUTOMATIC_GAIN_CONTROL_MODE_ADAPTIVE_ANALOG, etAUTOMATIC_GAIN_CONTROL_MODE_ADAPTIVE_DIGITAL, etAUTOMATIC_GAIN_CONTROL_MODE_FIXED_DIGITAL }
+public enum etBACKGROUND_NOISE_GENERATION_MODE { etBACKGROUND_NOISE_GENERATION_MODE_OFF, etBACKGROUND_NOISE_GENERATION_MODE_DEFAULT, etBACKGROUND_NOISE_GENERATION_MODE_ON, etBACKGROUND_NOISE_GENERATION_MODE_FADE }
+public enum etBFCP_TRANSPORT_MODE { etBFCP_TRANSPORT_MODE_DISABLED, etBFCP_TRANSPORT_MODE_UDP, etBFCP_TRANSPORT_MODE_TCP, etBFCP_TRANSPORT_MODE_UDP_PREFERRED, etBFCP_TRANSPORT_MODE_TCP_PREFERRED }
+public enum etCONGESTION_CONTROL_ALGORITHM { etCONGESTION_CONTROL_ALGORITHM_VENDOR, etCONGESTION_CONTROL_ALGORITHM_GOOGLE }
+public enum etECHO_CANCELLATION_MODE { etECHO_CANCELLATION_MODE_OFF, etECHO_CANCELLATION_MODE_DEFAULT, etECHO_CANCELLATION_MODE_NATIVE, etECHO_CANCELLATION_MODE_CONFERENCE, etECHO_CANCELLATION_MODE_ACOUSTIC, etECHO_CANCELLATION_MODE_MOBILE }
+public enum etFORWARD_ERROR_CORRECTION { etFORWARD_ERROR_CORRECTION_NONE, etFORWARD_ERROR_CORRECTION_RED, etFORWARD_ERROR_CORRECTION_ULPFEC, etFORWARD_ERROR_CORRECTION_PROPRIETARY }
+public enum etMAX_VIDEO_RESOLUTION { etMAX_VIDEO_RESOLUTION_AUTO, etMAX_VIDEO_RESOLUTION_1080P, etMAX_VIDEO_RESOLUTION_720P, etMAX_VIDEO_RESOLUTION_480P, etMAX_VIDEO_RESOLUTION_360P, etMAX_VIDEO_RESOLUTION_240P, etMAX_VIDEO_RESOLUTION_180P, etMAX_VIDEO_RESOLUTION_90P }
+public enum etNOISE_SUPPRESSION_MODE { etNOISE_SUPPRESSION_MODE_OFF, etNOISE_SUPPRESSION_MODE_DEFAULT, etNOISE_SUPPRESSION_MODE_NATIVE, etNOISE_SUPPRESSION_MODE_CONFERENCE, etNOISE_SUPPRESSION_MODE_LOW_SUPPRESSION, etNOISE_SUPPRESSION_MODE_MODERATE_SUPPRESSION, etNOISE_SUPPRESSION_MODE_HIGH_SUPPRESSION, etNOISE_SUPPRESSION_MODE_VERY_HIGH_SUPPRESSION }
+public enum etOPUS_CODEC_PROFILE_MODE { etOPUS_CODEC_PROFILE_MODE_OFF, etOPUS_CODEC_PROFILE_MODE_DEFAULT, etOPUS_CODEC_PROFILE_MODE_CONSTRAINED_NARROW_BAND, etOPUS_CODEC_PROFILE_MODE_NARROW_BAND, etOPUS_CODEC_PROFILE_MODE_WIDE_BAND, etOPUS_CODEC_PROFILE_MODE_SUPER_WIDE_BAND }
+public enum etTLS_VERSION { etTLS_VERSION_1_0, etTLS_VERSION_1_1, etTLS_VERSION_1_2, etTLS_VERSION_1_3 }
+public enum etVOICE_ACTIVITY_DETECTION_MODE { etVOICE_ACTIVITY_DETECTION_MODE_OFF, etVOICE_ACTIVITY_DETECTION_MODE_DEFAULT, etVOICE_ACTIVITY_DETECTION_MODE_NORMAL, etVOICE_ACTIVITY_DETECTION_MODE_LOW_BITRATE, etVOICE_ACTIVITY_DETECTION_MODE_AGGRESSIVE, etVOICE_ACTIVITY_DETECTION_MODE_VERY_AGGRESSIVE }
+public enum etLAYER_2_PRIORITY { etLAYER2_BEST_EFFORT, etLAYER2_BACKGROUND, etLAYER2_EXCELLENT_EFFORT, etLAYER2_CRITICAL_APPLICATION, etLAYER2_VIDEO, etLAYER2_VOICE, etLAYER2_INTERNETWORK_CONTROL, etLAYER2_NETWORK_CONTROL, etLAYER2_AUTOMATIC }
+namespace std
+{
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct dy { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct jc { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct iy { }
+    [StructLayout(LayoutKind.Explicit, Size = 8)] public struct np { }
+    [StructLayout(LayoutKind.Explicit, Size = 8)] public struct nq { }
+    [StructLayout(LayoutKind.Explicit, Size = 12)] public struct nr { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct jd { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct _Container_base0 { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct iz { }
+    [StructLayout(LayoutKind.Explicit, Size = 12)] public struct _Iterator_base12 { }
+    [StructLayout(LayoutKind.Explicit, Size = 12)] public struct kd { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct ji { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct jh { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct forward_iterator_tag { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct exception_ptr { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct _Zero_then_variadic_args_t { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct ds { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct _Fake_proxy_ptr_impl { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct nz { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct nt { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct hp { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct hi { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct go { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct _Fake_allocator { }
+    [StructLayout(LayoutKind.Explicit, Size = 8)] public struct ny { }
+    [StructLayout(LayoutKind.Explicit, Size = 8)] public struct nx { }
+    [StructLayout(LayoutKind.Explicit, Size = 8)] public struct nw { }
+    [StructLayout(LayoutKind.Explicit, Size = 8)] public struct nv { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct _One_then_variadic_args_t { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct _Iterator_base0 { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct _Equal_allocators { }
+}
+namespace clientsdk.media
+{
+    [StructLayout(LayoutKind.Explicit, Size = 44)] public struct CMediaFormat { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct IVideoFrame { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct IVideoSource { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct IVideoSink { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct IMediaEngine { }
+}
+namespace galdevia
+{
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct CRefCount { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct IVideoEngineInternal { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct IMediaEngineInternal { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct IAudioEngineInternal { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct CVideoFrameAllocator { }
+    [StructLayout(LayoutKind.Explicit, Size = 48)] public struct CLogMessage { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct CEventTimer { }
+}
+namespace msclr.interop.details
+{
+    [StructLayout(LayoutKind.Explicit, Size = 8)] public struct dk { }
+}
+namespace stdext
+{
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct exception { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct bad_alloc { }
+}
+namespace p
+{
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct __clr_placement_new_t { }
+}
+namespace g
+{
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct __clr_placement_new_t { }
+}
+namespace u
+{
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct __clr_placement_new_t { }
+}
+namespace ac
+{
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct __clr_placement_new_t { }
+}
+namespace webrtc.videocapturemodule
+{
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct DirectShowVideoSource { }
+}
+namespace webrtc
+{
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct CSpeakerDevice { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct CMicrophoneDevice { }
+}
+namespace Galdevia.ClientServices.Media
+{
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct CAudioFilePlayerListenerProxy { }
+}
+public enum etMediaState { }
+public enum etMediaDirection { }
+public enum etACOUSTIC_PROFILE { }
+public enum etFILE_FORMAT_TYPE { }
+public enum etAUDIO_CAPTURER_MODE { }
+public enum etAUDIO_MERGE_MODE { }
+public enum etAUDIO_MIXER_MODE { }
+public enum etPayloadCode { PAYLOAD_CODE_VIDEO_RTX = 96, PAYLOAD_CODE_VIDEO_ULP_FEC_UBER = 127 }
+[StructLayout(LayoutKind.Explicit, Size = 24)] public struct CChannel
+{
+    public enum etDirectionType { }
+    public enum etDisabledReason { }
+}
+namespace clientsdk.media
+{
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct IAudioEngine
+    {
+        /// <summary>Same numbering as the managed AudioTone.</summary>
+        public enum etTONE_TYPE { }
+    }
+}
+namespace std
+{
+    [StructLayout(LayoutKind.Explicit, Size = 24)] public struct dw
+    {
+        [StructLayout(LayoutKind.Explicit, Size = 16)] public struct _Bxty { }
+    }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct ie
+    {
+        [StructLayout(LayoutKind.Explicit, Size = 8)] public struct sentry { }
+    }
+}
+namespace galdevia
+{
+    public enum AudioMuteDeviceType { AudioMuteDeviceSpeaker, AudioMuteDeviceMicrophone }
+}
+namespace webrtc.videocapturemodule
+{
+    public enum etVirtualBackgroundMode { etVirtualBackgroundModeOff, etVirtualBackgroundModeBlur, etVirtualBackgroundModeImage }
+}
