@@ -16,31 +16,100 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct ByteVectorConstIterator { }
 [StructLayout(LayoutKind.Explicit, Size = 16)] public struct ByteVectorData { }
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct ByteVectorIterator { }
-[StructLayout(LayoutKind.Explicit, Size = 228)] public struct CAudioConfig { }
+[StructLayout(LayoutKind.Explicit, Size = 228)] public struct CAudioConfig
+{
+    [FieldOffset(4)] public AttrBase toneFilePath;
+    [FieldOffset(28)] public CPortRangeConfig portRange;
+    [FieldOffset(40)] public int dscp;
+    [FieldOffset(44)] public int firstPingInterval;
+    [FieldOffset(48)] public int periodicPingInterval;
+    [FieldOffset(52)] public int dtmfPayloadType;
+    [FieldOffset(56)] public int opusPayloadType;
+    [FieldOffset(60)] public etVOICE_ACTIVITY_DETECTION_MODE voiceActivityDetectionMode;
+    [FieldOffset(64)] public etECHO_CANCELLATION_MODE echoCancellationMode;
+    [FieldOffset(68)] public int echoCancellationMobileMode;
+    [FieldOffset(72)] public etBACKGROUND_NOISE_GENERATION_MODE backgroundNoiseGenerationMode;
+    [FieldOffset(76)] public bool disableSilenceSuppression;
+    [FieldOffset(77)] public bool automaticDscpConfiguration;
+    [FieldOffset(80)] public etNOISE_SUPPRESSION_MODE transmitNoiseSuppressionMode;
+    [FieldOffset(84)] public etNOISE_SUPPRESSION_MODE receiveNoiseSuppressionMode;
+    [FieldOffset(88)] public etAUTOMATIC_GAIN_CONTROL_MODE transmitAutomaticGainControlMode;
+    [FieldOffset(92)] public etAUTOMATIC_GAIN_CONTROL_MODE receiveAutomaticGainControlMode;
+    [FieldOffset(96)] public etOPUS_CODEC_PROFILE_MODE opusMode;
+    [FieldOffset(100)] public bool hasDscpPrecedence;
+    [FieldOffset(104)] public CMediaCapabilities capabilities;
+    [FieldOffset(164)] public CAutomaticGainControlConfiguration transmitAutomaticGainControl;
+    [FieldOffset(180)] public CAutomaticGainControlConfiguration receiveAutomaticGainControl;
+    [FieldOffset(196)] public CDSCPPrecedenceConfiguration dscpPrecedence;
+    [FieldOffset(224)] public etLAYER_2_PRIORITY layer2Priority;
+}
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct CAudioDeviceListener { }
 [StructLayout(LayoutKind.Explicit, Size = 60)] public struct CAudioFormat { }
 [StructLayout(LayoutKind.Explicit, Size = 12)] public struct CAudioMuteListenerProxy { }
-[StructLayout(LayoutKind.Explicit, Size = 16)] public struct CAutomaticGainControlConfiguration { }
+[StructLayout(LayoutKind.Explicit, Size = 16)] public struct CAutomaticGainControlConfiguration
+{
+    [FieldOffset(4)] public int targetLeveldBOv;
+    [FieldOffset(8)] public int digitalCompressionGaindB;
+    [FieldOffset(12)] public bool limiterEnabled;
+}
 [StructLayout(LayoutKind.Explicit, Size = 28)] public struct CCryptoInfo { }
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct CD3D11Renderer { }
-[StructLayout(LayoutKind.Explicit, Size = 24)] public struct CDSCPPrecedenceConfiguration { }
+[StructLayout(LayoutKind.Explicit, Size = 24)] public struct CDSCPPrecedenceConfiguration
+{
+    [FieldOffset(4)] public int routine;
+    [FieldOffset(8)] public int priority;
+    [FieldOffset(12)] public int immediate;
+    [FieldOffset(16)] public int flash;
+    [FieldOffset(20)] public int flashOverride;
+}
 [StructLayout(LayoutKind.Explicit, Size = 64)] public struct CFECFormat { }
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct CKeyInfo { }
 [StructLayout(LayoutKind.Explicit, Size = 12)] public struct CLevelListenerProxy { }
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct CMSSReceiveVideoCapability { }
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct CMediaAddressGroup { }
-[StructLayout(LayoutKind.Explicit, Size = 60)] public struct CMediaCapabilities { }
+[StructLayout(LayoutKind.Explicit, Size = 60)] public struct CMediaCapabilities
+{
+    /// <summary>The codec ids, a std::vector of int.</summary>
+    [FieldOffset(4)] public IntVector codecs;
+}
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct CMediaSession { }
 [StructLayout(LayoutKind.Explicit, Size = 8)] public struct CMediaState { }
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct COperationPointDescriptor { }
 [StructLayout(LayoutKind.Explicit, Size = 12)] public struct CPayloadTypeCodecMapping { }
 [StructLayout(LayoutKind.Explicit, Size = 32)] public struct CPayloadTypeCodecPair { }
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct CPortRange { }
-[StructLayout(LayoutKind.Explicit, Size = 12)] public struct CPortRangeConfig { }
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct CPortRangeConfig
+{
+    [FieldOffset(4)] public int minPort;
+    [FieldOffset(8)] public int maxPort;
+}
 [StructLayout(LayoutKind.Explicit, Size = 56)] public struct CRTXFormat { }
 [StructLayout(LayoutKind.Explicit, Size = 32)] public struct CTraceroutePerHopInfo { }
 [StructLayout(LayoutKind.Explicit, Size = 12)] public struct CVideoChannelListenerImpl { }
-[StructLayout(LayoutKind.Explicit, Size = 104)] public struct CVideoConfig { }
+[StructLayout(LayoutKind.Explicit, Size = 104)] public struct CVideoConfig
+{
+    [FieldOffset(4)] public CPortRangeConfig portRange;
+    [FieldOffset(16)] public bool enabled;
+    [FieldOffset(17)] public bool h263Enabled;
+    [FieldOffset(20)] public int dscp;
+    [FieldOffset(24)] public int firstPingInterval;
+    [FieldOffset(28)] public int periodicPingInterval;
+    [FieldOffset(32)] public bool cpuAdaptiveVideoEnabled;
+    [FieldOffset(33)] public bool automaticDscpConfiguration;
+    [FieldOffset(36)] public etBFCP_TRANSPORT_MODE bfcpMode;
+    [FieldOffset(40)] public etCONGESTION_CONTROL_ALGORITHM congestionControlAlgorithm;
+    [FieldOffset(44)] public int anyNetworkBandwidthLimitKbps;
+    [FieldOffset(48)] public int cellularNetworkBandwidthLimitKbps;
+    [FieldOffset(52)] public etMAX_VIDEO_RESOLUTION maxVideoResolution;
+    [FieldOffset(56)] public etFORWARD_ERROR_CORRECTION forwardErrorCorrection;
+    [FieldOffset(60)] public bool multipleVideoStreamSupport;
+    [FieldOffset(64)] public CDSCPPrecedenceConfiguration dscpPrecedence;
+    [FieldOffset(88)] public bool hasDscpPrecedence;
+    [FieldOffset(92)] public int videoCodecVendor;
+    [FieldOffset(96)] public bool retransmissionEnabled;
+    [FieldOffset(97)] public bool h264HighProfileEnabled;
+    [FieldOffset(100)] public etLAYER_2_PRIORITY layer2Priority;
+}
 [StructLayout(LayoutKind.Explicit, Size = 20)] public struct CVideoDeviceListener { }
 [StructLayout(LayoutKind.Explicit, Size = 48)] public struct CVideoFormat { }
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct CWebRTCMediaEngine { }

@@ -49,26 +49,15 @@ internal static unsafe partial class Module1
     internal static void __ehvec_dtor(void* ptr, uint size, uint count, delegate*<void*, void> destructor) { throw new NotImplementedException(); }
 
     // Heap.
-    internal static void* AllocateNew(uint size) { throw new NotImplementedException(); }
-    internal static void delete(void* pointer, uint size) { throw new NotImplementedException(); }
-    internal static void* AllocateBlock(uint size) { throw new NotImplementedException(); }
-    internal static void FreeBlock(void* pointer) { throw new NotImplementedException(); }
-    internal static void cxf(uint block) { throw new NotImplementedException(); }
-    internal static void cmz(uint controlBlock) { throw new NotImplementedException(); }
-    internal static void byy() { throw new NotImplementedException(); }
     internal static void ThrowVectorTooLong() { throw new NotImplementedException(); }
     internal static BufferHandle24* AllocateBuffer24Array(YyAllocator* allocator, uint count) { throw new NotImplementedException(); }
 
     // C library and COM.
-    internal static void* memmove(void* destination, void* source, uint count) { throw new NotImplementedException(); }
-    internal static sbyte* strrchr(sbyte* text, int character) { throw new NotImplementedException(); }
     internal static void VariantInit(tagVARIANT* variant) { throw new NotImplementedException(); }
     internal static int VariantCopy(tagVARIANT* destination, tagVARIANT* source) { throw new NotImplementedException(); }
     internal static void _com_issue_error(int hr) { throw new NotImplementedException(); }
 
     // std::string and streams.
-    internal static AttrBase* ccj(AttrBase* str, sbyte* chars, uint count) { throw new NotImplementedException(); }
-    internal static bool cju(AttrBase* left, AttrBase* right) { throw new NotImplementedException(); }
     internal static ie* cdj(ie* stream, sbyte* chars, uint count) { throw new NotImplementedException(); }
     internal static sbyte* BufferCursor(iq* buffer) { throw new NotImplementedException(); }
     internal static sbyte* BufferLast(iq* buffer) { throw new NotImplementedException(); }
@@ -78,63 +67,21 @@ internal static unsafe partial class Module1
     internal static void ean(iz* pair) { throw new NotImplementedException(); }
 
     // std::vector.
-    internal static void cku(CodecMappingList* vector, int first, int last, forward_iterator_tag tag) { throw new NotImplementedException(); }
-    internal static void cgg(CodecMappingList* vector) { throw new NotImplementedException(); }
-    internal static void cfg(CodecMappingList* vector) { throw new NotImplementedException(); }
-    internal static void cgo(IntVector* vector) { throw new NotImplementedException(); }
-    internal static void cfl(IntVector* vector, int* value) { throw new NotImplementedException(); }
     internal static void cgs(nt* vector) { throw new NotImplementedException(); }
     internal static void cgw(KeyBuffer* vector) { throw new NotImplementedException(); }
     internal static void cfs(KeyBuffer* left, KeyBuffer* right) { throw new NotImplementedException(); }
-    internal static CPayloadTypeCodecPair* che(PayloadPairCopyTag* allocator, uint count) { throw new NotImplementedException(); }
-    internal static int* chi(IntCopyTag* allocator, uint count) { throw new NotImplementedException(); }
-    internal static void cmr(CPayloadTypeCodecPair* left, CPayloadTypeCodecPair* right) { throw new NotImplementedException(); }
-    internal static void cxb(PlaybackDeviceList* list) { throw new NotImplementedException(); }
-    internal static void cxd(MicrophoneDeviceList* list) { throw new NotImplementedException(); }
     internal static EqSection* czc(EqSection* first, EqSection* last, EqSection* destination, rk* allocator) { throw new NotImplementedException(); }
     internal static void TidyVector(ByteVector* vector) { throw new NotImplementedException(); }
     internal static sbyte* ValueConstructBytes(sbyte* destination, uint count, ByteAllocator* allocator) { throw new NotImplementedException(); }
     internal static void ReplaceVectorStorage(ByteVector* vector, sbyte* newVector, uint newSize, uint newCapacity) { throw new NotImplementedException(); }
 
     // Media object members.
-    internal static int RefCountGet(galdevia.CRefCount* refCount) { throw new NotImplementedException(); }
-    internal static int RefCountDecrement(galdevia.CRefCount* refCount) { throw new NotImplementedException(); }
-    internal static void YuvFrameRelease(AbstractYUVFrame* frame) { throw new NotImplementedException(); }
     internal static void VideoFormatRelease(CVideoFormat* self) { throw new NotImplementedException(); }
     internal static void FecFormatRelease(CFECFormat* self) { throw new NotImplementedException(); }
     internal static void RtxFormatRelease(CRTXFormat* self) { throw new NotImplementedException(); }
     internal static void FecFormatSetPayload(CFECFormat* self, etPayloadCode code) { throw new NotImplementedException(); }
     internal static void RtxFormatSetPayload(CRTXFormat* self, etPayloadCode code) { throw new NotImplementedException(); }
-    internal static void DscpConfigRelease(CDSCPPrecedenceConfiguration* self) { throw new NotImplementedException(); }
-    internal static void AgcConfigRelease(CAutomaticGainControlConfiguration* self) { throw new NotImplementedException(); }
-    internal static void PortRangeConfigRelease(CPortRangeConfig* self) { throw new NotImplementedException(); }
-    internal static void AudioConfigRelease(CAudioConfig* self) { throw new NotImplementedException(); }
-    internal static void VideoConfigRelease(CVideoConfig* self) { throw new NotImplementedException(); }
-    internal static void MediaCapabilitiesIntersect(CMediaCapabilities* self, CMediaCapabilities* source) { throw new NotImplementedException(); }
     internal static void KeyInfoAssign(CKeyInfo* self, CKeyInfo* source) { throw new NotImplementedException(); }
     internal static void OperationPointAssign(COperationPointDescriptor* self, COperationPointDescriptor* source) { throw new NotImplementedException(); }
     internal static void MediaAddressGroupAssign(CMediaAddressGroup* self, CMediaAddressGroup* source) { throw new NotImplementedException(); }
-    internal static int cte(IAudioEngine* engine, IAudioEngine.etTONE_TYPE tone, int sessionId) { throw new NotImplementedException(); }
-    internal static int ctg(IAudioEngine* engine, AttrBase* file, int sessionId) { throw new NotImplementedException(); }
-    internal static void ConstructVideoDeviceListenerBase(CVideoDeviceListener* listener) { throw new NotImplementedException(); }
-    internal static void DestructVideoDeviceListenerBase(CVideoDeviceListener* listener) { throw new NotImplementedException(); }
-}
-
-/// <summary>
-/// Entry points of the stand-in media engine. Each takes the native object first.
-/// </summary>
-internal static unsafe partial class NativeMethods
-{
-    internal static void UnregisterDeviceListener(CAudioDeviceListener* listener, int flags) { throw new NotImplementedException(); }
-    internal static void D3D11RendererRelease(CD3D11Renderer* renderer) { throw new NotImplementedException(); }
-}
-
-internal static unsafe partial class Module1
-{
-    internal static bool DirectShowSourceIsRunning(webrtc.videocapturemodule.DirectShowVideoSource* source) { throw new NotImplementedException(); }
-    internal static bool DirectShowSourceSetVirtualBackground(webrtc.videocapturemodule.DirectShowVideoSource* source, webrtc.videocapturemodule.etVirtualBackgroundMode mode) { throw new NotImplementedException(); }
-    internal static webrtc.videocapturemodule.etVirtualBackgroundMode DirectShowSourceGetVirtualBackground(webrtc.videocapturemodule.DirectShowVideoSource* source) { throw new NotImplementedException(); }
-    internal static bool DirectShowSourceStart(webrtc.videocapturemodule.DirectShowVideoSource* source, int size) { throw new NotImplementedException(); }
-    internal static int DirectShowSourceGetState(webrtc.videocapturemodule.DirectShowVideoSource* source) { throw new NotImplementedException(); }
-    internal static void DeleteDeviceListener(CVideoDeviceListener* listener, int flags) { throw new NotImplementedException(); }
 }

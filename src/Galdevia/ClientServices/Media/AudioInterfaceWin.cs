@@ -217,8 +217,12 @@ namespace Galdevia.ClientServices.Media
       public virtual bool setSpeakerMute(bool mute) { throw new NotImplementedException(); }
       public virtual void startBluetooth() { throw new NotImplementedException(); }
       public virtual void stopBluetooth() { throw new NotImplementedException(); }
-      internal unsafe AudioInterfaceWin(galdevia.IAudioEngineInternal* pAudioEngine, Dispatcher dispatcher) { throw new NotImplementedException(); }
-      void Cleanup() { throw new NotImplementedException(); }
+      internal unsafe AudioInterfaceWin(galdevia.IAudioEngineInternal* pAudioEngine, Dispatcher dispatcher)
+      {
+         m_pAudioEngine = pAudioEngine;
+         m_dispatcher = dispatcher;
+      }
+      void Cleanup() { }
       void StopDeviceUpdateTimer() { throw new NotImplementedException(); }
       void shutdownDispatcherOperation(DispatcherOperation dispatcherOperation) { throw new NotImplementedException(); }
       // Destructor (IDisposable.Dispose)

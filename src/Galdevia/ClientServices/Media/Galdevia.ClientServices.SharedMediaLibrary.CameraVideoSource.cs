@@ -166,8 +166,6 @@ namespace Galdevia.ClientServices.Media
 
         private unsafe clientsdk.media.IVideoSource* _videoSource = null;
 
-        public virtual bool setVideoSink(VideoSink pVideoSink) { throw new NotImplementedException(); }
-
 #region DISPOSE
 
         /// <summary>Public implementation of Dispose pattern callable by consumers.</summary>
@@ -203,8 +201,6 @@ namespace Galdevia.ClientServices.Media
         {
             DisposeUnmanaged();
         }
-        private void DisposeUnmanaged() { throw new NotImplementedException(); }
-
 #endregion DISPOSE
 
         /// <summary>

@@ -1,5 +1,14 @@
+using System;
+
 namespace Galdevia.ClientServices.Media
 {
+    public partial class VideoSourceImpl
+    {
+        public virtual bool setVideoSink(VideoSink pVideoSink) { throw new NotImplementedException(); }
+
+        private void DisposeUnmanaged() { throw new NotImplementedException(); }
+    }
+
     /// <summary>
     /// Forwards video frames to a video sink.
     /// </summary>

@@ -27,8 +27,11 @@ namespace Galdevia.ClientServices.Media
             DisposeUnmanaged();
         }
 
-        internal unsafe DeviceWin(galdevia.IMediaEngineInternal* pMediaEngine) { throw new NotImplementedException(); }
-        private void DisposeUnmanaged() { throw new NotImplementedException(); }
+        internal unsafe DeviceWin(galdevia.IMediaEngineInternal* pMediaEngine)
+        {
+            m_pMediaEngine = pMediaEngine;
+        }
+        private void DisposeUnmanaged() { }
         public void enableVmon(string address, int port) { throw new NotImplementedException(); }
         public void disableVmon() { throw new NotImplementedException(); }
         public void shutdown() { throw new NotImplementedException(); }

@@ -98,9 +98,221 @@ namespace Galdevia.ClientServices.Media
             finalizer();
         }
 
-        public MediaServicesInstance(VoIPConfigurationAudio audioConfig, VoIPConfigurationVideo videoConfig, Dispatcher dispatcher) { throw new NotImplementedException(); }
+        /// <summary>
+        /// Creates the engine from both configurations, starts it and creates the audio, video
+        /// and device interfaces over it. A null dispatcher means the calling thread's.
+        /// </summary>
+        public unsafe MediaServicesInstance(VoIPConfigurationAudio voIPAudioConfig, VoIPConfigurationVideo voIPVideoConfig, Dispatcher dispatcher)
+        {
+            m_dispatcher = dispatcher ?? Dispatcher.CurrentDispatcher;
+            m_processApplicationCallbacks = processApplicationCallbacks;
 
-        private void finalizer() { throw new NotImplementedException(); }
+            m_pMediaEngine = NativeMethods.CreateMediaEngine();
+            m_nativeEngine = (IntPtr)m_pMediaEngine;
+
+            CAudioConfig* pAudioConfig = (CAudioConfig*)Module1.AllocateNew((uint)sizeof(CAudioConfig));
+            CVideoConfig* pVideoConfig = (CVideoConfig*)Module1.AllocateNew((uint)sizeof(CVideoConfig));
+            try
+            {
+                convertAudioConfiguration(voIPAudioConfig, pAudioConfig);
+                convertVideoConfiguration(voIPVideoConfig, pVideoConfig);
+                NativeMethods.ConfigureMediaEngine(m_pMediaEngine, pAudioConfig, pVideoConfig);
+            }
+            finally
+            {
+                Module1.DeleteAudioConfig(pAudioConfig, 1);
+                Module1.DeleteVideoConfig(pVideoConfig, 1);
+            }
+
+            LogFunctionDelegate logFunction = logFunctionCallback;
+            if (s_delegateCallbacks == null)
+            {
+                s_delegateCallbacks = new List<Object>();
+            }
+            s_delegateCallbacks.Add(logFunction);
+            NativeMethods.SetLogFunction(m_pMediaEngine, System.Runtime.InteropServices.Marshal.GetFunctionPointerForDelegate(logFunction), IntPtr.Zero);
+
+            m_pAppCallbackHandler = (ApplicationCallbackHandler*)Module1.AllocateNew((uint)sizeof(ApplicationCallbackHandler));
+            Module1.StoreMediaServicesHandle((MediaServicesRoot*)((byte*)m_pAppCallbackHandler + 4), this);
+            NativeMethods.SetApplicationCallbackHandler(m_pMediaEngine, m_pAppCallbackHandler);
+
+            m_mediaEngineMtx.WaitOne();
+            try
+            {
+                NativeMethods.StartMediaEngine(m_pMediaEngine);
+            }
+            finally
+            {
+                m_mediaEngineMtx.ReleaseMutex();
+            }
+
+            m_audioInterface = new AudioInterfaceWin(NativeMethods.GetAudioEngine(m_pMediaEngine), m_dispatcher);
+            m_videoInterface = new VideoInterfaceWin(NativeMethods.GetVideoEngine(m_pMediaEngine), m_dispatcher);
+            m_deviceInterface = new DeviceWin(NativeMethods.GetMediaEngineInternal(m_pMediaEngine));
+        }
+
+        /// <summary>
+        /// The audio interface over this instance's engine.
+        /// </summary>
+        public AudioInterface getAudioInterface()
+        {
+            return m_audioInterface;
+        }
+
+        /// <summary>
+        /// The video interface over this instance's engine.
+        /// </summary>
+        public VideoInterface getVideoInterface()
+        {
+            return m_videoInterface;
+        }
+
+        /// <summary>
+        /// The device interface over this instance's engine.
+        /// </summary>
+        public Device getDeviceInterface()
+        {
+            return m_deviceInterface;
+        }
+
+        /// <summary>
+        /// Sets the provider that receives the engine's log lines; null drops them.
+        /// </summary>
+        public static void setLogProvider(LogProvider logProvider)
+        {
+            s_logProvider = logProvider;
+        }
+
+        /// <summary>
+        /// Runs the engine's queued application callbacks on the dispatcher's thread.
+        /// </summary>
+        private unsafe void processApplicationCallbacks()
+        {
+            if (m_pMediaEngine != null)
+            {
+                NativeMethods.ProcessApplicationCallbacks(m_pMediaEngine);
+            }
+        }
+
+        /// <summary>
+        /// Tears everything down once, in the reverse order of creation.
+        /// </summary>
+        private unsafe void finalizer()
+        {
+            CWebRTCMediaEngine* pMediaEngine = m_pMediaEngine;
+            if (pMediaEngine == null)
+            {
+                return;
+            }
+            m_pMediaEngine = null;
+            m_nativeEngine = null;
+
+            ((IDisposable)m_deviceInterface).Dispose();
+            ((IDisposable)m_videoInterface).Dispose();
+            ((IDisposable)m_audioInterface).Dispose();
+
+            NativeMethods.SetApplicationCallbackHandler(pMediaEngine, null);
+            Module1.FreeGcHandle((MediaServicesRoot*)((byte*)m_pAppCallbackHandler + 4));
+            Module1.FreeBlock(m_pAppCallbackHandler);
+            m_pAppCallbackHandler = null;
+
+            NativeMethods.StopMediaEngine(pMediaEngine);
+            NativeMethods.SetLogFunction(pMediaEngine, IntPtr.Zero, IntPtr.Zero);
+            NativeMethods.ReleaseMediaEngine(pMediaEngine);
+        }
+
+        private unsafe void convertAudioConfiguration(VoIPConfigurationAudio config, CAudioConfig* pConfig)
+        {
+            fixed (byte* toneFilePath = System.Text.Encoding.UTF8.GetBytes(config.toneFilePath ?? ""))
+            {
+                Module1.ccj(&pConfig->toneFilePath, (sbyte*)toneFilePath, (uint)System.Text.Encoding.UTF8.GetByteCount(config.toneFilePath ?? ""));
+            }
+            pConfig->portRange.minPort = config.minPortRange;
+            pConfig->portRange.maxPort = config.maxPortRange;
+            pConfig->dscp = config.dscpAudio;
+            pConfig->firstPingInterval = config.firstPingInterval;
+            pConfig->periodicPingInterval = config.periodicPingInterval;
+            pConfig->dtmfPayloadType = config.dtmfPayloadType;
+            pConfig->opusPayloadType = config.opusPayloadType;
+            pConfig->voiceActivityDetectionMode = convertVoiceActivityDetectionMode(config.voiceActivityDetectionMode);
+            pConfig->echoCancellationMode = convertEchoCancellationMode(config.echoCancellationMode);
+            pConfig->echoCancellationMobileMode = (int)config.echoCancellationMobileMode;
+            pConfig->backgroundNoiseGenerationMode = convertBackgroundNoiseGenerationMode(config.backgroundNoiseGenerationMode);
+            pConfig->disableSilenceSuppression = config.disableSilenceSup;
+            pConfig->automaticDscpConfiguration = config.automaticDscpConfigurationEnabled;
+            pConfig->transmitNoiseSuppressionMode = convertNoiseSuppressionMode(config.transmitNoiseSuppressionMode);
+            pConfig->receiveNoiseSuppressionMode = convertNoiseSuppressionMode(config.receiveNoiseSuppressionMode);
+            pConfig->transmitAutomaticGainControlMode = convertAutomaticGainControlMode(config.transmitAutomaticGainControlMode);
+            pConfig->receiveAutomaticGainControlMode = convertAutomaticGainControlMode(config.receiveAutomaticGainControlMode);
+            pConfig->opusMode = convertOpusCodecProfileMode(config.opusMode);
+            convertAutomaticGainControlConfiguration(config.transmitAutomaticGainControlConfiguration, &pConfig->transmitAutomaticGainControl);
+            convertAutomaticGainControlConfiguration(config.receiveAutomaticGainControlConfiguration, &pConfig->receiveAutomaticGainControl);
+            pConfig->hasDscpPrecedence = convertDSCPPrecedenceConfiguration(config.dscpConfig, &pConfig->dscpPrecedence);
+            pConfig->layer2Priority = convertLayer2Priority(config.layer2Priority);
+            if (config.listCodecs != null)
+            {
+                foreach (AudioCodec codec in config.listCodecs)
+                {
+                    int nCodec = (int)codec;
+                    Module1.AppendInt(&pConfig->capabilities.codecs, &nCodec);
+                }
+            }
+        }
+
+        private unsafe void convertVideoConfiguration(VoIPConfigurationVideo config, CVideoConfig* pConfig)
+        {
+            pConfig->portRange.minPort = config.minPortRange;
+            pConfig->portRange.maxPort = config.maxPortRange;
+            pConfig->enabled = config.enabled;
+            pConfig->h263Enabled = config.h263Enabled;
+            pConfig->dscp = config.dscpVideo;
+            pConfig->firstPingInterval = config.firstVideoPingInterval;
+            pConfig->periodicPingInterval = config.periodicVideoPingInterval;
+            pConfig->cpuAdaptiveVideoEnabled = config.cpuAdaptiveVideoEnabled;
+            pConfig->automaticDscpConfiguration = config.automaticDscpConfigurationEnabled;
+            pConfig->bfcpMode = convertBfcpTransportMode(config.bfcpMode);
+            pConfig->congestionControlAlgorithm = convertCongestionControlAlgorithm(config.congestionControlAlgorithm);
+            pConfig->anyNetworkBandwidthLimitKbps = config.anyNetworkBandwidthLimitKbps;
+            pConfig->cellularNetworkBandwidthLimitKbps = config.cellularNetworkBandwidthLimitKbps;
+            pConfig->maxVideoResolution = convertMaxVideoResolution(config.maxVideoResolution);
+            pConfig->forwardErrorCorrection = convertForwardErrorCorrection(config.forwardErrorCorrection);
+            pConfig->multipleVideoStreamSupport = config.enableMultipleVideoStreamSupport;
+            pConfig->hasDscpPrecedence = convertDSCPPrecedenceConfiguration(config.dscpConfig, &pConfig->dscpPrecedence);
+            pConfig->videoCodecVendor = (int)config.videoCodecVendor;
+            pConfig->retransmissionEnabled = config.retransmissionEnabled;
+            pConfig->h264HighProfileEnabled = config.h264HighProfileEnabled;
+            pConfig->layer2Priority = convertLayer2Priority(config.layer2Priority);
+        }
+
+        /// <summary>
+        /// A null configuration leaves the native one at its zeroed values.
+        /// </summary>
+        private unsafe void convertAutomaticGainControlConfiguration(AutomaticGainControlConfiguration config, CAutomaticGainControlConfiguration* pConfig)
+        {
+            if (config != null)
+            {
+                pConfig->targetLeveldBOv = config.getTargetLeveldBOv();
+                pConfig->digitalCompressionGaindB = config.getDigitalCompressionGaindB();
+                pConfig->limiterEnabled = config.isLimiterEnabled();
+            }
+        }
+
+        /// <summary>
+        /// Returns whether a precedence configuration was given.
+        /// </summary>
+        private unsafe bool convertDSCPPrecedenceConfiguration(DSCPPrecedenceConfiguration config, CDSCPPrecedenceConfiguration* pConfig)
+        {
+            if (config == null)
+            {
+                return false;
+            }
+            pConfig->routine = config.DscpRoutine;
+            pConfig->priority = config.DscpPriority;
+            pConfig->immediate = config.DscpImmediate;
+            pConfig->flash = config.DscpFlash;
+            pConfig->flashOverride = config.DscpFlashOverride;
+            return true;
+        }
 
         #region Native structure conversion methods
 

@@ -48,10 +48,14 @@ namespace Galdevia.ClientServices.Media
         public virtual bool registerCPUThresholdConfig(CPUThresholdConfiguration threshold) { throw new NotImplementedException(); }
         public virtual bool setDscp(int dscpValue) { throw new NotImplementedException(); }
         public virtual bool unRegisterCPUThresholdConfig(CPUThresholdType thresholdType) { throw new NotImplementedException(); }
-        internal unsafe VideoInterfaceWin(galdevia.IVideoEngineInternal* pVideoEngine, System.Windows.Threading.Dispatcher dispatcher) { throw new NotImplementedException(); }
+        internal unsafe VideoInterfaceWin(galdevia.IVideoEngineInternal* pVideoEngine, System.Windows.Threading.Dispatcher dispatcher)
+        {
+            m_videoEngine = pVideoEngine;
+            m_dispatcher = dispatcher;
+        }
         internal void OnVideoInactive(int nChannelId) { throw new NotImplementedException(); }
         internal void OnVideoResumed(int nChannelId) { throw new NotImplementedException(); }
-        internal void shutdown() { throw new NotImplementedException(); }
+        internal void shutdown() { }
         #endregion Public
         #region Private
 
