@@ -147,7 +147,18 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct SessionList { }
 [StructLayout(LayoutKind.Explicit, Size = 16)] public struct UninitializedBackout { }
 [StructLayout(LayoutKind.Explicit, Size = 8)] public struct VideoInterfaceRoot { }
-[StructLayout(LayoutKind.Explicit, Size = 52)] public struct YUV420Prog { }
+/// <summary>
+/// A stand-in I420 frame: the reference count at 4, the three planes one after another in one
+/// native buffer, the luma width (its stride) at 40 and the height at 44.
+/// </summary>
+[StructLayout(LayoutKind.Explicit, Size = 48)] public struct YUV420Prog
+{
+    [FieldOffset(4)] public int referenceCount;
+    [FieldOffset(8)] public int data;
+    [FieldOffset(12)] public uint dataSize;
+    [FieldOffset(40)] public uint width;
+    [FieldOffset(44)] public uint height;
+}
 [StructLayout(LayoutKind.Explicit, Size = 48)] public struct YUV422Prog { }
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct YUV444Prog { }
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct YyAllocator { }
