@@ -297,7 +297,7 @@ namespace webrtc
 }
 namespace Galdevia.ClientServices.Media
 {
-    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct CAudioFilePlayerListenerProxy { }
+    [StructLayout(LayoutKind.Explicit, Size = 12)] public struct CAudioFilePlayerListenerProxy { }
 }
 public enum etMediaState { }
 public enum etMediaDirection { }

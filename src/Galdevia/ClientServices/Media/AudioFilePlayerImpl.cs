@@ -200,17 +200,145 @@ namespace Galdevia.ClientServices.Media
          // example, useSpeaker true gives stream false, and useSpeaker false gives stream true.
          return m_bUseStreamSet ? m_bUseStream : !m_bUseSpeaker;
       }
+      /// <summary>
+      /// Listener proxy the engine reports through: player handle at +4, listener handle at +8
+      /// </summary>
+      private unsafe CAudioFilePlayerListenerProxy* m_pListenerProxy;
+      /// <summary>
+      /// Constructor
+      /// </summary>
+      internal unsafe AudioFilePlayerImpl(clientsdk.media.IAudioEngine* pAudioEngine, AudioFilePlayerListener pAudioFilePlayerListener)
+      {
+         m_AudioFilePlayerMutex = new System.Threading.Mutex();
+         m_pAudioEngine = pAudioEngine;
+         m_pAudioFilePlayerListener = pAudioFilePlayerListener;
+         m_eTone = AudioTone.Undefined;
+         m_nGain = 100;
+         m_nToken = -1;
+         // A null listener still gets a handle; the proxy skips a handle whose target is null.
+         m_pListenerProxy = (CAudioFilePlayerListenerProxy*)Module1.AllocateNew((uint)sizeof(CAudioFilePlayerListenerProxy));
+         Module1.AllocatePlayerHandle((nn*)((byte*)m_pListenerProxy + 4), this);
+         Module1.AllocateListenerHandle((no*)((byte*)m_pListenerProxy + 8), pAudioFilePlayerListener);
+      }
+      /// <summary>
+      /// Sets the gain, also on a running playback
+      /// </summary>
       [return: MarshalAs(UnmanagedType.U1)]
-      public virtual bool setGain(int gain) { throw new NotImplementedException(); }
-      public virtual int getGain() { throw new NotImplementedException(); }
+      public virtual unsafe bool setGain(int gain)
+      {
+         m_AudioFilePlayerMutex.WaitOne();
+         try
+         {
+            m_nGain = gain;
+            bool ret = m_nToken < 0 || NativeMethods.SetPlaybackGain(m_pAudioEngine, m_nToken, gain);
+            GC.KeepAlive(this);
+            return ret;
+         }
+         finally
+         {
+            m_AudioFilePlayerMutex.ReleaseMutex();
+         }
+      }
+      /// <summary>
+      /// Gets the gain
+      /// </summary>
+      public virtual int getGain()
+      {
+         return m_nGain;
+      }
+      /// <summary>
+      /// Starts playing the file, or the tone when no file is set
+      /// </summary>
       [return: MarshalAs(UnmanagedType.U1)]
-      public virtual bool startPlaying() { throw new NotImplementedException(); }
+      public virtual unsafe bool startPlaying()
+      {
+         m_AudioFilePlayerMutex.WaitOne();
+         try
+         {
+            // One playback at a time: the first one's stop notification would end a second.
+            if (isPlaying())
+            {
+               return false;
+            }
+            if (string.IsNullOrEmpty(m_strFile))
+            {
+               m_nToken = NativeMethods.PlayTone(m_pAudioEngine, (clientsdk.media.IAudioEngine.etTONE_TYPE)m_eTone, m_bLoop, m_nDuration, m_nGain, m_bUseSpeaker, isUsingStream(), m_pListenerProxy);
+            }
+            else
+            {
+               AttrBase file;
+               Module1.InitSmallString(&file);
+               byte[] chars = System.Text.Encoding.UTF8.GetBytes(m_strFile);
+               fixed (byte* pChars = chars)
+               {
+                  Module1.ccj(&file, (sbyte*)pChars, (uint)chars.Length);
+               }
+               m_nToken = NativeMethods.PlayFile(m_pAudioEngine, &file, m_bLoop, m_nDuration, m_nGain, m_bUseSpeaker, isUsingStream(), m_pListenerProxy);
+               Module1.ReleaseString(&file);
+            }
+            GC.KeepAlive(this);
+            return m_nToken >= 0;
+         }
+         finally
+         {
+            m_AudioFilePlayerMutex.ReleaseMutex();
+         }
+      }
+      /// <summary>
+      /// Stops playing
+      /// </summary>
       [return: MarshalAs(UnmanagedType.U1)]
-      public virtual bool stopPlaying() { throw new NotImplementedException(); }
+      public virtual unsafe bool stopPlaying()
+      {
+         m_AudioFilePlayerMutex.WaitOne();
+         try
+         {
+            // The token is cleared first: the engine's stop notification calls stopPlaying again,
+            // which then finds nothing to stop.
+            int nToken = m_nToken;
+            m_nToken = -1;
+            bool ret = nToken >= 0 && NativeMethods.StopPlayback(m_pAudioEngine, nToken);
+            GC.KeepAlive(this);
+            return ret;
+         }
+         finally
+         {
+            m_AudioFilePlayerMutex.ReleaseMutex();
+         }
+      }
+      /// <summary>
+      /// Tells whether the engine still plays this player's tone or file
+      /// </summary>
       [return: MarshalAs(UnmanagedType.U1)]
-      public virtual bool isPlaying() { throw new NotImplementedException(); }
-      internal unsafe AudioFilePlayerImpl(clientsdk.media.IAudioEngine* pAudioEngine, AudioFilePlayerListener pAudioFilePlayerListener) { throw new NotImplementedException(); }
-      void Cleanup() { throw new NotImplementedException(); }
+      public virtual unsafe bool isPlaying()
+      {
+         int nToken = m_nToken;
+         bool ret = nToken >= 0 && NativeMethods.IsPlaybackActive(m_pAudioEngine, nToken);
+         GC.KeepAlive(this);
+         return ret;
+      }
+      /// <summary>
+      /// Stops playing and frees the listener proxy
+      /// </summary>
+      unsafe void Cleanup()
+      {
+         m_AudioFilePlayerMutex.WaitOne();
+         try
+         {
+            if (m_pListenerProxy != null)
+            {
+               stopPlaying();
+               Module1.FreePlayerHandle((nn*)((byte*)m_pListenerProxy + 4));
+               Module1.FreeListenerHandle((no*)((byte*)m_pListenerProxy + 8));
+               Module1.FreeBlock(m_pListenerProxy);
+               m_pListenerProxy = null;
+            }
+         }
+         finally
+         {
+            m_AudioFilePlayerMutex.ReleaseMutex();
+         }
+      }
       // Destructor (IDisposable.Dispose)
       protected virtual void Dispose(bool bDisposing)
       {
