@@ -24,5 +24,12 @@ namespace Galdevia.ClientServices.Media
             numOfSamples = 20;
             thresholdTriggerPercent = 80;
         }
+
+        // Read by the video interface, which hands the values to the engine.
+        internal CPUThresholdType ThresholdType { get { return thresholdType; } }
+        internal int ProcessCPUUsagePercent { get { return processCPUUsagePercent; } }
+        internal int TotalCPUUsagePercent { get { return totalCPUUsagePercent; } }
+        internal int NumOfSamples { get { return numOfSamples; } }
+        internal int ThresholdTriggerPercent { get { return thresholdTriggerPercent; } }
     };
 }

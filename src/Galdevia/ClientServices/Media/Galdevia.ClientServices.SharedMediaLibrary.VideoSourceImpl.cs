@@ -4,9 +4,45 @@ namespace Galdevia.ClientServices.Media
 {
     public partial class VideoSourceImpl
     {
-        public virtual bool setVideoSink(VideoSink pVideoSink) { throw new NotImplementedException(); }
+        /// <summary>
+        /// Leaves the native source unset; a derived source sets it itself.
+        /// </summary>
+        protected VideoSourceImpl()
+        {
+        }
 
-        private void DisposeUnmanaged() { throw new NotImplementedException(); }
+        /// <summary>
+        /// Creates the source around a native video source.
+        /// </summary>
+        internal unsafe VideoSourceImpl(clientsdk.media.IVideoSource* pVideoSource)
+        {
+            _videoSource = pVideoSource;
+        }
+
+        /// <summary>
+        /// Sets the sink that receives this source's frames, replacing the previous one; null
+        /// detaches it. Fails while there is no native source.
+        /// </summary>
+        public virtual unsafe bool setVideoSink(VideoSink pVideoSink)
+        {
+            if (_videoSource == null)
+                return false;
+
+            if (pVideoSink == null)
+                NativeMethods.VideoSourceSetSink(_videoSource, IntPtr.Zero, IntPtr.Zero);
+            else
+                new VideoSinkHandler(pVideoSink).register(_videoSource);
+            return true;
+        }
+
+        /// <summary>
+        /// Detaches the sink and lets go of the native source.
+        /// </summary>
+        private unsafe void DisposeUnmanaged()
+        {
+            setVideoSink(null);
+            _videoSource = null;
+        }
     }
 
     /// <summary>
@@ -37,6 +73,12 @@ namespace Galdevia.ClientServices.Media
         private System.Runtime.InteropServices.GCHandle    _VideoSinkLocalHandle;
 
         /// <summary>
+        /// Delegates whose function pointers the native source holds
+        /// </summary>
+        private HandleVideoFrameDelegate _handleVideoFrameDelegate;
+        private ReleaseDelegate          _releaseDelegate;
+
+        /// <summary>
         /// Constructor for VideoSink (Sync)
         /// </summary>
         /// <param name="videoSink"></param>
@@ -57,6 +99,31 @@ namespace Galdevia.ClientServices.Media
 
            if (videoSink != null)
                videoSink.handleVideoFrame(pVideoFrame);
+        }
+
+        /// <summary>
+        /// Registers this handler's functions with the native source. The GCHandles keep the
+        /// handler, its delegates and its sink alive until the source releases it.
+        /// </summary>
+        /// <param name="pVideoSource"></param>
+        public unsafe void register(clientsdk.media.IVideoSource* pVideoSource)
+        {
+           _handleVideoFrameDelegate = handleVideoFrame;
+           _releaseDelegate = release;
+           _VideoSinkHandle = System.Runtime.InteropServices.GCHandle.Alloc(_videoSink);
+           _VideoSinkLocalHandle = System.Runtime.InteropServices.GCHandle.Alloc(this);
+           NativeMethods.VideoSourceSetSink(pVideoSource,
+               System.Runtime.InteropServices.Marshal.GetFunctionPointerForDelegate(_handleVideoFrameDelegate),
+               System.Runtime.InteropServices.Marshal.GetFunctionPointerForDelegate(_releaseDelegate));
+        }
+
+        /// <summary>
+        /// Called by the native source when this sink is detached or replaced.
+        /// </summary>
+        private void release()
+        {
+           _VideoSinkHandle.Free();
+           _VideoSinkLocalHandle.Free();
         }
     };
 }

@@ -12,9 +12,32 @@ namespace Galdevia.ClientServices.Media
 
         #region Members
 
-        public unsafe void handleVideoFrame(IVideoFrame* pVideoFrame) { throw new NotImplementedException(); }
+        /// <summary>
+        /// Creates the sink around a native video sink.
+        /// </summary>
+        internal unsafe VideoSinkImpl(IVideoSink* pVideoSink)
+        {
+            _videoSink = pVideoSink;
+        }
 
-        public void shutdown() { throw new NotImplementedException(); }
+        /// <summary>
+        /// Passes the frame to the native sink; after shutdown frames are dropped.
+        /// </summary>
+        public unsafe void handleVideoFrame(IVideoFrame* pVideoFrame)
+        {
+            IVideoSink* pVideoSink = _videoSink;
+
+            if (pVideoSink != null)
+                NativeMethods.VideoSinkHandleFrame(pVideoSink, pVideoFrame);
+        }
+
+        /// <summary>
+        /// Lets go of the native sink; later calls do nothing.
+        /// </summary>
+        public unsafe void shutdown()
+        {
+            _videoSink = null;
+        }
 
         #region Private
 
