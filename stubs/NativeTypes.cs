@@ -53,7 +53,12 @@ using System.Runtime.InteropServices;
     [FieldOffset(12)] public bool limiterEnabled;
 }
 [StructLayout(LayoutKind.Explicit, Size = 28)] public struct CCryptoInfo { }
-[StructLayout(LayoutKind.Explicit, Size = 4)] public struct CD3D11Renderer { }
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct CD3D11Renderer
+{
+    [FieldOffset(0)] public int width;
+    [FieldOffset(4)] public int height;
+    [FieldOffset(8)] public int surface;
+}
 [StructLayout(LayoutKind.Explicit, Size = 24)] public struct CDSCPPrecedenceConfiguration
 {
     [FieldOffset(4)] public int routine;
