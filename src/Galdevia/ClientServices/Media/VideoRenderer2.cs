@@ -1,5 +1,9 @@
 using System;
+using System.Diagnostics;
 using System.Threading;
+using System.Windows;
+using System.Windows.Interop;
+using System.Windows.Threading;
 using Galdevia.ClientServices.Media;
 using clientsdk.media;
 
@@ -65,6 +69,8 @@ namespace Galdevia.ClientServices.Media
         private Int32 m_height;
         private Int32 m_initializeAttempts;
         private Int64 m_stopInitializeTimestampMS;
+        private const Int32 MaxInitializeAttempts = 3;
+        private const Int64 InitializeRetryDelayMS = 5000;
         #endregion Fields
 
         #region Members
@@ -117,10 +123,111 @@ namespace Galdevia.ClientServices.Media
         {
             raise_FrameSizeChanged(this, args);
         }
-        public unsafe void handleVideoFrame(IVideoFrame* pVideoFrame) { throw new NotImplementedException(); }
-        private void processFrame() { throw new NotImplementedException(); }
-        private void onIsFrontBufferAvailableChanged(object sender, System.Windows.DependencyPropertyChangedEventArgs e) { throw new NotImplementedException(); }
-        public void shutdown() { throw new NotImplementedException(); }
+
+        /// <summary>
+        /// Keeps the newest frame, releasing the one it replaces, and asks the dispatcher to draw
+        /// it unless a drawing is already pending. Frames after shutdown are not kept.
+        /// </summary>
+        public unsafe void handleVideoFrame(IVideoFrame* pVideoFrame)
+        {
+            IVideoFrame* pReplaced = null;
+            bool post = false;
+            m_frameMutex.WaitOne();
+            if (!m_isRendererFinalized)
+            {
+                NativeMethods.VideoFrameAddRef(pVideoFrame);
+                pReplaced = m_pVideoFrame;
+                m_pVideoFrame = pVideoFrame;
+                post = !m_bProcessingFrame;
+                m_bProcessingFrame = true;
+            }
+            m_frameMutex.ReleaseMutex();
+
+            if (null != pReplaced)
+                NativeMethods.VideoFrameRelease(pReplaced);
+            if (post)
+                Dispatcher.BeginInvoke(DispatcherPriority.Render, m_dProcessFrame, this);
+        }
+
+        /// <summary>
+        /// Runs on the dispatcher: draws the kept frame into the back buffer, creating the native
+        /// renderer on first use, and raises FrameSizeChanged when the size changes.
+        /// </summary>
+        private unsafe void processFrame()
+        {
+            m_frameMutex.WaitOne();
+            IVideoFrame* pFrame = m_pVideoFrame;
+            if (null != pFrame)
+                NativeMethods.VideoFrameAddRef(pFrame);
+            m_bProcessingFrame = false;
+            m_frameMutex.ReleaseMutex();
+            if (null == pFrame)
+                return;
+
+            int width = 0, height = 0;
+            m_renderMutex.WaitOne();
+            try
+            {
+                if (!m_isRendererFinalized && IsFrontBufferAvailable && initializeRenderer())
+                {
+                    IntPtr surface = (IntPtr)NativeMethods.D3D11RendererRender(m_pD3DRenderer, pFrame, &width, &height);
+                    Lock();
+                    SetBackBuffer(D3DResourceType.IDirect3DSurface9, surface);
+                    AddDirtyRect(new Int32Rect(0, 0, width, height));
+                    Unlock();
+                }
+            }
+            finally
+            {
+                m_renderMutex.ReleaseMutex();
+                NativeMethods.VideoFrameRelease(pFrame);
+            }
+            GC.KeepAlive(this);
+
+            if (0 != width && (width != m_width || height != m_height))
+            {
+                m_width = width;
+                m_height = height;
+                frameSizeChangedEvent(new FrameSizeChangedEventArgs(width, height));
+            }
+        }
+
+        /// <summary>
+        /// When the front buffer comes back, the renderer's resources belong to the lost device:
+        /// they are released (or creation, if it kept failing, is tried again at once) and the
+        /// kept frame is drawn again. While it is gone, WPF holds no back buffer.
+        /// </summary>
+        private void onIsFrontBufferAvailableChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            if (!IsFrontBufferAvailable)
+                return;
+            resetRenderer();
+            m_initializeAttempts = 0;
+            processFrame();
+        }
+
+        /// <summary>
+        /// Releases the kept frame and, once, the native renderer; later frames are not kept.
+        /// </summary>
+        public unsafe void shutdown()
+        {
+            m_renderMutex.WaitOne();
+            m_frameMutex.WaitOne();
+            IVideoFrame* pFrame = m_pVideoFrame;
+            m_pVideoFrame = null;
+            m_isRendererFinalized = true;
+            m_frameMutex.ReleaseMutex();
+            if (null != m_pD3DRenderer)
+            {
+                NativeMethods.D3D11RendererDelete(m_pD3DRenderer);
+                m_pD3DRenderer = null;
+            }
+            m_renderMutex.ReleaseMutex();
+
+            if (null != pFrame)
+                NativeMethods.VideoFrameRelease(pFrame);
+            GC.KeepAlive(this);
+        }
         #endregion Event methods
         #endregion Public
 
@@ -150,6 +257,27 @@ namespace Galdevia.ClientServices.Media
             // Keeps this object reachable until the native release returns, so the finalizer
             // cannot run shutdown while m_pD3DRenderer is in use.
             GC.KeepAlive(this);
+        }
+
+        /// <summary>
+        /// Creates the native renderer on first use. After MaxInitializeAttempts failures in a row
+        /// creation rests for InitializeRetryDelayMS before it is tried again.
+        /// </summary>
+        private unsafe bool initializeRenderer()
+        {
+            if (null != m_pD3DRenderer)
+                return true;
+            long nowMS = Stopwatch.GetTimestamp() / (Stopwatch.Frequency / 1000);
+            if (m_initializeAttempts >= MaxInitializeAttempts)
+            {
+                if (nowMS - m_stopInitializeTimestampMS < InitializeRetryDelayMS)
+                    return false;
+                m_initializeAttempts = 0;
+            }
+            m_pD3DRenderer = NativeMethods.D3D11RendererCreate();
+            if (null == m_pD3DRenderer && ++m_initializeAttempts == MaxInitializeAttempts)
+                m_stopInitializeTimestampMS = nowMS;
+            return null != m_pD3DRenderer;
         }
 
         private delegate void ProcessFrameDelegate(VideoRenderer2 state);
