@@ -18,9 +18,10 @@ namespace Galdevia.ClientServices.Media.Test
         /// Constructor - sets up the test controller
         /// </summary>
         /// <param name="renderer">The remote video renderer</param>
-        public VideoTestController(VideoRenderer2 renderer)
+        public unsafe VideoTestController(VideoRenderer2 renderer)
         {
             m_renderer = renderer;
+            m_yuvFrame = NativeMethods.CreateVideoFrame(640, 480);
         }
 
         /// <summary>
@@ -37,11 +38,16 @@ namespace Galdevia.ClientServices.Media.Test
         #region Order of Destruction Methods
 
         /// <summary>
-        /// The body is empty, so disposing the controller neither disposes the renderer passed to
-        /// the constructor nor frees m_yuvFrame.
+        /// Releases m_yuvFrame once (a renderer still holding it keeps its own reference). The
+        /// renderer passed to the constructor is not disposed.
         /// </summary>
-        protected virtual void Dispose(System.Boolean disposing)
+        protected virtual unsafe void Dispose(System.Boolean disposing)
         {
+            if (null != m_yuvFrame)
+            {
+                NativeMethods.VideoFrameRelease(m_yuvFrame);
+                m_yuvFrame = null;
+            }
         }
 
         public void Dispose()
