@@ -45,6 +45,9 @@ internal sealed unsafe partial class MediaEngine
     internal readonly CAudioConfig* AudioConfig;
     internal readonly CVideoConfig* VideoConfig;
     internal bool Running;
+    internal bool ApplicationInBackground;
+    internal string VmonAddress;
+    internal int VmonPort;
 
     private IntPtr m_logFunction;
     private IntPtr m_logContext;
@@ -148,23 +151,6 @@ internal sealed unsafe partial class MediaEngine
         m_callbackHandler = handler;
     }
 
-    /// <summary>
-    /// Queues work for the application's thread and tells the registered handler that callbacks
-    /// are pending.
-    /// </summary>
-    internal void PostApplicationCallback(Action callback)
-    {
-        lock (m_applicationCallbacks)
-        {
-            m_applicationCallbacks.Enqueue(callback);
-        }
-        ApplicationCallbackHandler* handler = m_callbackHandler;
-        if (handler != null)
-        {
-            Module1.NotifyCallbacksPending(handler, (clientsdk.media.IMediaEngine*)Native);
-        }
-    }
-
     internal void ProcessApplicationCallbacks()
     {
         while (true)
@@ -238,6 +224,35 @@ internal static unsafe partial class NativeMethods
     internal static void ProcessApplicationCallbacks(CWebRTCMediaEngine* engine)
     {
         MediaEngine.From(engine).ProcessApplicationCallbacks();
+    }
+
+    /// <summary>
+    /// The engine keeps the VMon destination it sends to and logs it.
+    /// </summary>
+    internal static void EnableVmon(galdevia.IMediaEngineInternal* engine, AttrBase* address, int port)
+    {
+        MediaEngine state = MediaEngine.From(engine);
+        state.VmonAddress = new string(Module1.GetStringChars(address), 0, (int)Module1.GetStringLength(address), System.Text.Encoding.UTF8);
+        state.VmonPort = port;
+        state.Log(LogLevel.LOG_INFO, "MediaEngine", "VMon enabled to " + state.VmonAddress + ":" + port);
+    }
+
+    internal static void DisableVmon(galdevia.IMediaEngineInternal* engine)
+    {
+        MediaEngine state = MediaEngine.From(engine);
+        state.VmonAddress = null;
+        state.VmonPort = 0;
+        state.Log(LogLevel.LOG_INFO, "MediaEngine", "VMon disabled");
+    }
+
+    internal static void ShutdownMediaEngine(galdevia.IMediaEngineInternal* engine)
+    {
+        StopMediaEngine(MediaEngine.From(engine).Native);
+    }
+
+    internal static void SetApplicationBackgroundStatus(galdevia.IMediaEngineInternal* engine, bool background)
+    {
+        MediaEngine.From(engine).ApplicationInBackground = background;
     }
 
     internal static galdevia.IAudioEngineInternal* GetAudioEngine(CWebRTCMediaEngine* engine)

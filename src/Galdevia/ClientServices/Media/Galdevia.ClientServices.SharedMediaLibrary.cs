@@ -31,11 +31,54 @@ namespace Galdevia.ClientServices.Media
         {
             m_pMediaEngine = pMediaEngine;
         }
-        private void DisposeUnmanaged() { }
-        public void enableVmon(string address, int port) { throw new NotImplementedException(); }
-        public void disableVmon() { throw new NotImplementedException(); }
-        public void shutdown() { throw new NotImplementedException(); }
-        public void setApplicationBackgroundStatus(bool backgroundStatus) { throw new NotImplementedException(); }
+
+        /// <summary>
+        /// Releases the engine pointer; the engine itself belongs to the MediaServicesInstance.
+        /// </summary>
+        private unsafe void DisposeUnmanaged()
+        {
+            m_pMediaEngine = null;
+        }
+
+        /// <summary>
+        /// Has the engine send its VMon stream to the given address and port.
+        /// </summary>
+        public unsafe void enableVmon(string address, int port)
+        {
+            AttrBase nativeAddress;
+            Module1.InitSmallString(&nativeAddress);
+            byte[] chars = System.Text.Encoding.UTF8.GetBytes(address);
+            fixed (byte* pChars = chars)
+            {
+                Module1.ccj(&nativeAddress, (sbyte*)pChars, (uint)chars.Length);
+            }
+            NativeMethods.EnableVmon(m_pMediaEngine, &nativeAddress, port);
+            Module1.ReleaseString(&nativeAddress);
+        }
+
+        /// <summary>
+        /// Stops the engine's VMon stream.
+        /// </summary>
+        public unsafe void disableVmon()
+        {
+            NativeMethods.DisableVmon(m_pMediaEngine);
+        }
+
+        /// <summary>
+        /// Stops the engine; disposing the MediaServicesInstance releases it.
+        /// </summary>
+        [Obsolete]
+        public unsafe void shutdown()
+        {
+            NativeMethods.ShutdownMediaEngine(m_pMediaEngine);
+        }
+
+        [Obsolete]
+        public unsafe void setApplicationBackgroundStatus(bool backgroundStatus)
+        {
+            NativeMethods.SetApplicationBackgroundStatus(m_pMediaEngine, backgroundStatus);
+        }
+
         /// <summary>
         /// Dispose() pattern: helper for explicit cleanup.
         /// </summary>
