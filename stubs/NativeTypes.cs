@@ -36,11 +36,11 @@ using System.Runtime.InteropServices;
     [FieldOffset(88)] public etAUTOMATIC_GAIN_CONTROL_MODE transmitAutomaticGainControlMode;
     [FieldOffset(92)] public etAUTOMATIC_GAIN_CONTROL_MODE receiveAutomaticGainControlMode;
     [FieldOffset(96)] public etOPUS_CODEC_PROFILE_MODE opusMode;
-    [FieldOffset(100)] public bool hasDscpPrecedence;
     [FieldOffset(104)] public CMediaCapabilities capabilities;
     [FieldOffset(164)] public CAutomaticGainControlConfiguration transmitAutomaticGainControl;
     [FieldOffset(180)] public CAutomaticGainControlConfiguration receiveAutomaticGainControl;
     [FieldOffset(196)] public CDSCPPrecedenceConfiguration dscpPrecedence;
+    [FieldOffset(220)] public bool hasDscpPrecedence;
     [FieldOffset(224)] public etLAYER_2_PRIORITY layer2Priority;
 }
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct CAudioDeviceListener { }

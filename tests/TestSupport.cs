@@ -1,6 +1,9 @@
 using System;
 using System.Diagnostics;
 using System.Windows.Threading;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Galdevia.ClientServices.Media.Tests
 {
