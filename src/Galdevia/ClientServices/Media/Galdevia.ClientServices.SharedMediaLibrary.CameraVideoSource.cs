@@ -517,6 +517,26 @@ namespace Galdevia.ClientServices.Media
         private int m_frameProcessingTimeTotal = 0;
 
         /// <summary>
+        /// Format of the running capture.
+        /// </summary>
+        private VideoCaptureFormat m_format = null;
+
+        /// <summary>
+        /// Share of the minimum framerate still acceptable.
+        /// </summary>
+        private const float FrameRateThresholdRatio = 0.8f;
+
+        /// <summary>
+        /// Seconds of statistics judged together.
+        /// </summary>
+        private const int StatusPeriod = 5;
+
+        /// <summary>
+        /// Bad periods in a row before the capture format is stepped down.
+        /// </summary>
+        private const int ViolationLimit = 3;
+
+        /// <summary>
         /// dispose managed
         /// </summary>
         private void DisposeManaged()
@@ -524,12 +544,232 @@ namespace Galdevia.ClientServices.Media
             DisposeUnmanaged();
         }
 
-        public CameraVideoSource() { throw new NotImplementedException(); }
-        public virtual void Start(CameraDevice camera, VideoCaptureFormat format, CameraCaptureStartDelegate startDelegate) { throw new NotImplementedException(); }
-        public virtual void Stop() { throw new NotImplementedException(); }
-        private void VirtualBackgroundLoadFileAsync(string path, VirtualBackgroundLoadFileDelegate loadDelegate) { throw new NotImplementedException(); }
-        private void ProcessHandleTimeout() { throw new NotImplementedException(); }
-        private void DisposeUnmanaged() { throw new NotImplementedException(); }
+        /// <summary>
+        /// Constructor: creates the camera source and the device listener and fills Cameras from
+        /// the cameras attached now. Events are raised on the calling thread's dispatcher.
+        /// </summary>
+        public unsafe CameraVideoSource()
+        {
+            m_dispatcher = Dispatcher.CurrentDispatcher;
+            m_pCameraSource = NativeMethods.CreateDirectShowSource();
+            m_CaptureFrameRateCallbackDelegate = HandleCapturedFrame;
+            NativeMethods.DirectShowSourceSetCaptureCallback(m_pCameraSource, Marshal.GetFunctionPointerForDelegate(m_CaptureFrameRateCallbackDelegate));
+            m_TimerCallbackDelegate = HandleTimeout;
+
+            m_cameras = new ObservableCollection<CameraDevice>();
+            m_readOnlyCameras = new ReadOnlyObservableCollection<CameraDevice>(m_cameras);
+            m_notifyCamerasUpdatedDelegate = UpdateCameras;
+            UpdateCameras();
+
+            m_OnDeviceUpdatedDelegate = OnDeviceUpdate;
+            m_pDeviceListener = Module1.InitVideoDeviceListener((CVideoDeviceListener*)Module1.AllocateNew((uint)sizeof(CVideoDeviceListener)));
+            NativeMethods.SetVideoDeviceListenerCallback(m_pDeviceListener, Marshal.GetFunctionPointerForDelegate(m_OnDeviceUpdatedDelegate));
+
+            AppDomain.CurrentDomain.ProcessExit += OnProcessExit;
+            GC.KeepAlive(this);
+        }
+
+        /// <summary>
+        /// Start: the capture starts on the dispatcher thread, which reports the result through
+        /// startDelegate.
+        /// </summary>
+        /// <param name="camera">Camera to use.</param>
+        /// <param name="format">Capture format.</param>
+        /// <param name="startDelegate">Function pointer to implementation-level callback.</param>
+        public virtual void Start(CameraDevice camera, VideoCaptureFormat format, CameraCaptureStartDelegate startDelegate)
+        {
+            StartAsyncDelegate method = StartAsync;
+            m_dispatcher.BeginInvoke(DispatcherPriority.Normal, method, camera, new object[] { format, startDelegate });
+        }
+
+        /// <summary>
+        /// Stops the capture and the framerate monitoring.
+        /// </summary>
+        public virtual unsafe void Stop()
+        {
+            lock (this)
+            {
+                m_bFrameRateMonitoringInProgress = false;
+                galdevia.CEventTimer* pTimer = m_pTimer;
+                if (pTimer != null)
+                {
+                    NativeMethods.DeleteEventTimer(pTimer);
+                    m_pTimer = null;
+                }
+                DirectShowVideoSource* pCamera = m_pCameraSource;
+                if (pCamera != null)
+                {
+                    NativeMethods.DirectShowSourceStop(pCamera);
+                }
+            }
+            GC.KeepAlive(this);
+        }
+
+        /// <summary>
+        /// Opens the camera at the format (a running capture moves to it) and starts the framerate
+        /// monitoring; runs on the dispatcher thread.
+        /// </summary>
+        private unsafe void StartAsync(CameraDevice camera, VideoCaptureFormat format, CameraCaptureStartDelegate startDelegate)
+        {
+            CameraVideoSourceResult result;
+            lock (this)
+            {
+                try
+                {
+                    result = NativeMethods.DirectShowSourceOpen(m_pCameraSource, camera.GUID, format.MaxWidth, format.MaxHeight, format.MinRate, format.MaxRate);
+                }
+                catch (Exception)
+                {
+                    result = CameraVideoSourceResult.ErrorUnknown;
+                }
+                if (result == CameraVideoSourceResult.Success)
+                {
+                    m_camera = camera;
+                    m_format = format;
+                    m_startDelegate = startDelegate;
+                    m_fFrameRateThreshold = CalculateLowFrameRateThreshold(format.MinRate, FrameRateThresholdRatio);
+                    m_violationLimitCounter = 0;
+                    ResetFrameStatistics();
+                    m_bFrameRateMonitoringInProgress = true;
+                    if (m_pTimer == null)
+                    {
+                        m_pTimer = NativeMethods.CreateEventTimer(Marshal.GetFunctionPointerForDelegate(m_TimerCallbackDelegate), 1000);
+                    }
+                }
+            }
+            GC.KeepAlive(this);
+            if (startDelegate != null)
+            {
+                startDelegate(result);
+            }
+        }
+
+        /// <summary>
+        /// Loads the virtual background file into the camera and reports Success, Processing
+        /// while the camera is not capturing, or ErrorUnknown; runs on the dispatcher thread.
+        /// </summary>
+        /// <param name="path">Path for virtual background file</param>
+        /// <param name="loadDelegate">Delegate triggered after loading</param>
+        private unsafe void VirtualBackgroundLoadFileAsync(string path, VirtualBackgroundLoadFileDelegate loadDelegate)
+        {
+            VirtualBackgroundLoadFileResult result = VirtualBackgroundLoadFileResult.ErrorUnknown;
+            lock (this)
+            {
+                DirectShowVideoSource* pCamera = m_pCameraSource;
+                if (pCamera != null && NativeMethods.DirectShowSourceLoadBackground(pCamera, path))
+                {
+                    result = Module1.DirectShowSourceIsRunning(pCamera) ? VirtualBackgroundLoadFileResult.Success : VirtualBackgroundLoadFileResult.Processing;
+                }
+            }
+            GC.KeepAlive(this);
+            if (loadDelegate != null)
+            {
+                loadDelegate(result);
+            }
+        }
+
+        /// <summary>
+        /// Handles Timeout: once a second adds the last second's framerate and average processing
+        /// and blurring times; every StatusPeriod seconds judges them, and after ViolationLimit
+        /// bad periods in a row restarts the capture one format lower (1080p or bigger than 720p
+        /// to 720p, 720p to 480p, 480p to 360p).
+        /// </summary>
+        private void ProcessHandleTimeout()
+        {
+            if (!m_bFrameRateMonitoringInProgress)
+            {
+                return;
+            }
+            int frames = Math.Max(m_frameCount, 1);
+            m_fpsTotal += m_frameCount;
+            m_frameProcessingTimeTotal += m_frameProcessingTime / frames;
+            m_frameBlurringTimeTotal += m_frameBlurringTime / frames;
+            m_frameCount = m_frameProcessingTime = m_frameBlurringTime = 0;
+            if (++m_statusCounter < StatusPeriod)
+            {
+                return;
+            }
+
+            // A frame must be processed, and blurred, within one frame time at the maximum rate.
+            int frameTimeMs = 1000 / m_format.MaxRate;
+            int blurringTime = m_frameBlurringTimeTotal / m_statusCounter;
+            CaptureStatus status = new CaptureStatus(
+                (float)m_fpsTotal / m_statusCounter >= m_fFrameRateThreshold,
+                ValueIsWithinLimits(m_frameProcessingTimeTotal / m_statusCounter, 0, frameTimeMs),
+                ValueIsWithinLimits(blurringTime, 0, frameTimeMs) ? null : (System.Enum)VirtualBackgroundPerformance.Slow);
+            ResetFrameStatistics();
+            if (status.IsFrameRateAcceptable() && status.IsProcessingTimeAcceptable() && status.IsVirtualBackgroundPerformanceAcceptable())
+            {
+                m_violationLimitCounter = 0;
+                return;
+            }
+            if (++m_violationLimitCounter < ViolationLimit)
+            {
+                return;
+            }
+
+            int width = m_format.MaxWidth;
+            int height = m_format.MaxHeight;
+            VideoCaptureFormat format = null;
+            if (Is1080pVideoFormat(width, height) || IsBiggerThan720pVideoFormat(width, height))
+            {
+                format = GetDefault720pFormat();
+            }
+            else if (Is720pVideoFormat(width, height))
+            {
+                format = GetDefault480pFormat();
+            }
+            else if (Is480pVideoFormat(width, height))
+            {
+                format = GetDefault360pFormat();
+            }
+            if (format != null)
+            {
+                StartAsync(m_camera, format, m_startDelegate);
+            }
+        }
+
+        /// <summary>
+        /// Brings Cameras in line with the cameras attached now, keeping the entries of cameras
+        /// still attached.
+        /// </summary>
+        private void UpdateCameras()
+        {
+            CameraDevice[] cameras = NativeMethods.CaptureDevices().Select(c => new CameraDevice(c.Name, c.Id)).ToArray();
+            foreach (CameraDevice camera in m_cameras.Where(c => !cameras.Contains(c)).ToList())
+            {
+                m_cameras.Remove(camera);
+            }
+            foreach (CameraDevice camera in cameras.Where(c => !m_cameras.Contains(c)))
+            {
+                m_cameras.Add(camera);
+            }
+        }
+
+        /// <summary>
+        /// Stops the capture and frees the camera source and the device listener.
+        /// </summary>
+        private unsafe void DisposeUnmanaged()
+        {
+            AppDomain.CurrentDomain.ProcessExit -= OnProcessExit;
+            Stop();
+            lock (this)
+            {
+                CVideoDeviceListener* pListener = m_pDeviceListener;
+                if (pListener != null && Module1.IsVideoDeviceListenerValid(*(uint*)pListener))
+                {
+                    Module1.DeleteDeviceListener(pListener, 1);
+                }
+                m_pDeviceListener = null;
+                DirectShowVideoSource* pCamera = m_pCameraSource;
+                if (pCamera != null)
+                {
+                    NativeMethods.DeleteDirectShowSource(pCamera);
+                    m_pCameraSource = null;
+                }
+            }
+            GC.KeepAlive(this);
+        }
 
         /// <summary>
         /// Start
