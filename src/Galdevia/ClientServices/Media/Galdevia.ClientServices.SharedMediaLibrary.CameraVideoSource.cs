@@ -548,10 +548,17 @@ namespace Galdevia.ClientServices.Media
         /// Constructor: creates the camera source and the device listener and fills Cameras from
         /// the cameras attached now. Events are raised on the calling thread's dispatcher.
         /// </summary>
-        public unsafe CameraVideoSource()
+        public unsafe CameraVideoSource() : this(NativeMethods.CreateDirectShowSource())
+        {
+        }
+
+        /// <summary>
+        /// The camera source's frames are this video source's frames.
+        /// </summary>
+        private unsafe CameraVideoSource(DirectShowVideoSource* pCamera) : base(NativeMethods.DirectShowSourceVideoSource(pCamera))
         {
             m_dispatcher = Dispatcher.CurrentDispatcher;
-            m_pCameraSource = NativeMethods.CreateDirectShowSource();
+            m_pCameraSource = pCamera;
             m_CaptureFrameRateCallbackDelegate = HandleCapturedFrame;
             NativeMethods.DirectShowSourceSetCaptureCallback(m_pCameraSource, Marshal.GetFunctionPointerForDelegate(m_CaptureFrameRateCallbackDelegate));
             m_TimerCallbackDelegate = HandleTimeout;
@@ -566,7 +573,6 @@ namespace Galdevia.ClientServices.Media
             NativeMethods.SetVideoDeviceListenerCallback(m_pDeviceListener, Marshal.GetFunctionPointerForDelegate(m_OnDeviceUpdatedDelegate));
 
             AppDomain.CurrentDomain.ProcessExit += OnProcessExit;
-            GC.KeepAlive(this);
         }
 
         /// <summary>
@@ -580,6 +586,18 @@ namespace Galdevia.ClientServices.Media
         {
             StartAsyncDelegate method = StartAsync;
             m_dispatcher.BeginInvoke(DispatcherPriority.Normal, method, camera, new object[] { format, startDelegate });
+        }
+
+        /// <summary>
+        /// Sets the sink that receives the camera's frames; fails once the camera source is freed,
+        /// which detached the sink.
+        /// </summary>
+        public override unsafe bool setVideoSink(VideoSink pVideoSink)
+        {
+            lock (this)
+            {
+                return m_pCameraSource != null && base.setVideoSink(pVideoSink);
+            }
         }
 
         /// <summary>
@@ -692,11 +710,10 @@ namespace Galdevia.ClientServices.Media
 
             // A frame must be processed, and blurred, within one frame time at the maximum rate.
             int frameTimeMs = 1000 / m_format.MaxRate;
-            int blurringTime = m_frameBlurringTimeTotal / m_statusCounter;
             CaptureStatus status = new CaptureStatus(
                 (float)m_fpsTotal / m_statusCounter >= m_fFrameRateThreshold,
                 ValueIsWithinLimits(m_frameProcessingTimeTotal / m_statusCounter, 0, frameTimeMs),
-                ValueIsWithinLimits(blurringTime, 0, frameTimeMs) ? null : (System.Enum)VirtualBackgroundPerformance.Slow);
+                ValueIsWithinLimits(m_frameBlurringTimeTotal / m_statusCounter, 0, frameTimeMs) ? null : (System.Enum)VirtualBackgroundPerformance.Slow);
             ResetFrameStatistics();
             if (status.IsFrameRateAcceptable() && status.IsProcessingTimeAcceptable() && status.IsVirtualBackgroundPerformanceAcceptable())
             {
