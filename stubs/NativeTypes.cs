@@ -43,7 +43,11 @@ using System.Runtime.InteropServices;
     [FieldOffset(196)] public CDSCPPrecedenceConfiguration dscpPrecedence;
     [FieldOffset(224)] public etLAYER_2_PRIORITY layer2Priority;
 }
-[StructLayout(LayoutKind.Explicit, Size = 4)] public struct CAudioDeviceListener { }
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct CAudioDeviceListener
+{
+    /// <summary>The library's device-updated function.</summary>
+    [FieldOffset(4)] public System.IntPtr onDeviceUpdated;
+}
 [StructLayout(LayoutKind.Explicit, Size = 60)] public struct CAudioFormat { }
 [StructLayout(LayoutKind.Explicit, Size = 12)] public struct CAudioMuteListenerProxy { }
 [StructLayout(LayoutKind.Explicit, Size = 16)] public struct CAutomaticGainControlConfiguration
@@ -292,8 +296,26 @@ namespace webrtc.videocapturemodule
 }
 namespace webrtc
 {
-    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct CSpeakerDevice { }
-    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct CMicrophoneDevice { }
+    [StructLayout(LayoutKind.Explicit, Size = 60)] public struct CSpeakerDevice
+    {
+        [FieldOffset(4)] public AttrBase name;
+        [FieldOffset(28)] public AttrBase guid;
+        [FieldOffset(52)] public bool builtIn;
+        [FieldOffset(53)] public bool defaultConsole;
+        [FieldOffset(54)] public bool defaultCommunications;
+        [FieldOffset(55)] public bool defaultMultimedia;
+        [FieldOffset(56)] public int index;
+    }
+    [StructLayout(LayoutKind.Explicit, Size = 60)] public struct CMicrophoneDevice
+    {
+        [FieldOffset(4)] public AttrBase name;
+        [FieldOffset(28)] public AttrBase guid;
+        [FieldOffset(52)] public bool builtIn;
+        [FieldOffset(53)] public bool defaultConsole;
+        [FieldOffset(54)] public bool defaultCommunications;
+        [FieldOffset(55)] public bool defaultMultimedia;
+        [FieldOffset(56)] public int index;
+    }
 }
 namespace Galdevia.ClientServices.Media
 {
