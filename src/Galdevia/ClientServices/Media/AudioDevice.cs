@@ -125,6 +125,31 @@ namespace Galdevia.ClientServices.Media
          builtIn = false;
       }
       /// <summary>
+      /// Creates a device as the engine reports it
+      /// </summary>
+      /// <param name="name">The device's name</param>
+      /// <param name="guid">The device's GUID</param>
+      /// <param name="isBuiltIn">True for a built-in device</param>
+      /// <param name="isDefaultConsole">True when it is the default console device</param>
+      /// <param name="isDefaultCommunications">True when it is the default communications device</param>
+      /// <param name="isDefaultMultimedia">True when it is the default multimedia device</param>
+      internal AudioDevice(string name, string guid, bool isBuiltIn, bool isDefaultConsole, bool isDefaultCommunications, bool isDefaultMultimedia)
+      {
+         deviceName = name;
+         deviceGUID = guid;
+         builtIn = isBuiltIn;
+         defaultConsole = isDefaultConsole;
+         defaultCommunications = isDefaultCommunications;
+         defaultMultimedia = isDefaultMultimedia;
+      }
+      /// <summary>
+      /// Reads an engine string (UTF-8 characters in a std::string)
+      /// </summary>
+      internal static unsafe string FromEngineString(AttrBase* value)
+      {
+         return new string(Module1.GetStringChars(value), 0, (int)Module1.GetStringLength(value), System.Text.Encoding.UTF8);
+      }
+      /// <summary>
       /// Gets a boolean value whether the current device is the default device for the specified device role.
       /// </summary>
       /// <param name="role">The device's role: undefined, console, communications, multimedia.</param>

@@ -15,6 +15,17 @@ namespace Galdevia.ClientServices.Media
       uint m_nEngineDeviceIndex;
 
       /// <summary>
+      /// Creates a microphone from the engine's device object: name, GUID, built-in flag, default roles
+      /// and the engine's index of the device
+      /// </summary>
+      internal unsafe MicrophoneDevice(webrtc.CMicrophoneDevice* pDevice)
+         : base(FromEngineString(&pDevice->name), FromEngineString(&pDevice->guid), pDevice->builtIn,
+               pDevice->defaultConsole, pDevice->defaultCommunications, pDevice->defaultMultimedia)
+      {
+         m_nEngineDeviceIndex = (uint)pDevice->index;
+      }
+
+      /// <summary>
       /// Both release hooks have empty bodies, so disposing a microphone releases nothing beyond
       /// what the base class does.
       /// </summary>

@@ -11,6 +11,17 @@ namespace Galdevia.ClientServices.Media
       uint m_nEngineDeviceIndex;
 
       /// <summary>
+      /// Creates a speaker from the engine's device object: name, GUID, built-in flag, default roles
+      /// and the engine's index of the device
+      /// </summary>
+      internal unsafe SpeakerDevice(webrtc.CSpeakerDevice* pDevice)
+         : base(FromEngineString(&pDevice->name), FromEngineString(&pDevice->guid), pDevice->builtIn,
+               pDevice->defaultConsole, pDevice->defaultCommunications, pDevice->defaultMultimedia)
+      {
+         m_nEngineDeviceIndex = (uint)pDevice->index;
+      }
+
+      /// <summary>
       /// Both release hooks have empty bodies, so disposing a speaker releases nothing beyond the
       /// base class.
       /// </summary>
