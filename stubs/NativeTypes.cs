@@ -13,9 +13,9 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct ByteAllocator { }
 [StructLayout(LayoutKind.Explicit, Size = 16)] public struct ByteStringStorage { }
 [StructLayout(LayoutKind.Explicit, Size = 16)] public struct ByteVector { }
-[StructLayout(LayoutKind.Explicit, Size = 4)] public struct ByteVectorConstIterator { }
+[StructLayout(LayoutKind.Explicit, Size = 8)] public struct ByteVectorConstIterator { }
 [StructLayout(LayoutKind.Explicit, Size = 16)] public struct ByteVectorData { }
-[StructLayout(LayoutKind.Explicit, Size = 4)] public struct ByteVectorIterator { }
+[StructLayout(LayoutKind.Explicit, Size = 8)] public struct ByteVectorIterator { }
 [StructLayout(LayoutKind.Explicit, Size = 228)] public struct CAudioConfig
 {
     [FieldOffset(4)] public AttrBase toneFilePath;
@@ -133,7 +133,7 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct IVideoEngine { }
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct IntCopyTag { }
 [StructLayout(LayoutKind.Explicit, Size = 12)] public struct IntVector { }
-[StructLayout(LayoutKind.Explicit, Size = 4)] public struct KeyBuffer { }
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct KeyBuffer { }
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct KeyInfoCopyTag { }
 [StructLayout(LayoutKind.Explicit, Size = 112)] public struct ListenerRegistry { }
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct ManagedBlock { }
@@ -164,21 +164,21 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct YyAllocator { }
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct _Value_init_tag { }
 [StructLayout(LayoutKind.Explicit, Size = 8)] public struct __MIDL___MIDL_itf_mmdeviceapi_0000_0000_0002 { }
-[StructLayout(LayoutKind.Explicit, Size = 4)] public struct _variant_t { }
-[StructLayout(LayoutKind.Explicit, Size = 4)] public struct tagVARIANT { }
+[StructLayout(LayoutKind.Explicit, Size = 16)] public struct _variant_t { }
+[StructLayout(LayoutKind.Explicit, Size = 16)] public struct tagVARIANT { }
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct hk { }
 [StructLayout(LayoutKind.Explicit, Size = 68)] public struct hw { }
 [StructLayout(LayoutKind.Explicit, Size = 16)] public struct hx { }
-[StructLayout(LayoutKind.Explicit, Size = 4)] public struct iq { }
+[StructLayout(LayoutKind.Explicit, Size = 56)] public struct iq { }
 [StructLayout(LayoutKind.Explicit, Size = 8)] public struct nn { }
 [StructLayout(LayoutKind.Explicit, Size = 8)] public struct no { }
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct pw { }
 [StructLayout(LayoutKind.Explicit, Size = 8)] public struct rc { }
 [StructLayout(LayoutKind.Explicit, Size = 8)] public struct rd { }
-[StructLayout(LayoutKind.Explicit, Size = 12)] public struct re { }
-[StructLayout(LayoutKind.Explicit, Size = 12)] public struct rf { }
-[StructLayout(LayoutKind.Explicit, Size = 12)] public struct rg { }
-[StructLayout(LayoutKind.Explicit, Size = 12)] public struct rh { }
+[StructLayout(LayoutKind.Explicit, Size = 8)] public struct re { }
+[StructLayout(LayoutKind.Explicit, Size = 8)] public struct rf { }
+[StructLayout(LayoutKind.Explicit, Size = 8)] public struct rg { }
+[StructLayout(LayoutKind.Explicit, Size = 8)] public struct rh { }
 [StructLayout(LayoutKind.Explicit, Size = 12)] public struct ri { }
 [StructLayout(LayoutKind.Explicit, Size = 8)] public struct rj { }
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct rk { }
@@ -230,7 +230,7 @@ namespace std
     [StructLayout(LayoutKind.Explicit, Size = 4)] public struct ds { }
     [StructLayout(LayoutKind.Explicit, Size = 4)] public struct _Fake_proxy_ptr_impl { }
     [StructLayout(LayoutKind.Explicit, Size = 4)] public struct nz { }
-    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct nt { }
+    [StructLayout(LayoutKind.Explicit, Size = 12)] public struct nt { }
     [StructLayout(LayoutKind.Explicit, Size = 4)] public struct hp { }
     [StructLayout(LayoutKind.Explicit, Size = 4)] public struct hi { }
     [StructLayout(LayoutKind.Explicit, Size = 4)] public struct go { }

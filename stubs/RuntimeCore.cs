@@ -142,12 +142,18 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>
-    /// std::vector&lt;int&gt; storage release: the vector ends empty, with no storage.
+    /// Frees a vector's storage (first at 0, end of storage at 8); it ends empty, with no storage.
     /// </summary>
+    private static void FreeVector(void* vector)
+    {
+        int* words = (int*)vector;
+        DeallocateBytes((void*)words[0], (uint)(words[2] - words[0]));
+        words[0] = words[1] = words[2] = 0;
+    }
+
     internal static void cgo(IntVector* vector)
     {
-        DeallocateBytes((void*)*(int*)vector, (uint)(*(int*)((byte*)vector + 8) - *(int*)vector));
-        InitIntVector(vector);
+        FreeVector(vector);
     }
 
     internal static CPayloadTypeCodecPair* che(PayloadPairCopyTag* allocator, uint count)
@@ -195,13 +201,9 @@ internal static unsafe partial class Module1
         *(int*)((byte*)vector + 4) = *(int*)vector;
     }
 
-    /// <summary>
-    /// std::vector of pairs: storage release; the vector ends empty, with no storage.
-    /// </summary>
     internal static void cgg(CodecMappingList* vector)
     {
-        DeallocateBytes((void*)*(int*)vector, (uint)(*(int*)((byte*)vector + 8) - *(int*)vector));
-        InitVector(vector);
+        FreeVector(vector);
     }
 
     /// <summary>
@@ -234,8 +236,7 @@ internal static unsafe partial class Module1
     internal static void cxb(PlaybackDeviceList* list)
     {
         ReleaseSpeakerEntryRange(list, (re*)*(int*)list, (re*)*(int*)((byte*)list + 4));
-        DeallocateBytes((void*)*(int*)list, (uint)(*(int*)((byte*)list + 8) - *(int*)list));
-        InitSpeakerEntries(list);
+        FreeVector(list);
     }
 
     /// <summary>
@@ -244,8 +245,7 @@ internal static unsafe partial class Module1
     internal static void cxd(MicrophoneDeviceList* list)
     {
         ReleaseMicrophoneEntryRange(list, (rg*)*(int*)list, (rg*)*(int*)((byte*)list + 4));
-        DeallocateBytes((void*)*(int*)list, (uint)(*(int*)((byte*)list + 8) - *(int*)list));
-        InitMicrophoneEntries(list);
+        FreeVector(list);
     }
 
     internal static int RefCountGet(galdevia.CRefCount* refCount)
