@@ -77,6 +77,8 @@ namespace Galdevia.ClientServices.Media.Tests
             first.maxPortRange = 2048;
             Assert.False(first.Equals(second));
             Assert.False(second.Equals(new VoIPConfigurationAudio()));
+            Assert.False(new VoIPConfigurationVideo { videoCodecVendor = VideoCodecVendor.Vanguard }.Equals(new VoIPConfigurationVideo()));
+            Assert.False(new VoIPConfigurationVideo { h264HighProfileEnabled = false }.Equals(new VoIPConfigurationVideo()));
         }
 
         [Fact]

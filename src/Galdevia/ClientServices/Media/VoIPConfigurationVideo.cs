@@ -346,6 +346,8 @@ namespace Galdevia.ClientServices.Media
                     _retransmissionEnabled == rhs._retransmissionEnabled &&
                     _enableMultipleVideoStreamSupport == rhs._enableMultipleVideoStreamSupport &&
                     _layer2Priority == rhs._layer2Priority &&
+                    _videoCodecVendor == rhs._videoCodecVendor &&
+                    _h264HighProfileEnabled == rhs._h264HighProfileEnabled &&
                     _automaticDscpConfigurationEnabled == rhs._automaticDscpConfigurationEnabled &&
                     (_dscpConfig == null ? rhs._dscpConfig == null : _dscpConfig.Equals(rhs._dscpConfig));
         }
