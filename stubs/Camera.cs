@@ -123,9 +123,9 @@ internal sealed unsafe class CaptureSource
     }
 
     /// <summary>
-    /// Opens the camera with this id at the format of this size; it captures at the camera's rate
-    /// for that format, at most maxRate, which must reach minRate and 1. A failure leaves a running
-    /// capture as it was.
+    /// Opens the camera with this id at the largest of its formats that fits within width x height
+    /// and whose rate, at most maxRate, reaches minRate and 1; it captures at that rate and size.
+    /// A failure leaves a running capture as it was.
     /// </summary>
     internal CameraVideoSourceResult Open(string id, int width, int height, int minRate, int maxRate)
     {
@@ -144,14 +144,15 @@ internal sealed unsafe class CaptureSource
             {
                 return CameraVideoSourceResult.ErrorCameraInUse;
             }
-            int? rate = camera.Formats.Where(f => f.Width == width && f.Height == height).Select(f => (int?)Math.Min(f.MaxRate, maxRate)).Max();
-            if (!(rate >= Math.Max(minRate, 1)))
+            var fits = camera.Formats.Where(f => f.Width <= width && f.Height <= height && Math.Min(f.MaxRate, maxRate) >= Math.Max(minRate, 1)).ToArray();
+            if (fits.Length == 0)
             {
                 return CameraVideoSourceResult.ErrorFormatNotFound;
             }
+            var format = fits.OrderByDescending(f => f.Width * f.Height).ThenByDescending(f => f.MaxRate).First();
             Close();
             m_camera = camera;
-            m_thread = new Thread(() => Capture(camera, (uint)width, (uint)height, rate.Value)) { IsBackground = true };
+            m_thread = new Thread(() => Capture(camera, (uint)format.Width, (uint)format.Height, Math.Min(format.MaxRate, maxRate))) { IsBackground = true };
             m_thread.Start();
         }
         return CameraVideoSourceResult.Success;

@@ -25,10 +25,18 @@ namespace Galdevia.ClientServices.Media.Tests
             return source.Cameras.FirstOrDefault(camera => camera.GUID == id);
         }
 
+        // A null format starts the camera the plain way, without a format.
         private static CameraVideoSourceResult Start(CameraVideoSource source, CameraDevice camera, VideoCaptureFormat format)
         {
             CameraVideoSourceResult? result = null;
-            source.Start(camera, format, r => result = r);
+            if (format == null)
+            {
+                source.Start(camera, r => result = r);
+            }
+            else
+            {
+                source.Start(camera, format, r => result = r);
+            }
             Assert.True(TestSupport.PumpUntil(() => result != null));
             return result.Value;
         }
@@ -55,7 +63,7 @@ namespace Galdevia.ClientServices.Media.Tests
         [Fact]
         public void StartOnAListedCameraSendsFramesToTheSinkAndStopFreesIt()
         {
-            MediaHost.PlugCamera("Desk camera", "cam-start", (640, 480, 15));
+            MediaHost.PlugCamera("HD camera", "cam-start", (1280, 720, 15));
             try
             {
                 using (var source = new CameraVideoSource())
@@ -64,17 +72,17 @@ namespace Galdevia.ClientServices.Media.Tests
                     CameraDevice camera = Listed(source, "cam-start");
                     var sink = new CountingSink();
                     Assert.True(source.setVideoSink(sink));
-                    Assert.Equal(CameraVideoSourceResult.Success, Start(source, camera, Vga));
+                    Assert.Equal(CameraVideoSourceResult.Success, Start(source, camera, null));
                     Assert.True(TestSupport.PumpUntil(() => sink.Count >= 2));
-                    Assert.Equal((640u, 480u), sink.Size);
-                    Assert.Equal(CameraVideoSourceResult.ErrorCameraInUse, Start(other, camera, Vga));
+                    Assert.Equal((1280u, 720u), sink.Size);
+                    Assert.Equal(CameraVideoSourceResult.ErrorCameraInUse, Start(other, camera, null));
 
                     // No frame follows Stop, and the camera is free for another source.
                     source.Stop();
                     int count = sink.Count;
                     Thread.Sleep(200);
                     Assert.Equal(count, sink.Count);
-                    Assert.Equal(CameraVideoSourceResult.Success, Start(other, camera, Vga));
+                    Assert.Equal(CameraVideoSourceResult.Success, Start(other, camera, null));
                 }
             }
             finally
@@ -93,7 +101,7 @@ namespace Galdevia.ClientServices.Media.Tests
                 {
                     CameraDevice camera = Listed(source, "cam-errors");
                     Assert.Equal(CameraVideoSourceResult.ErrorCameraNotFound, Start(source, new CameraDevice("Gone", "cam-gone"), Vga));
-                    Assert.Equal(CameraVideoSourceResult.ErrorFormatNotFound, Start(source, camera, new VideoCaptureFormat(1280, 720, 15, 30)));
+                    Assert.Equal(CameraVideoSourceResult.ErrorFormatNotFound, Start(source, camera, new VideoCaptureFormat(320, 240, 15, 30)));
                     Assert.Equal(CameraVideoSourceResult.ErrorUnknown, Start(source, null, Vga));
                 }
             }
