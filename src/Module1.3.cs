@@ -331,12 +331,12 @@ internal partial class Module1
 
 	internal static unsafe int AddRefLevelListener(CLevelListenerProxy* e)
 	{
-		return RefCountDecrement((galdevia.CRefCount*)e);
+		return RefCountIncrement((galdevia.CRefCount*)e);
 	}
 
 	internal static unsafe int ReleaseLevelListener(CLevelListenerProxy* e)
 	{
-		return RefCountGet((galdevia.CRefCount*)e);
+		return RefCountDecrement((galdevia.CRefCount*)e);
 	}
 
 	internal static unsafe void NotifyLevelChanged(CLevelListenerProxy* e, int level)
@@ -353,12 +353,12 @@ internal partial class Module1
 
 	internal static unsafe int AddRefMuteListener(CAudioMuteListenerProxy* e)
 	{
-		return RefCountDecrement((galdevia.CRefCount*)e);
+		return RefCountIncrement((galdevia.CRefCount*)e);
 	}
 
 	internal static unsafe int ReleaseMuteListener(CAudioMuteListenerProxy* e)
 	{
-		return RefCountGet((galdevia.CRefCount*)e);
+		return RefCountDecrement((galdevia.CRefCount*)e);
 	}
 
 	internal static unsafe void NotifyMuteChanged(CAudioMuteListenerProxy* e, galdevia.AudioMuteDeviceType nativeDeviceType, bool muted)

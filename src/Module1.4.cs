@@ -204,7 +204,7 @@ internal partial class Module1
 		return e;
 	}
 
-	internal static unsafe uint GetStringCapacity(AttrBase* e) => *(uint*)((byte*)e + 16);
+	internal static unsafe uint GetStringCapacity(AttrBase* e) => *(uint*)((byte*)e + 20);
 
 	internal static unsafe void NotifyVideoInactive(CVideoChannelListenerImpl* e, int nChannelId)
 	{
@@ -559,12 +559,21 @@ internal partial class Module1
 
 	internal static unsafe int AddFrameReference(AbstractYUVFrame* e)
 	{
-		return RefCountDecrement((galdevia.CRefCount*)((byte*)e + 4));
+		return RefCountIncrement((galdevia.CRefCount*)((byte*)e + 4));
 	}
 
+	/// <summary>
+	/// The last reference destroys the frame and frees it.
+	/// </summary>
 	internal static unsafe int ReleaseFrameReference(AbstractYUVFrame* e)
 	{
-		return RefCountGet((galdevia.CRefCount*)((byte*)e + 4));
+		int count = RefCountDecrement((galdevia.CRefCount*)((byte*)e + 4));
+		if (count == 0)
+		{
+			YuvFrameRelease(e);
+			FreeBlock(e);
+		}
+		return count;
 	}
 
 	internal static unsafe ulong GetFrameZeroValue(AbstractYUVFrame* e) => 0;

@@ -763,13 +763,13 @@ using System;
         internal static unsafe int AddRefListener(Galdevia.ClientServices.Media.CAudioFilePlayerListenerProxy* @_This)
         {
             var @refCount = (galdevia.CRefCount*)((nint)@_This);
-            return RefCountDecrement(@refCount);
+            return RefCountIncrement(@refCount);
         }
 
         internal static unsafe int ReleaseListener(Galdevia.ClientServices.Media.CAudioFilePlayerListenerProxy* @_This)
         {
             var @refCount = (galdevia.CRefCount*)((nint)@_This);
-            return RefCountGet(@refCount);
+            return RefCountDecrement(@refCount);
         }
 
         /// <summary>

@@ -27,6 +27,12 @@ namespace Galdevia.ClientServices.Media
 
         internal static readonly List<Camera> s_cameras = new List<Camera>();
 
+        /// <summary>
+        /// Whether the machine can replace or blur a camera's background; the stand-in does it in
+        /// software, so it can unless this is turned off.
+        /// </summary>
+        public static bool VirtualBackgroundSupported { get; set; } = true;
+
         // The library's video device listeners and the device-updated callback each holds.
         internal static readonly Dictionary<IntPtr, IntPtr> s_videoDeviceListeners = new Dictionary<IntPtr, IntPtr>();
 
@@ -231,11 +237,16 @@ internal sealed unsafe class CaptureSource
 internal static unsafe partial class Module1
 {
     /// <summary>
-    /// Virtual background is supported while the source captures.
+    /// Whether the source captures.
     /// </summary>
     internal static bool DirectShowSourceIsRunning(DirectShowVideoSource* source)
     {
         return CaptureSource.From(source).Running;
+    }
+
+    internal static bool DirectShowSourceIsVirtualBackgroundSupported(DirectShowVideoSource* source)
+    {
+        return MediaHost.VirtualBackgroundSupported;
     }
 
     internal static bool DirectShowSourceSetVirtualBackground(DirectShowVideoSource* source, etVirtualBackgroundMode mode)
@@ -252,7 +263,7 @@ internal static unsafe partial class Module1
     /// <summary>
     /// Sets the virtual background blur size; a negative size is refused.
     /// </summary>
-    internal static bool DirectShowSourceStart(DirectShowVideoSource* source, int size)
+    internal static bool DirectShowSourceSetBlurSize(DirectShowVideoSource* source, int size)
     {
         if (size < 0)
         {
@@ -265,7 +276,7 @@ internal static unsafe partial class Module1
     /// <summary>
     /// The virtual background blur size.
     /// </summary>
-    internal static int DirectShowSourceGetState(DirectShowVideoSource* source)
+    internal static int DirectShowSourceGetBlurSize(DirectShowVideoSource* source)
     {
         return CaptureSource.From(source).BlurSize;
     }

@@ -248,9 +248,9 @@ internal static unsafe partial class Module1
         FreeVector(list);
     }
 
-    internal static int RefCountGet(galdevia.CRefCount* refCount)
+    internal static int RefCountIncrement(galdevia.CRefCount* refCount)
     {
-        return *(int*)refCount;
+        return System.Threading.Interlocked.Increment(ref *(int*)refCount);
     }
 
     internal static int RefCountDecrement(galdevia.CRefCount* refCount)

@@ -104,7 +104,7 @@ internal static unsafe partial class NativeMethods
 
     internal static void VideoFrameAddRef(IVideoFrame* frame)
     {
-        System.Threading.Interlocked.Increment(ref ((YUV420Prog*)frame)->referenceCount);
+        Module1.AddFrameReference((AbstractYUVFrame*)frame);
     }
 
     /// <summary>
@@ -112,11 +112,7 @@ internal static unsafe partial class NativeMethods
     /// </summary>
     internal static void VideoFrameRelease(IVideoFrame* frame)
     {
-        if (Module1.RefCountDecrement((galdevia.CRefCount*)((byte*)frame + 4)) == 0)
-        {
-            Module1.DestroyYuv420Frame((YUV420Prog*)frame);
-            Module1.FreeBlock(frame);
-        }
+        Module1.ReleaseFrameReference((AbstractYUVFrame*)frame);
     }
 
     internal static uint VideoFrameWidth(IVideoFrame* frame, uint plane)

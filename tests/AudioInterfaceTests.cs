@@ -52,6 +52,8 @@ namespace Galdevia.ClientServices.Media.Tests
                     Assert.True(internalMicrophone.isBuiltIn && internalMicrophone.isDefaultConsoleDevice && internalMicrophone.isDefaultCommunicationsDevice);
                     Assert.False(internalMicrophone.isDefaultMultimediaDevice || headsetMicrophone.isBuiltIn || headsetMicrophone.isDefaultCommunicationsDevice);
                     Assert.True(speakers.isDefaultMultimediaDevice);
+                    Assert.True(internalMicrophone.HasSameRoles(internalMicrophone));
+                    Assert.False(internalMicrophone.HasSameRoles(headsetMicrophone));
 
                     // The engine starts on the default communications microphone; nothing was requested yet.
                     Assert.Equal(internalMicrophone, audio.getActiveMicrophone());

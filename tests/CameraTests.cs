@@ -119,9 +119,8 @@ namespace Galdevia.ClientServices.Media.Tests
             {
                 using (var source = new CameraVideoSource())
                 {
-                    Assert.False(source.IsVirtualBackgroundSupported());
-                    Assert.Equal(CameraVideoSourceResult.Success, Start(source, Listed(source, "cam-vb"), Vga));
                     Assert.True(source.IsVirtualBackgroundSupported());
+                    Assert.Equal(CameraVideoSourceResult.Success, Start(source, Listed(source, "cam-vb"), Vga));
                     Assert.True(source.SetVirtualBackgroundMode(VirtualBackgroundMode.Blur));
                     Assert.Equal(VirtualBackgroundMode.Blur, source.GetVirtualBackgroundMode());
                     Assert.True(source.SetVirtualBackgroundBlurSize(7));
@@ -130,6 +129,7 @@ namespace Galdevia.ClientServices.Media.Tests
                     Assert.Equal(7, source.GetVirtualBackgroundBlurSize());
                     Assert.True(source.SetVirtualBackgroundMode(VirtualBackgroundMode.Off));
                     Assert.Equal(VirtualBackgroundMode.Off, source.GetVirtualBackgroundMode());
+                    Assert.Null(new CaptureStatus(true, true, null).GetVirtualBackgroundPerformance());
                 }
             }
             finally

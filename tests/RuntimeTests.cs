@@ -25,6 +25,7 @@ namespace Galdevia.ClientServices.Media.Tests
                 Assert.True(Module1.GetStringChars(str) == heap);
                 Assert.Equal("456", new string(heap));
                 Assert.Equal(3u, Module1.GetStringLength(str));
+                Assert.Equal(31u, Module1.GetStringCapacity(str));
             }
             Module1.ReleaseString(str);
             Assert.True(Module1.GetStringChars(str) == (sbyte*)str);
@@ -43,6 +44,18 @@ namespace Galdevia.ClientServices.Media.Tests
             Assert.True(Module1.AllocateOrNull(777777) == block);
             Module1.DeallocateBytes(block, 777777);
             Assert.True(Module1.AllocateOrNull(0) == null);
+        }
+
+        [Fact]
+        public void FrameReferencesCountUpAndDownAndTheLastReleaseFreesTheFrame()
+        {
+            var frame = (AbstractYUVFrame*)NativeMethods.CreateVideoFrame(2, 2);
+            Assert.Equal(2, Module1.AddFrameReference(frame));
+            Assert.Equal(1, Module1.ReleaseFrameReference(frame));
+            Assert.Equal(0, Module1.ReleaseFrameReference(frame));
+            clientsdk.media.IVideoFrame* next = NativeMethods.CreateVideoFrame(2, 2);
+            Assert.True(next == frame);
+            NativeMethods.VideoFrameRelease(next);
         }
 
         [Fact]

@@ -108,11 +108,9 @@ namespace Galdevia.ClientServices.Media
       /// <returns>Returns true if the current device has the same roles as the device parameter</returns>
       internal bool HasSameRoles(AudioDevice device)
       {
-         // This is true only when both devices are default for all three roles at once. Two
-         // devices that are default for no role at all give false.
-         return (isDefaultForRole(Role.Console) && device.isDefaultForRole(Role.Console)) &&
-               (isDefaultForRole(Role.Communications) && device.isDefaultForRole(Role.Communications)) &&
-               (isDefaultForRole(Role.Multimedia) && device.isDefaultForRole(Role.Multimedia));
+         return (isDefaultForRole(Role.Console) == device.isDefaultForRole(Role.Console)) &&
+               (isDefaultForRole(Role.Communications) == device.isDefaultForRole(Role.Communications)) &&
+               (isDefaultForRole(Role.Multimedia) == device.isDefaultForRole(Role.Multimedia));
       }
       // Protected Methods
 

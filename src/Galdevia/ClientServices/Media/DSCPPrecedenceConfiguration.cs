@@ -99,5 +99,10 @@ namespace Galdevia.ClientServices.Media
 
             return false;
         }
+
+        public override int GetHashCode()
+        {
+            return (((DscpRoutine * 31 + DscpPriority) * 31 + DscpImmediate) * 31 + DscpFlash) * 31 + DscpFlashOverride;
+        }
     }
 }

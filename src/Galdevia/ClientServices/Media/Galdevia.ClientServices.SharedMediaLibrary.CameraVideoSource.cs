@@ -357,8 +357,8 @@ namespace Galdevia.ClientServices.Media
         /// <summary>
         /// Returns virtual background performance
         /// </summary>
-        /// <returns>Processing time quality for virtual background</returns>
-        public VirtualBackgroundPerformance GetVirtualBackgroundPerformance()
+        /// <returns>Processing time quality for virtual background, null if acceptable</returns>
+        public VirtualBackgroundPerformance? GetVirtualBackgroundPerformance()
         {
             // The cast unboxes the stored enum and throws InvalidCastException if a value of
             // another enum type was stored.
@@ -367,7 +367,7 @@ namespace Galdevia.ClientServices.Media
             if (virtualBackgroundPerformanceRef != null)
                 return (VirtualBackgroundPerformance) virtualBackgroundPerformanceRef;
 
-            return VirtualBackgroundPerformance.Bad;
+            return null;
         }
     };
 
@@ -826,7 +826,7 @@ namespace Galdevia.ClientServices.Media
                 DirectShowVideoSource* pCamera = m_pCameraSource;
                 if (pCamera != null)
                 {
-                    isVirtualBackgroundSupported = Module1.DirectShowSourceIsRunning(pCamera);
+                    isVirtualBackgroundSupported = Module1.DirectShowSourceIsVirtualBackgroundSupported(pCamera);
                 }
             }
             // Keeps this object reachable until the native call has returned, so finalization
@@ -941,7 +941,7 @@ namespace Galdevia.ClientServices.Media
                 DirectShowVideoSource* pCamera = m_pCameraSource;
                 if (pCamera != null)
                 {
-                    res = Module1.DirectShowSourceStart(pCamera, size);
+                    res = Module1.DirectShowSourceSetBlurSize(pCamera, size);
                 }
             }
             GC.KeepAlive(this);
@@ -961,7 +961,7 @@ namespace Galdevia.ClientServices.Media
                 DirectShowVideoSource* pCamera = m_pCameraSource;
                 if (pCamera != null)
                 {
-                    size = Module1.DirectShowSourceGetState(pCamera);
+                    size = Module1.DirectShowSourceGetBlurSize(pCamera);
                 }
             }
             GC.KeepAlive(this);

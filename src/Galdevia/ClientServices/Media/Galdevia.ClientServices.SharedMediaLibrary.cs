@@ -272,5 +272,10 @@ namespace Galdevia.ClientServices.Media
 
             return false;
         }
+
+        public override int GetHashCode()
+        {
+            return (mTargetLeveldBOv * 31 + mDigitalCompressionGaindB) * 31 + (mLimiterEnable ? 1 : 0);
+        }
     }
 }

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
+using System.ComponentModel;
 using System.Reflection;
 namespace Galdevia.ClientServices.Media
 { 
@@ -33,8 +34,9 @@ namespace Galdevia.ClientServices.Media
       public void Reset(IEnumerable<T> list)
       {
          // Writing to Items directly avoids one Add or Remove event per element. A single Reset
-         // event follows so bindings re-read the whole list. An empty source still clears the
-         // collection and raises Reset.
+         // event, after the Count and indexer notices, follows so bindings re-read the whole list.
+         // An empty source still clears the collection and raises Reset.
+         CheckReentrancy();
          this.Items.Clear();
 
          foreach (var element in list)
@@ -42,6 +44,8 @@ namespace Galdevia.ClientServices.Media
             this.Items.Add(element);
          }
 
+         OnPropertyChanged(new PropertyChangedEventArgs("Count"));
+         OnPropertyChanged(new PropertyChangedEventArgs("Item[]"));
          OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
       }
    }

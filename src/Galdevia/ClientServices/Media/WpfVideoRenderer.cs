@@ -58,8 +58,9 @@ namespace Galdevia.ClientServices.Media
 
         protected void raise_FrameSizeChanged(object sender, FrameSizeChangedEventArgs e)
         {
-            if (null != FrameSizeChanged)
-                FrameSizeChanged(sender, e);
+            EventHandler<FrameSizeChangedEventArgs> handler = FrameSizeChanged;
+            if (null != handler)
+                handler(sender, e);
         }
 
         public void frameSizeChangedEvent(FrameSizeChangedEventArgs args)
