@@ -6,11 +6,11 @@ using std;
 partial class Module1
 {
     /// <summary>
-    /// Copies one payload/codec pair through cmr. The tag is used only to select this overload.
+    /// Copies one payload/codec pair through ConstructPayloadPair. The allocator is not used.
     /// </summary>
-    internal static unsafe void CopyPayloadPair(PayloadPairCopyTag* tag, CPayloadTypeCodecPair* _Ptr, CPayloadTypeCodecPair* value)
+    internal static unsafe void CopyPayloadPair(PayloadPairAllocator* allocator, CPayloadTypeCodecPair* _Ptr, CPayloadTypeCodecPair* value)
     {
-        cmr(_Ptr, value);
+        ConstructPayloadPair(_Ptr, value);
     }
 
     internal static unsafe int* AsIntPointer(int* _Arg)
@@ -19,9 +19,9 @@ partial class Module1
     }
 
     /// <summary>
-    /// The tag only selects the overload. The int is copied by value.
+    /// The allocator is not used. The int is copied by value.
     /// </summary>
-    internal static unsafe void AssignInt(IntCopyTag* tag, int* _Ptr, int* value)
+    internal static unsafe void AssignInt(IntAllocator* allocator, int* _Ptr, int* value)
     {
         *_Ptr = *value;
     }
@@ -31,7 +31,7 @@ partial class Module1
         return _Arg;
     }
 
-    internal static unsafe void CopyCryptoInfo(CryptoInfoCopyTag* tag, CCryptoInfo* _Ptr, CCryptoInfo* value)
+    internal static unsafe void CopyCryptoInfo(CryptoInfoAllocator* allocator, CCryptoInfo* _Ptr, CCryptoInfo* value)
     {
         AssignCryptoInfo(_Ptr, value);
     }
@@ -41,7 +41,7 @@ partial class Module1
         return _Arg;
     }
 
-    internal static unsafe void CopyKeyInfo(KeyInfoCopyTag* tag, CKeyInfo* _Ptr, CKeyInfo* value)
+    internal static unsafe void CopyKeyInfo(KeyInfoAllocator* allocator, CKeyInfo* _Ptr, CKeyInfo* value)
     {
         KeyInfoAssign(_Ptr, value);
     }
@@ -256,7 +256,7 @@ partial class Module1
     internal static unsafe CMediaFormat* CopyMediaFormat(CMediaFormat* self, CMediaFormat* source)
     {
         *(int*)((nint)self + 4) = *(int*)((nint)source + 4);
-        AssignString((AttrBase*)((nint)self + 8), (AttrBase*)((nint)source + 8));
+        AssignString((StdString*)((nint)self + 8), (StdString*)((nint)source + 8));
         *(int*)((nint)self + 32) = *(int*)((nint)source + 32);
         *(int*)((nint)self + 36) = *(int*)((nint)source + 36);
         *(int*)((nint)self + 40) = *(int*)((nint)source + 40);
@@ -278,7 +278,7 @@ partial class Module1
     }
 
     /// <summary>
-    /// The four leading ints are copied directly. The key buffer at offset 16 goes through cfs, not
+    /// The four leading ints are copied directly. The key buffer at offset 16 goes through AssignKeyBuffer, not
     /// a raw copy.
     /// </summary>
     internal static unsafe CCryptoInfo* AssignCryptoInfo(CCryptoInfo* self, CCryptoInfo* source)
@@ -287,7 +287,7 @@ partial class Module1
         *(int*)((nint)self + 4) = *(int*)((nint)source + 4);
         *(int*)((nint)self + 8) = *(int*)((nint)source + 8);
         *(int*)((nint)self + 12) = *(int*)((nint)source + 12);
-        cfs((KeyBuffer*)((nint)self + 16), (KeyBuffer*)((nint)source + 16));
+        AssignKeyBuffer((KeyBuffer*)((nint)self + 16), (KeyBuffer*)((nint)source + 16));
         return self;
     }
 
@@ -382,7 +382,7 @@ partial class Module1
 
     internal static unsafe void ClearCodecMapping(CPayloadTypeCodecMapping* self)
     {
-        cgg((CodecMappingList*)self);
+        TidyCodecMappingList((CodecMappingList*)self);
     }
 
     internal static unsafe CPayloadTypeCodecMapping* AssignCodecMapping(CPayloadTypeCodecMapping* self, CPayloadTypeCodecMapping* source)
@@ -411,7 +411,7 @@ partial class Module1
 
     internal static unsafe void ClearMediaCapabilities(CMediaCapabilities* self)
     {
-        cfg((CodecMappingList*)((nint)self + 48));
+        ClearCodecMappingList((CodecMappingList*)((nint)self + 48));
     }
 
     /// <summary>
@@ -488,7 +488,7 @@ partial class Module1
 
     internal static unsafe CAudioConfig* CopyAudioConfig(CAudioConfig* self, CAudioConfig* source)
     {
-        AssignString((AttrBase*)((nint)self + 4), (AttrBase*)((nint)source + 4));
+        AssignString((StdString*)((nint)self + 4), (StdString*)((nint)source + 4));
         *(int*)((nint)self + 28 + 4) = *(int*)((nint)source + 28 + 4);
         *(int*)((nint)self + 28 + 8) = *(int*)((nint)source + 28 + 8);
         *(int*)((nint)self + 40) = *(int*)((nint)source + 40);
@@ -690,13 +690,13 @@ partial class Module1
     }
 
     /// <summary>
-    /// The registry at offset 104 is passed to cwq before StreamDestroy tears it down. The order
+    /// The registry at offset 104 is passed to DestroyStreamStringBuffer before StreamDestroy tears it down. The order
     /// matters because StreamDestroy runs last on the same storage.
     /// </summary>
     internal static unsafe void DisposeListenerRegistry(ListenerRegistry* self)
     {
         ListenerRegistry* _Myor = (ListenerRegistry*)((nint)self + 104);
-        cwq(_Myor);
+        DestroyStreamStringBuffer(_Myor);
         StreamDestroy((ListenerBase*)_Myor);
     }
 

@@ -122,7 +122,7 @@ internal partial class Module1
 	{
 		// The string member at offset 4 is copied first, then the response time at word 7. Both
 		// copies are written into e, which is returned so calls can be chained.
-		AssignString((AttrBase*)((byte*)e + 4), (AttrBase*)((byte*)A_0 + 4));
+		AssignString((StdString*)((byte*)e + 4), (StdString*)((byte*)A_0 + 4));
 		((int*)e)[7] = ((int*)A_0)[7];
 		return e;
 	}
@@ -132,26 +132,26 @@ internal partial class Module1
 		return -1;
 	}
 
-	internal static unsafe bool CanPlayToneFile(IAudioEngine* e, IAudioEngine.etTONE_TYPE eTone, AttrBase* sAudioToneFile)
+	internal static unsafe bool CanPlayToneFile(IAudioEngine* e, IAudioEngine.etTONE_TYPE eTone, StdString* sAudioToneFile)
 	{
 		return false;
 	}
 
 	internal static unsafe int PlayTone(IAudioEngine* e, IAudioEngine.etTONE_TYPE eTone)
 	{
-		// This overload passes 0 as the last argument to cte.
-		return cte(e, eTone, 0);
+		// This overload passes 0 as the last argument to PlayTone.
+		return PlayTone(e, eTone, 0);
 	}
 
-	internal static unsafe int PlayToneFile(IAudioEngine* e, int nSessionId, AttrBase* sFile, bool bLoop, int nDurationMs, int nGain, bool bSpeaker, bool bStream, IAudioFileListener* pAudioFileListener, etFILE_FORMAT_TYPE eFileFormat)
+	internal static unsafe int PlayToneFile(IAudioEngine* e, int nSessionId, StdString* sFile, bool bLoop, int nDurationMs, int nGain, bool bSpeaker, bool bStream, IAudioFileListener* pAudioFileListener, etFILE_FORMAT_TYPE eFileFormat)
 	{
 		return -1;
 	}
 
-	internal static unsafe int PlayFile(IAudioEngine* e, AttrBase* sFile)
+	internal static unsafe int PlayFile(IAudioEngine* e, StdString* sFile)
 	{
-		// This overload passes 0 as the last argument to ctg.
-		return ctg(e, sFile, 0);
+		// This overload passes 0 as the last argument to PlayFile.
+		return PlayFile(e, sFile, 0);
 	}
 
 	internal static unsafe bool StopPlayback(IAudioEngine* e, int hPlayback)
@@ -284,7 +284,7 @@ internal partial class Module1
 		return false;
 	}
 
-	internal static unsafe bool TryConnectWithInfo(IAudioEngine* e, int nSessionId, pw* info, bool bIsIPV6)
+	internal static unsafe bool TryConnectWithInfo(IAudioEngine* e, int nSessionId, ConnectionInfo* info, bool bIsIPV6)
 	{
 		return false;
 	}
@@ -344,7 +344,7 @@ internal partial class Module1
 		// The proxy keeps a GCHandle to the managed listener at byte offset 4. The target is
 		// checked for null before dispatch, so a listener that has been cleared is skipped
 		// silently.
-		rc* listener = (rc*)((byte*)e + 4);
+		LevelListenerRoot* listener = (LevelListenerRoot*)((byte*)e + 4);
 		if (ResolveLevelListenerTarget(listener) != null)
 		{
 			ResolveLevelListener(listener).onLevel(level);
@@ -380,7 +380,7 @@ internal partial class Module1
 			break;
 		}
 		// Like the level proxy, the mute proxy keeps its listener GCHandle at offset 4.
-		rd* listener = (rd*)((byte*)e + 4);
+		MuteListenerRoot* listener = (MuteListenerRoot*)((byte*)e + 4);
 		// The listener is called only when the native type maps to Speaker or Microphone. Any
 		// other value is dropped, so the Speaker default set earlier never reaches a listener on
 		// its own.
@@ -390,27 +390,27 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void ReleaseSpeakerEntry(re* e)
+	internal static unsafe void ReleaseSpeakerEntry(SpeakerEntry* e)
 	{
 		// The word at offset 4 of the entry is released only when it is non-zero. The device
 		// pointer at offset 0 is not touched.
 		uint num = (uint)(*(int*)((byte*)e + 4));
 		if (num != 0)
 		{
-			cmz(num);
+			ReleaseControlBlock(num);
 		}
 	}
 
-	internal static unsafe CSpeakerDevice* GetSpeakerDevice(rf* e)
+	internal static unsafe CSpeakerDevice* GetSpeakerDevice(SpeakerEntryBase* e)
 	{
 		return (CSpeakerDevice*)(*(int*)e);
 	}
 
-	internal static unsafe re* GetSpeakerEntryAt(PlaybackDeviceList* e, uint _Pos)
+	internal static unsafe SpeakerEntry* GetSpeakerEntryAt(PlaybackDeviceList* e, uint _Pos)
 	{
 		// This does no bounds check. _Pos must be below GetSpeakerEntryCount, or the pointer lands
 		// past the end.
-		return (re*)((int)(_Pos * 8u) + *(int*)e);
+		return (SpeakerEntry*)((int)(_Pos * 8u) + *(int*)e);
 	}
 
 	internal static unsafe uint GetSpeakerEntryCount(PlaybackDeviceList* e)
@@ -422,7 +422,7 @@ internal partial class Module1
 
 	internal static unsafe void DestroySpeakerEntries(PlaybackDeviceList* e)
 	{
-		cxb(e);
+		DestroySpeakerList(e);
 	}
 
 	internal static unsafe PlaybackDeviceList* InitSpeakerEntries(PlaybackDeviceList* e)
@@ -433,24 +433,24 @@ internal partial class Module1
 		return e;
 	}
 
-	internal static unsafe void ReleaseMicrophoneEntry(rg* e)
+	internal static unsafe void ReleaseMicrophoneEntry(MicrophoneEntry* e)
 	{
 		uint num = (uint)(*(int*)((byte*)e + 4));
 		if (num != 0)
 		{
-			cmz(num);
+			ReleaseControlBlock(num);
 		}
 	}
 
-	internal static unsafe CMicrophoneDevice* GetMicrophoneDevice(rh* e)
+	internal static unsafe CMicrophoneDevice* GetMicrophoneDevice(MicrophoneEntryBase* e)
 	{
 		return (CMicrophoneDevice*)(*(int*)e);
 	}
 
-	internal static unsafe rg* GetMicrophoneEntryAt(MicrophoneDeviceList* e, uint _Pos)
+	internal static unsafe MicrophoneEntry* GetMicrophoneEntryAt(MicrophoneDeviceList* e, uint _Pos)
 	{
 		// This does no bounds check. _Pos must be below GetMicrophoneEntryCount.
-		return (rg*)((int)(_Pos * 8u) + *(int*)e);
+		return (MicrophoneEntry*)((int)(_Pos * 8u) + *(int*)e);
 	}
 
 	internal static unsafe uint GetMicrophoneEntryCount(MicrophoneDeviceList* e)
@@ -460,7 +460,7 @@ internal partial class Module1
 
 	internal static unsafe void DestroyMicrophoneEntries(MicrophoneDeviceList* e)
 	{
-		cxd(e);
+		DestroyMicrophoneList(e);
 	}
 
 	internal static unsafe MicrophoneDeviceList* InitMicrophoneEntries(MicrophoneDeviceList* e)
@@ -472,7 +472,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe AudioMuteListener ResolveMuteListener(rd* e)
+	internal static unsafe AudioMuteListener ResolveMuteListener(MuteListenerRoot* e)
 	{
 		IntPtr intPtr = new IntPtr((void*)(*(int*)e));
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -480,7 +480,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe AudioMuteListener ResolveMuteListenerTarget(rd* e)
+	internal static unsafe AudioMuteListener ResolveMuteListenerTarget(MuteListenerRoot* e)
 	{
 		IntPtr intPtr = new IntPtr((void*)(*(int*)e));
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -489,7 +489,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void FreeMuteListenerHandle(rd* e)
+	internal static unsafe void FreeMuteListenerHandle(MuteListenerRoot* e)
 	{
 		IntPtr intPtr = new IntPtr((void*)(*(int*)e));
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -500,7 +500,7 @@ internal partial class Module1
 	}
 
 	[SpecialName]
-	internal static unsafe rd* AssignMuteListenerHandle(rd* e, rd* r)
+	internal static unsafe MuteListenerRoot* AssignMuteListenerHandle(MuteListenerRoot* e, MuteListenerRoot* r)
 	{
 		IntPtr required = new IntPtr((void*)(*(int*)r));
 		IntPtr intPtr;
@@ -512,7 +512,7 @@ internal partial class Module1
 		return e;
 	}
 
-	internal static unsafe rd* CreateMuteListenerHandle(rd* e, AudioMuteListener t)
+	internal static unsafe MuteListenerRoot* CreateMuteListenerHandle(MuteListenerRoot* e, AudioMuteListener t)
 	{
 		// The handle is a normal (non-pinned) GCHandle. It keeps the listener alive until
 		// FreeMuteListenerHandle runs.
@@ -522,7 +522,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe LevelListener ResolveLevelListener(rc* e)
+	internal static unsafe LevelListener ResolveLevelListener(LevelListenerRoot* e)
 	{
 		IntPtr intPtr = new IntPtr((void*)(*(int*)e));
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -530,7 +530,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe LevelListener ResolveLevelListenerTarget(rc* e)
+	internal static unsafe LevelListener ResolveLevelListenerTarget(LevelListenerRoot* e)
 	{
 		IntPtr intPtr = new IntPtr((void*)(*(int*)e));
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -539,7 +539,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe void FreeLevelListenerHandle(rc* e)
+	internal static unsafe void FreeLevelListenerHandle(LevelListenerRoot* e)
 	{
 		IntPtr intPtr = new IntPtr((void*)(*(int*)e));
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -549,7 +549,7 @@ internal partial class Module1
 	}
 
 	[SpecialName]
-	internal static unsafe rc* AssignLevelListenerHandle(rc* e, rc* r)
+	internal static unsafe LevelListenerRoot* AssignLevelListenerHandle(LevelListenerRoot* e, LevelListenerRoot* r)
 	{
 		IntPtr required = new IntPtr((void*)(*(int*)r));
 		IntPtr intPtr;
@@ -561,7 +561,7 @@ internal partial class Module1
 		return e;
 	}
 
-	internal static unsafe rc* CreateLevelListenerHandle(rc* e, LevelListener t)
+	internal static unsafe LevelListenerRoot* CreateLevelListenerHandle(LevelListenerRoot* e, LevelListener t)
 	{
 		// The handle keeps the LevelListener alive until FreeLevelListenerHandle is called.
 		IntPtr intPtr = (IntPtr)GCHandle.Alloc(t);
@@ -569,13 +569,13 @@ internal partial class Module1
 		return e;
 	}
 
-	internal static unsafe int PutCharacter(hw* e, int _Meta)
+	internal static unsafe int PutCharacter(StringStreamBuffer* e, int _Meta)
 	{
-		sbyte* cursor = BufferCursor((iq*)e);
+		sbyte* cursor = BufferCursor((StreamBuffer*)e);
 		// Put-back needs a live cursor that sits past the first buffer position, because
 		// cursor[-1] is read next. If there is no buffer, or the cursor is at its start, the call
 		// falls through to -1.
-		if (cursor != null && cursor > BufferLast((iq*)e))
+		if (cursor != null && cursor > BufferLast((StreamBuffer*)e))
 		{
 			bool isEof = _Meta == -1;
 			bool matchesPrevious = (sbyte)_Meta == cursor[-1];
@@ -588,10 +588,10 @@ internal partial class Module1
 				// The cursor steps back one slot before the write, so the character lands where
 				// cursor[-1] was. With EOF the cursor still moves back, but the byte under it is
 				// left unchanged.
-				BufferResize((iq*)e, -1);
+				BufferResize((StreamBuffer*)e, -1);
 				if (!isEof)
 				{
-					*BufferCursor((iq*)e) = (sbyte)_Meta;
+					*BufferCursor((StreamBuffer*)e) = (sbyte)_Meta;
 				}
 				// End-of-file input reports 0 rather than -1, so a caller can tell a successful
 				// put-back of EOF apart from the failure value returned below.
@@ -601,14 +601,14 @@ internal partial class Module1
 		return -1;
 	}
 
-	internal static unsafe rf* ResetSpeakerVector(rf* e)
+	internal static unsafe SpeakerEntryBase* ResetSpeakerVector(SpeakerEntryBase* e)
 	{
 		*(int*)e = 0;
 		((int*)e)[1] = 0;
 		return e;
 	}
 
-	internal static unsafe rh* ResetMicrophoneVector(rh* e)
+	internal static unsafe MicrophoneEntryBase* ResetMicrophoneVector(MicrophoneEntryBase* e)
 	{
 		*(int*)e = 0;
 		((int*)e)[1] = 0;
@@ -620,62 +620,62 @@ internal partial class Module1
 		return _Val;
 	}
 
-	internal static unsafe long ComputeSpanEnd(hx* e)
+	internal static unsafe long ComputeSpanEnd(StreamPosition* e)
 	{
 		// The result is the 64-bit value at offset 8 plus the 64-bit value at offset 0.
 		return *(long*)((byte*)e + 8) + *(long*)e;
 	}
 
-	internal static unsafe void ReleaseSlotBuffer(rj* e)
+	internal static unsafe void ReleaseSlotBuffer(SlotBuffer* e)
 	{
 		// The first word holds the block, and zero means it is unallocated.
 		uint num = (uint)(*(int*)e);
 		if (num != 0)
 		{
-			cxf(num);
+			FreeHeapBlock(num);
 		}
 	}
 
-	internal static unsafe void ReleaseSpeakerBuffer(rf* e)
+	internal static unsafe void ReleaseSpeakerBuffer(SpeakerEntryBase* e)
 	{
 		// Only the second word is released; a zero word means there is nothing to free.
 		uint num = (uint)(*(int*)((byte*)e + 4));
 		if (num != 0)
 		{
-			cmz(num);
+			ReleaseControlBlock(num);
 		}
 	}
 
-	internal static unsafe void ReleaseMicrophoneBuffer(rh* e)
+	internal static unsafe void ReleaseMicrophoneBuffer(MicrophoneEntryBase* e)
 	{
 		uint num = (uint)(*(int*)((byte*)e + 4));
 		if (num != 0)
 		{
-			cmz(num);
+			ReleaseControlBlock(num);
 		}
 	}
 
-	internal static unsafe rk* AsSpeakerVectorBase(ri* e)
+	internal static unsafe EqSectionAllocator* AsSpeakerVectorBase(EqSectionVector* e)
 	{
-		return (rk*)e;
+		return (EqSectionAllocator*)e;
 	}
 
-	internal static unsafe void ReserveSpeakerEntries(ri* e, uint _Newcapacity)
+	internal static unsafe void ReserveSpeakerEntries(EqSectionVector* e, uint _Newcapacity)
 	{
 		// All three words are set from one allocation. Begin and end both start at the block, so
 		// the vector is empty, and the capacity end sits _Newcapacity * 16 bytes further on. For
 		// example, 4 sections put the capacity end 64 bytes past begin.
-		EqSection* ptr = AllocateEqSections((rk*)e, _Newcapacity);
+		EqSection* ptr = AllocateEqSections((EqSectionAllocator*)e, _Newcapacity);
 		*(int*)e = (int)ptr;
 		((int*)e)[1] = (int)ptr;
 		((int*)e)[2] = (int)_Newcapacity * 16 + (int)ptr;
 	}
 
-	internal static unsafe void FillSpeakerRange(ri* e, EqSection* _First, EqSection* _Last)
+	internal static unsafe void FillSpeakerRange(EqSectionVector* e, EqSection* _First, EqSection* _Last)
 	{
 	}
 
-	internal static unsafe rk* AssignAllocator(rk* e, rk* _Al)
+	internal static unsafe EqSectionAllocator* AssignAllocator(EqSectionAllocator* e, EqSectionAllocator* _Al)
 	{
 		return e;
 	}
@@ -713,12 +713,12 @@ internal partial class Module1
 		return (byte)((*_Left == *_Right) ? 1 : 0) != 0;
 	}
 
-	internal static unsafe rm* AsSpeakerEntryVector(PlaybackDeviceList* e)
+	internal static unsafe SpeakerEntryAllocator* AsSpeakerEntryVector(PlaybackDeviceList* e)
 	{
-		return (rm*)e;
+		return (SpeakerEntryAllocator*)e;
 	}
 
-	internal static unsafe void ReleaseSpeakerEntryRange(PlaybackDeviceList* e, re* _First, re* _Last)
+	internal static unsafe void ReleaseSpeakerEntryRange(PlaybackDeviceList* e, SpeakerEntry* _First, SpeakerEntry* _Last)
 	{
 		if (_First != _Last)
 		{
@@ -726,63 +726,63 @@ internal partial class Module1
 			// offset 4. The walk starts at the second word and stops when its entry base (ptr - 4)
 			// reaches _Last. An empty range skips the loop entirely, because a do/while would
 			// otherwise run once.
-			re* ptr = (re*)((byte*)_First + 4);
+			SpeakerEntry* ptr = (SpeakerEntry*)((byte*)_First + 4);
 			do
 			{
 				uint num = (uint)(*(int*)ptr);
 				if (num != 0)
 				{
-					cmz(num);
+					ReleaseControlBlock(num);
 				}
-				ptr = (re*)((byte*)ptr + 8);
+				ptr = (SpeakerEntry*)((byte*)ptr + 8);
 			}
 			while ((byte*)ptr - 4 != (byte*)_Last);
 		}
 	}
 
-	internal static unsafe rn* AsMicrophoneEntryVector(MicrophoneDeviceList* e)
+	internal static unsafe MicrophoneEntryAllocator* AsMicrophoneEntryVector(MicrophoneDeviceList* e)
 	{
-		return (rn*)e;
+		return (MicrophoneEntryAllocator*)e;
 	}
 
-	internal static unsafe void ReleaseMicrophoneEntryRange(MicrophoneDeviceList* e, rg* _First, rg* _Last)
+	internal static unsafe void ReleaseMicrophoneEntryRange(MicrophoneDeviceList* e, MicrophoneEntry* _First, MicrophoneEntry* _Last)
 	{
 		if (_First != _Last)
 		{
 			// This has the same 8-byte layout and stop rule as the speaker range. Only the word at
 			// offset 4 of each entry is released, and null words are skipped.
-			rg* ptr = (rg*)((byte*)_First + 4);
+			MicrophoneEntry* ptr = (MicrophoneEntry*)((byte*)_First + 4);
 			do
 			{
 				uint num = (uint)(*(int*)ptr);
 				if (num != 0)
 				{
-					cmz(num);
+					ReleaseControlBlock(num);
 				}
-				ptr = (rg*)((byte*)ptr + 8);
+				ptr = (MicrophoneEntry*)((byte*)ptr + 8);
 			}
 			while ((byte*)ptr - 4 != (byte*)_Last);
 		}
 	}
 
-	internal static unsafe rk* AsBlockVector(ro* e)
+	internal static unsafe EqSectionAllocator* AsBlockVector(EqSectionAllocatorPair* e)
 	{
-		return (rk*)e;
+		return (EqSectionAllocator*)e;
 	}
 
-	internal static unsafe rk* AsSpeakerVector(ri* e)
+	internal static unsafe EqSectionAllocator* AsSpeakerVector(EqSectionVector* e)
 	{
-		return (rk*)e;
+		return (EqSectionAllocator*)e;
 	}
 
-	internal static unsafe EqSection* AllocateEqSections(rk* e, uint _Count)
+	internal static unsafe EqSection* AllocateEqSections(EqSectionAllocator* e, uint _Count)
 	{
 		// 268435455 is the largest count whose size times 16 still fits in 32 bits. For example,
-		// 268435455 * 16 = 4294967280, and one more would wrap to 0. Larger counts go to byy()
+		// 268435455 * 16 = 4294967280, and one more would wrap to 0. Larger counts go to ThrowLengthError()
 		// instead of allocating a wrapped size.
 		if (_Count > 268435455)
 		{
-			byy();
+			ThrowLengthError();
 		}
 		uint num = _Count * 16;
 		void* result;
@@ -834,37 +834,37 @@ internal partial class Module1
 		return num;
 	}
 
-	internal static unsafe rm* AsDeviceArrayBase(rp* e)
+	internal static unsafe SpeakerEntryAllocator* AsDeviceArrayBase(SpeakerEntryAllocatorPair* e)
 	{
-		return (rm*)e;
+		return (SpeakerEntryAllocator*)e;
 	}
 
-	internal static unsafe rn* AsListArrayBase(rq* e)
+	internal static unsafe MicrophoneEntryAllocator* AsListArrayBase(MicrophoneEntryAllocatorPair* e)
 	{
-		return (rn*)e;
+		return (MicrophoneEntryAllocator*)e;
 	}
 
-	internal static unsafe rk* AsBlockBase(ro* e)
+	internal static unsafe EqSectionAllocator* AsBlockBase(EqSectionAllocatorPair* e)
 	{
-		return (rk*)e;
+		return (EqSectionAllocator*)e;
 	}
 
-	internal static unsafe bool AreStringsEqual(AttrBase* _Left, AttrBase* _Right)
+	internal static unsafe bool AreStringsEqual(StdString* _Left, StdString* _Right)
 	{
-		return cju(_Left, _Right);
+		return StringEquals(_Left, _Right);
 	}
 
-	internal static unsafe CMicrophoneDevice* GetMicrophoneDeviceFromEntry(rg* e)
+	internal static unsafe CMicrophoneDevice* GetMicrophoneDeviceFromEntry(MicrophoneEntry* e)
 	{
 		return (CMicrophoneDevice*)(*(int*)e);
 	}
 
-	internal static unsafe CSpeakerDevice* GetSpeakerDeviceFromEntry(re* e)
+	internal static unsafe CSpeakerDevice* GetSpeakerDeviceFromEntry(SpeakerEntry* e)
 	{
 		return (CSpeakerDevice*)(*(int*)e);
 	}
 
-	internal static unsafe rp* InitZeroDeviceArray(rp* e, _Zero_then_variadic_args_t A_0)
+	internal static unsafe SpeakerEntryAllocatorPair* InitZeroDeviceArray(SpeakerEntryAllocatorPair* e, _Zero_then_variadic_args_t A_0)
 	{
 		*(int*)e = 0;
 		((int*)e)[1] = 0;
@@ -872,7 +872,7 @@ internal partial class Module1
 		return e;
 	}
 
-	internal static unsafe rq* InitZeroListArray(rq* e, _Zero_then_variadic_args_t A_0)
+	internal static unsafe MicrophoneEntryAllocatorPair* InitZeroListArray(MicrophoneEntryAllocatorPair* e, _Zero_then_variadic_args_t A_0)
 	{
 		*(int*)e = 0;
 		((int*)e)[1] = 0;
@@ -880,7 +880,7 @@ internal partial class Module1
 		return e;
 	}
 
-	internal static unsafe ro* InitSingleBlock(ro* e, _One_then_variadic_args_t __unnamed000, rk* _Val1)
+	internal static unsafe EqSectionAllocatorPair* InitSingleBlock(EqSectionAllocatorPair* e, _One_then_variadic_args_t __unnamed000, EqSectionAllocator* _Val1)
 	{
 		*(int*)e = 0;
 		((int*)e)[1] = 0;
@@ -888,9 +888,9 @@ internal partial class Module1
 		return e;
 	}
 
-	internal static unsafe EqSection* RelocateEqSections(ri* e, EqSection* _First, EqSection* _Last, EqSection* _Dest)
+	internal static unsafe EqSection* RelocateEqSections(EqSectionVector* e, EqSection* _First, EqSection* _Last, EqSection* _Dest)
 	{
-		return czc(_First, _Last, _Dest, (rk*)e);
+		return MoveEqSections(_First, _Last, _Dest, (EqSectionAllocator*)e);
 	}
 
 	internal static unsafe sbyte** MaxStringPointer(sbyte** _Left, sbyte** _Right)
@@ -908,7 +908,7 @@ internal partial class Module1
 		return result;
 	}
 
-	internal static unsafe hw* ForwardStreamBuf(hw* _Val)
+	internal static unsafe StringStreamBuffer* ForwardStreamBuf(StringStreamBuffer* _Val)
 	{
 		return _Val;
 	}
@@ -918,44 +918,44 @@ internal partial class Module1
 		return _Val;
 	}
 
-	internal static unsafe void DestroyEqSectionRange(EqSection* _First, EqSection* _Last, rk* _Al)
+	internal static unsafe void DestroyEqSectionRange(EqSection* _First, EqSection* _Last, EqSectionAllocator* _Al)
 	{
 	}
 
-	internal static unsafe void ReleaseSpeakerEntryBlock(re* _First, re* _Last, rm* _Al)
+	internal static unsafe void ReleaseSpeakerEntryBlock(SpeakerEntry* _First, SpeakerEntry* _Last, SpeakerEntryAllocator* _Al)
 	{
 		if (_First != _Last)
 		{
 			// This is the same walk as ReleaseSpeakerEntryRange. _Al is not used; only the
 			// half-open range [_First, _Last) matters.
-			re* ptr = (re*)((byte*)_First + 4);
+			SpeakerEntry* ptr = (SpeakerEntry*)((byte*)_First + 4);
 			do
 			{
 				uint num = (uint)(*(int*)ptr);
 				if (num != 0)
 				{
-					cmz(num);
+					ReleaseControlBlock(num);
 				}
-				ptr = (re*)((byte*)ptr + 8);
+				ptr = (SpeakerEntry*)((byte*)ptr + 8);
 			}
 			while ((byte*)ptr - 4 != (byte*)_Last);
 		}
 	}
 
-	internal static unsafe void ReleaseMicrophoneEntryBlock(rg* _First, rg* _Last, rn* _Al)
+	internal static unsafe void ReleaseMicrophoneEntryBlock(MicrophoneEntry* _First, MicrophoneEntry* _Last, MicrophoneEntryAllocator* _Al)
 	{
 		if (_First != _Last)
 		{
 			// This is the same walk as ReleaseMicrophoneEntryRange. The _Al argument is ignored.
-			rg* ptr = (rg*)((byte*)_First + 4);
+			MicrophoneEntry* ptr = (MicrophoneEntry*)((byte*)_First + 4);
 			do
 			{
 				uint num = (uint)(*(int*)ptr);
 				if (num != 0)
 				{
-					cmz(num);
+					ReleaseControlBlock(num);
 				}
-				ptr = (rg*)((byte*)ptr + 8);
+				ptr = (MicrophoneEntry*)((byte*)ptr + 8);
 			}
 			while ((byte*)ptr - 4 != (byte*)_Last);
 		}
@@ -967,12 +967,12 @@ internal partial class Module1
 		// returns never wraps. For example, 3 elements give 48 bytes.
 		if (_Count > 268435455)
 		{
-			byy();
+			ThrowLengthError();
 		}
 		return _Count * 16;
 	}
 
-	internal static unsafe rr* InitEmptyVector(rr* e)
+	internal static unsafe VectorStorage* InitEmptyVector(VectorStorage* e)
 	{
 		*(int*)e = 0;
 		((int*)e)[1] = 0;
@@ -980,12 +980,12 @@ internal partial class Module1
 		return e;
 	}
 
-	internal static unsafe rm* AsSpeakerVectorIdentity(rm* e)
+	internal static unsafe SpeakerEntryAllocator* AsSpeakerVectorIdentity(SpeakerEntryAllocator* e)
 	{
 		return e;
 	}
 
-	internal static unsafe rs* InitEmptyBuffer(rs* e)
+	internal static unsafe BufferStorage* InitEmptyBuffer(BufferStorage* e)
 	{
 		*(int*)e = 0;
 		((int*)e)[1] = 0;
@@ -993,12 +993,12 @@ internal partial class Module1
 		return e;
 	}
 
-	internal static unsafe rn* AsMicrophoneVectorIdentity(rn* e)
+	internal static unsafe MicrophoneEntryAllocator* AsMicrophoneVectorIdentity(MicrophoneEntryAllocator* e)
 	{
 		return e;
 	}
 
-	internal static unsafe rt* InitEmptyList(rt* e)
+	internal static unsafe ListStorage* InitEmptyList(ListStorage* e)
 	{
 		*(int*)e = 0;
 		((int*)e)[1] = 0;

@@ -12,7 +12,7 @@ using std;
 
 internal partial class Module1
 {
-	internal static unsafe void CopyOperationPoint(OperationPointPointerSlot* slot, COperationPointDescriptor* _Ptr, COperationPointDescriptor* storage)
+	internal static unsafe void CopyOperationPoint(OperationPointAllocator* allocator, COperationPointDescriptor* _Ptr, COperationPointDescriptor* storage)
 	{
 		OperationPointAssign(_Ptr, storage);
 	}
@@ -23,9 +23,9 @@ internal partial class Module1
 
 	internal static unsafe sRTCPFbAttr* AsRtcpFbAttr(sRTCPFbAttr* _Arg) => _Arg;
 
-	internal static unsafe BufferHandle40** AsYmPointerRef(BufferHandle40** _Arg) => _Arg;
+	internal static unsafe BufferHandle40** AsBufferHandle40PointerRef(BufferHandle40** _Arg) => _Arg;
 
-	internal static unsafe BufferHandle40** IdentityYmPointerRef(BufferHandle40** _Arg) => _Arg;
+	internal static unsafe BufferHandle40** IdentityBufferHandle40PointerRef(BufferHandle40** _Arg) => _Arg;
 
 	internal static unsafe CMediaAddressGroup* AsMediaAddressGroup(CMediaAddressGroup* _Arg) => _Arg;
 
@@ -59,11 +59,11 @@ internal partial class Module1
 		*_Where += _Off;
 	}
 
-	internal static unsafe BufferHandle24** AsYyPointerRef(BufferHandle24** _Val) => _Val;
+	internal static unsafe BufferHandle24** AsBufferHandle24PointerRef(BufferHandle24** _Val) => _Val;
 
-	internal static unsafe void* YyPointerRefToVoidPointer(BufferHandle24** _It) => _It;
+	internal static unsafe void* BufferHandle24PointerRefToVoidPointer(BufferHandle24** _It) => _It;
 
-	internal static unsafe BufferHandle24** AsYyPointerRefCopy(BufferHandle24** _Arg) => _Arg;
+	internal static unsafe BufferHandle24** AsBufferHandle24PointerRefCopy(BufferHandle24** _Arg) => _Arg;
 
 	internal static unsafe void* VideoCapabilityToVoidPointer(CMSSReceiveVideoCapability* _It) => _It;
 
@@ -73,7 +73,7 @@ internal partial class Module1
 
 	internal static unsafe void* MediaAddressGroupToVoidPointer(CMediaAddressGroup* _It) => _It;
 
-	internal static unsafe ManagedBlock* AsAaaPointer(ManagedBlock* _Arg) => _Arg;
+	internal static unsafe ManagedBlock* AsManagedBlockPointer(ManagedBlock* _Arg) => _Arg;
 
 	internal static unsafe void ReleaseBuffer(BufferHolder* e)
 	{
@@ -87,7 +87,7 @@ internal partial class Module1
 	internal static unsafe void ResetBuffer(BufferHolder* e)
 	{
 		*(void**)((byte*)e + 4) = null;
-		*(BufferHandle24**)((byte*)e + 4) = AllocateBuffer24Array(*(YyAllocator**)e, 1u);
+		*(BufferHandle24**)((byte*)e + 4) = AllocateBuffer24Array(*(BufferHandle24Allocator**)e, 1u);
 	}
 
 	/// <summary>
@@ -101,35 +101,35 @@ internal partial class Module1
 		return _Ptr;
 	}
 
-	internal static unsafe BufferHolder* InitBufferWithAllocator(BufferHolder* e, YyAllocator* _Al_)
+	internal static unsafe BufferHolder* InitBufferWithAllocator(BufferHolder* e, BufferHandle24Allocator* _Al_)
 	{
-		*(YyAllocator**)e = _Al_;
+		*(BufferHandle24Allocator**)e = _Al_;
 		*(void**)((byte*)e + 4) = null;
 		return e;
 	}
 
-	internal static unsafe void AssignYyPointer(BufferHandle24** _Obj, BufferHandle24** e)
+	internal static unsafe void AssignBufferHandle24Pointer(BufferHandle24** _Obj, BufferHandle24** e)
 	{
 		*_Obj = *e;
 	}
 
-	internal static unsafe BufferHandle24* ExchangeYyPointer(BufferHandle24** _Val, void** _New_val)
+	internal static unsafe BufferHandle24* ExchangeBufferHandle24Pointer(BufferHandle24** _Val, void** _New_val)
 	{
 		BufferHandle24* _Old_Val = *_Val;
 		*_Val = (BufferHandle24*)*_New_val;
 		return _Old_Val;
 	}
 
-	internal static unsafe ManagedBlockBase* ResetAabPair(ManagedBlockBase* e)
+	internal static unsafe ManagedBlockBase* ResetManagedBlockBase(ManagedBlockBase* e)
 	{
 		*(int*)e = 0;
 		*(int*)((byte*)e + 4) = 0;
 		return e;
 	}
 
-	internal static unsafe void* AaaToVoidPointer(ManagedBlock* _It) => _It;
+	internal static unsafe void* ManagedBlockToVoidPointer(ManagedBlock* _It) => _It;
 
-	internal static unsafe BufferHandle24** IdentityYyPointerRef(BufferHandle24** _Arg) => _Arg;
+	internal static unsafe BufferHandle24** IdentityBufferHandle24PointerRef(BufferHandle24** _Arg) => _Arg;
 
 	[SpecialName]
 	internal static unsafe MediaServicesRoot* CloneGcHandle(MediaServicesRoot* e, MediaServicesRoot* h)
@@ -142,7 +142,7 @@ internal partial class Module1
 		return e;
 	}
 
-	internal static unsafe sbyte* GetStringBuffer(AttrBase* e)
+	internal static unsafe sbyte* GetStringBuffer(StdString* e)
 	{
 		sbyte* _Ptr = (sbyte*)e;
 		// Same inline-or-separate rule as in FindInString: from 16 at offset 20 the first field is
@@ -154,14 +154,14 @@ internal partial class Module1
 		return _Ptr;
 	}
 
-	internal static unsafe HandlePair* ResetAcoPair(HandlePair* e)
+	internal static unsafe HandlePair* ResetHandlePair(HandlePair* e)
 	{
 		*(int*)e = 0;
 		*(int*)((byte*)e + 4) = 0;
 		return e;
 	}
 
-	internal static unsafe CountedPointer* ResetActPair(CountedPointer* e)
+	internal static unsafe CountedPointer* ResetCountedPointer(CountedPointer* e)
 	{
 		*(int*)e = 0;
 		*(int*)((byte*)e + 4) = 0;
@@ -204,7 +204,7 @@ internal partial class Module1
 		return e;
 	}
 
-	internal static unsafe uint GetStringCapacity(AttrBase* e) => *(uint*)((byte*)e + 20);
+	internal static unsafe uint GetStringCapacity(StdString* e) => *(uint*)((byte*)e + 20);
 
 	internal static unsafe void NotifyVideoInactive(CVideoChannelListenerImpl* e, int nChannelId)
 	{
@@ -654,7 +654,7 @@ internal partial class Module1
 	/// Measures the C string at _Ptr up to its terminator and searches the stored text for it from
 	/// _Off. An empty needle returns _Off when _Off is no greater than the stored length.
 	/// </summary>
-	internal static unsafe uint FindInString(AttrBase* e, sbyte* _Ptr, uint _Off)
+	internal static unsafe uint FindInString(StdString* e, sbyte* _Ptr, uint _Off)
 	{
 		sbyte* _End = _Ptr;
 		if (*_Ptr != 0)
@@ -888,19 +888,19 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool IsInitialized2()
+	internal static bool IsNativeInitialized()
 	{
 		return NativeInitialized;
 	}
 
 	internal static void ResetPendingCount()
 	{
-		SecondCount = 0;
+		PendingCount = 0;
 	}
 
 	internal static void ResetExitFlag()
 	{
-		FirstCount = 0;
+		ExitFlag = 0;
 	}
 
 	internal static void ClearShutdownFlag()
@@ -910,22 +910,22 @@ internal partial class Module1
 
 	internal static void ResetUnloadProgress()
 	{
-		FourthProgress = CrtImplementationDetails.Progress.NotStarted;
+		UnloadProgress = CrtImplementationDetails.Progress.NotStarted;
 	}
 
 	internal static void ResetInitProgress()
 	{
-		ThirdProgress = CrtImplementationDetails.Progress.NotStarted;
+		InitProgress = CrtImplementationDetails.Progress.NotStarted;
 	}
 
 	internal static void ResetRegistrationProgress()
 	{
-		FirstProgress = CrtImplementationDetails.Progress.NotStarted;
+		RegistrationProgress = CrtImplementationDetails.Progress.NotStarted;
 	}
 
 	internal static void ResetCleanupProgress()
 	{
-		SecondProgress = CrtImplementationDetails.Progress.NotStarted;
+		CleanupProgress = CrtImplementationDetails.Progress.NotStarted;
 	}
 
 	[SecuritySafeCritical]
@@ -976,9 +976,9 @@ internal partial class Module1
 	[SecurityCritical]
 	internal static void OnUnloadEvent(object A_0, EventArgs A_1)
 	{
-		// Runs only when SecondCount is set, and the Interlocked.Exchange on FirstCount lets just
+		// Runs only when PendingCount is set, and the Interlocked.Exchange on ExitFlag lets just
 		// the first of several unload events through.
-		if (SecondCount != 0 && Interlocked.Exchange(ref FirstCount, 1) == 0)
+		if (PendingCount != 0 && Interlocked.Exchange(ref ExitFlag, 1) == 0)
 		{
 			// The decrement is read before the exit callback runs, so only the caller that brings
 			// the count to zero uninitializes the default domain.

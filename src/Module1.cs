@@ -121,19 +121,19 @@ using System;
         /// Hands the pointer to the caller and clears the slot, so FreeHandle on this slot
         /// afterwards frees nothing.
         /// </summary>
-        internal static unsafe sbyte* DetachHandle(msclr.interop.details.dk* @handle)
+        internal static unsafe sbyte* DetachHandle(msclr.interop.details.char_buffer* @handle)
         {
             var @value = *(int*)@handle;
             *(int*)@handle = ((int)0);
             return (sbyte*)@value;
         }
 
-        internal static unsafe sbyte* GetHandleValue(msclr.interop.details.dk* @handle)
+        internal static unsafe sbyte* GetHandleValue(msclr.interop.details.char_buffer* @handle)
         {
             return (sbyte*)*(int*)@handle;
         }
 
-        internal static unsafe void FreeHandle(msclr.interop.details.dk* @handle)
+        internal static unsafe void FreeHandle(msclr.interop.details.char_buffer* @handle)
         {
             FreeBlock((void*)*(int*)@handle);
         }
@@ -141,28 +141,28 @@ using System;
         /// <summary>
         /// Overwrites the slot without freeing any earlier block.
         /// </summary>
-        internal static unsafe msclr.interop.details.dk* AllocateHandle(msclr.interop.details.dk* @_This, uint @_size)
+        internal static unsafe msclr.interop.details.char_buffer* AllocateHandle(msclr.interop.details.char_buffer* @_This, uint @_size)
         {
             *(int*)@_This = (int)AllocateBlock(@_size);
             return @_This;
         }
 
-        internal static unsafe void ResetStreamBuffer(std.ds* @_This)
+        internal static unsafe void ResetStreamBuffer(std.CharAllocatorPair* @_This)
         {
         }
 
-        internal static unsafe void ResetStringBuffer(std.dw* @_This)
+        internal static unsafe void ResetStringBuffer(std.StringValue* @_This)
         {
         }
 
-        internal static unsafe std.dy* CastStringToBase(AttrBase* @_This)
+        internal static unsafe std.CharAllocator* CastStringToBase(StdString* @_This)
         {
-            return ((std.dy*)@_This);
+            return ((std.CharAllocator*)@_This);
         }
 
-        internal static unsafe std.dy* CastStringToBaseView(AttrBase* @_This)
+        internal static unsafe std.CharAllocator* CastStringToBaseView(StdString* @_This)
         {
-            return ((std.dy*)@_This);
+            return ((std.CharAllocator*)@_This);
         }
 
         /// <summary>
@@ -170,14 +170,14 @@ using System;
         /// 20, and a terminating zero in the first inline byte. Code that reads the string relies
         /// on a capacity of 15 or less meaning the characters are stored inline.
         /// </summary>
-        internal static unsafe void InitSmallString(AttrBase* @_This)
+        internal static unsafe void InitSmallString(StdString* @_This)
         {
             *(int*)((nint)@_This + 16) = ((int)0);
             *(int*)((nint)@_This + 20) = ((int)15);
             *(sbyte*)@_This = ((sbyte)0);
         }
 
-        internal static unsafe void ResetBuffer(std.dw._Bxty* @_Al)
+        internal static unsafe void ResetBuffer(std.StringValue._Bxty* @_Al)
         {
         }
 
@@ -186,13 +186,13 @@ using System;
         /// characters. Otherwise the characters start at offset 0 itself. For example, capacity 15
         /// reads inline and capacity 31 reads through the pointer.
         /// </summary>
-        internal static unsafe sbyte* GetStringData(std.dw* @_This)
+        internal static unsafe sbyte* GetStringData(std.StringValue* @_This)
         {
             return 16 <= (uint)(*(int*)((nint)@_This + 20)) ? (sbyte*)*(int*)@_This : (sbyte*)((nint)@_This);
         }
 
-        internal static unsafe std.dy* CopyAllocatorRef(std.dy* @_Left,
-            std.dy* @_Al)
+        internal static unsafe std.CharAllocator* CopyAllocatorRef(std.CharAllocator* @_Left,
+            std.CharAllocator* @_Al)
         {
             return @_Left;
         }
@@ -202,34 +202,34 @@ using System;
             return *(uint*)@_Left < *(uint*)@_Right ? @_Right : @_Left;
         }
 
-        internal static unsafe std.dy* CastStreamToBase(std.ds* @_This)
+        internal static unsafe std.CharAllocator* CastStreamToBase(std.CharAllocatorPair* @_This)
         {
-            return ((std.dy*)@_This);
+            return ((std.CharAllocator*)@_This);
         }
 
-        internal static unsafe std.dy* CastStreamToBaseView(std.ds* @_This)
+        internal static unsafe std.CharAllocator* CastStreamToBaseView(std.CharAllocatorPair* @_This)
         {
-            return ((std.dy*)@_This);
+            return ((std.CharAllocator*)@_This);
         }
 
-        internal static unsafe void CopyStringState(AttrBase* @_Left, AttrBase* @_Right)
+        internal static unsafe void CopyStringState(StdString* @_Left, StdString* @_Right)
         {
         }
 
-        internal static unsafe uint GetMaxStringSize(AttrBase* @_This)
+        internal static unsafe uint GetMaxStringSize(StdString* @_This)
         {
             return ((uint)2147483647);
         }
 
         [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-        internal static unsafe bool IsBufferAllocated(std.dw* @_This)
+        internal static unsafe bool IsBufferAllocated(std.StringValue* @_This)
         {
             // True exactly when the characters live in a separate heap buffer, using the same
             // capacity test as GetStringData.
             return 16 <= (uint)(*(int*)((nint)@_This + 20)) ? true : false;
         }
 
-        internal static unsafe sbyte* AllocateArray(std.dy* @_Al, uint @_Count)
+        internal static unsafe sbyte* AllocateArray(std.CharAllocator* @_Al, uint @_Count)
         {
             // Requests under 4096 bytes use AllocateNew directly, and a zero count returns null.
             // Larger requests go through AllocateAligned, so they must be freed through the
@@ -242,12 +242,12 @@ using System;
             *(sbyte*)@_Left = *(sbyte*)@_Right;
         }
 
-        internal static unsafe uint GetMaxAllocSize(std.dy* @allocator)
+        internal static unsafe uint GetMaxAllocSize(std.CharAllocator* @allocator)
         {
             return ((uint)4294967295);
         }
 
-        internal static unsafe std.dy* ForwardAllocator(std.dy* @_Arg)
+        internal static unsafe std.CharAllocator* ForwardAllocator(std.CharAllocator* @_Arg)
         {
             return @_Arg;
         }
@@ -276,12 +276,12 @@ using System;
             *(sbyte**)@_Left = *(sbyte**)@_Right;
         }
 
-        internal static unsafe std.dw* ForwardStringBuffer(std.dw* @_Val)
+        internal static unsafe std.StringValue* ForwardStringBuffer(std.StringValue* @_Val)
         {
             return @_Val;
         }
 
-        internal static unsafe std.dw* ForwardStringBufferAlt(std.dw* @_Val)
+        internal static unsafe std.StringValue* ForwardStringBufferAlt(std.StringValue* @_Val)
         {
             return @_Val;
         }
@@ -300,13 +300,13 @@ using System;
             return ((_Bytes >= 4096) ? AllocateAligned(@_Bytes) : (_Bytes == 0 ? null : AllocateNew(@_Bytes)));
         }
 
-        internal static unsafe std.dw._Bxty* ZeroBxty(std.dw._Bxty* @_Ptr)
+        internal static unsafe std.StringValue._Bxty* ZeroBxty(std.StringValue._Bxty* @_Ptr)
         {
             *(int*)@_Ptr = ((int)0);
             return @_Ptr;
         }
 
-        internal static unsafe std.dy* ForwardAllocatorAlt(std.dy* @_Arg)
+        internal static unsafe std.CharAllocator* ForwardAllocatorAlt(std.CharAllocator* @_Arg)
         {
             return @_Arg;
         }
@@ -340,9 +340,9 @@ using System;
         internal static unsafe void* AllocateAligned(uint @_Bytes)
         {
             // If adding 35 wraps past the top of uint, the sum is no larger than the request. That
-            // case goes to byy instead of allocating a block that is too small.
+            // case goes to ThrowLengthError instead of allocating a block that is too small.
             var @_Ptr = @_Bytes + 35;
-            if (@_Ptr <= @_Bytes) @byy();
+            if (@_Ptr <= @_Bytes) @ThrowLengthError();
             var @_Ptr_container = AllocateNew(@_Ptr);
             if (@_Ptr_container != null)
             {
@@ -401,41 +401,41 @@ using System;
             return ((@ptr != null) ? ((sbyte*)((nint)@ptr + 1)) : ((sbyte*)((nint)@pszName)));
         }
 
-        internal static unsafe std.hi* GetLogMessageBody(galdevia.CLogMessage* @_This)
+        internal static unsafe std.LogMessageBody* GetLogMessageBody(galdevia.CLogMessage* @_This)
         {
-            return ((std.hi*)((nint)@_This + 40));
+            return ((std.LogMessageBody*)((nint)@_This + 40));
         }
 
-        internal static unsafe uint GetStringLength(AttrBase* @_This)
+        internal static unsafe uint GetStringLength(StdString* @_This)
         {
             // Length is the count at offset 16 and does not include the terminating zero.
             return ((uint)(*(int*)((nint)@_This + 16)));
         }
 
-        internal static unsafe sbyte* GetStringChars(AttrBase* @_This)
+        internal static unsafe sbyte* GetStringChars(StdString* @_This)
         {
             return 16 <= (uint)(*(int*)((nint)@_This + 20)) ? (sbyte*)*(int*)@_This : (sbyte*)((nint)@_This);
         }
 
         /// <summary>
-        /// Self-assignment is skipped because copying a string onto itself through ccj could read
+        /// Self-assignment is skipped because copying a string onto itself through AssignStringChars could read
         /// from a buffer that is being overwritten.
         /// </summary>
-        internal static unsafe AttrBase* AssignString(AttrBase* @_This,
-            AttrBase* @_Right)
+        internal static unsafe StdString* AssignString(StdString* @_This,
+            StdString* @_Right)
         {
             if (((nint)@_This != (nint)@_Right))
             {
                 var @chars =
                     16 <= (uint)(*(int*)((nint)@_Right + 20)) ? (sbyte*)*(int*)@_Right : (sbyte*)((nint)@_Right);
                 var @length = ((uint)(*(int*)((nint)@_Right + 16)));
-                ccj(@_This, @chars, @length);
+                AssignStringChars(@_This, @chars, @length);
             }
             return @_This;
         }
 
         [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-        internal static unsafe bool IsSentryOk(std.ie.sentry* @_This)
+        internal static unsafe bool IsSentryOk(std.ostream.sentry* @_This)
         {
             return *(byte*)((nint)@_This + 4) == 0 ? false : true;
         }
@@ -444,16 +444,16 @@ using System;
         /// Unlike AssignString, there is no self-assignment check here, so callers must pass two
         /// distinct strings.
         /// </summary>
-        internal static unsafe void AssignStringTagged(AttrBase* @_This,
-            AttrBase* @_Right, std.go @tag)
+        internal static unsafe void AssignStringTagged(StdString* @_This,
+            StdString* @_Right, std.false_type @tag)
         {
             var @chars =
                 16 <= (uint)(*(int*)((nint)@_Right + 20)) ? (sbyte*)*(int*)@_Right : (sbyte*)((nint)@_Right);
             var @length = ((uint)(*(int*)((nint)@_Right + 16)));
-            ccj(@_This, @chars, @length);
+            AssignStringChars(@_This, @chars, @length);
         }
 
-        internal static unsafe sbyte* GetBufferChars(std.dw* @_This)
+        internal static unsafe sbyte* GetBufferChars(std.StringValue* @_This)
         {
             return 16 <= (uint)(*(int*)((nint)@_This + 20)) ? (sbyte*)*(int*)@_This : (sbyte*)((nint)@_This);
         }
@@ -498,54 +498,54 @@ using System;
             return @_First1;
         }
 
-        internal static unsafe std.jc* CastJhToJc(std.jh* @_This)
+        internal static unsafe std.RoleNodeAllocator* GetRoleNodeAllocator(std.RoleNodeAllocatorPair* @_This)
         {
-            return ((std.jc*)@_This);
+            return ((std.RoleNodeAllocator*)@_This);
         }
 
-        internal static unsafe std.dy* ReturnAllocatorArg(std.dy* @_Arg)
+        internal static unsafe std.CharAllocator* ReturnAllocatorArg(std.CharAllocator* @_Arg)
         {
             return @_Arg;
         }
 
-        internal static unsafe std.jd* CastJiToJd(std.ji* @_This)
+        internal static unsafe std.RoleComparator* GetRoleComparator(std.RoleComparatorPair* @_This)
         {
-            return ((std.jd*)@_This);
+            return ((std.RoleComparator*)@_This);
         }
 
-        internal static unsafe std.jd* CastJiToJdView(std.ji* @_This)
+        internal static unsafe std.RoleComparator* GetRoleComparatorView(std.RoleComparatorPair* @_This)
         {
-            return ((std.jd*)@_This);
+            return ((std.RoleComparator*)@_This);
         }
 
-        internal static unsafe std.jc* CastJhToJcView(std.jh* @_This)
+        internal static unsafe std.RoleNodeAllocator* GetRoleNodeAllocatorView(std.RoleNodeAllocatorPair* @_This)
         {
-            return ((std.jc*)@_This);
+            return ((std.RoleNodeAllocator*)@_This);
         }
 
         /// <summary>
         /// Writes exactly the stored length, so embedded zero bytes are written too and no
         /// terminator is searched for.
         /// </summary>
-        internal static unsafe std.ie* InsertStringToStream(std.ie* @_Ostr, AttrBase* @_Str)
+        internal static unsafe std.ostream* InsertStringToStream(std.ostream* @_Ostr, StdString* @_Str)
         {
             var @chars =
                 16 <= (uint)(*(int*)((nint)@_Str + 20)) ? (sbyte*)*(int*)@_Str : (sbyte*)((nint)@_Str);
             var @length = ((uint)(*(int*)((nint)@_Str + 16)));
-            return cdj(@_Ostr, @chars, @length);
+            return InsertCharsToStream(@_Ostr, @chars, @length);
         }
 
-        internal static unsafe AttrBase* ForwardString(AttrBase* @_Val)
+        internal static unsafe StdString* ForwardString(StdString* @_Val)
         {
             return @_Val;
         }
 
-        internal static unsafe std.iz* ForwardIz(std.iz* @_Val)
+        internal static unsafe std.RoleTree* ForwardRoleTree(std.RoleTree* @_Val)
         {
             return @_Val;
         }
 
-        internal static unsafe std.iz* ForwardIzAlt(std.iz* @_Val)
+        internal static unsafe std.RoleTree* ForwardRoleTreeAlt(std.RoleTree* @_Val)
         {
             return @_Val;
         }
@@ -555,47 +555,47 @@ using System;
             return @_Val;
         }
 
-        internal static unsafe std.ji* ConstructWithValue(std.ji* @_This,
-            std._One_then_variadic_args_t @tag, std.jd* @_Val1, std._Zero_then_variadic_args_t* @zeroArgs)
+        internal static unsafe std.RoleComparatorPair* ConstructWithValue(std.RoleComparatorPair* @_This,
+            std._One_then_variadic_args_t @tag, std.RoleComparator* @_Val1, std._Zero_then_variadic_args_t* @zeroArgs)
         {
-            ean((std.iz*)@_This);
+            InitRoleTree((std.RoleTree*)@_This);
             return @_This;
         }
 
-        internal static unsafe void ReleaseAllocatorPair(std.dy* @_Left, std.dy* @_Right)
+        internal static unsafe void ReleaseAllocatorPair(std.CharAllocator* @_Left, std.CharAllocator* @_Right)
         {
         }
 
-        internal static unsafe void ReleaseJcPair(std.jc* @_Left, std.jc* @_Right)
+        internal static unsafe void ReleaseRoleNodeAllocators(std.RoleNodeAllocator* @_Left, std.RoleNodeAllocator* @_Right)
         {
         }
 
         /// <summary>
         /// Elements are 20 bytes each. The limit 214748364 is the largest count whose byte size,
-        /// 4294967280, still fits in a uint, so larger counts go to byy instead of wrapping to a
+        /// 4294967280, still fits in a uint, so larger counts go to ThrowLengthError instead of wrapping to a
         /// small size.
         /// </summary>
-        internal static unsafe std.iy* AllocateJcBuffer(std.jc* @allocator, uint @_Count)
+        internal static unsafe std.RoleNode* AllocateRoleNodes(std.RoleNodeAllocator* @allocator, uint @_Count)
         {
             if (@_Count > ((uint)214748364))
             {
-                @byy();
+                @ThrowLengthError();
             }
             // For example, 3 elements need 60 bytes on the AllocateNew path, and 205 elements need
             // 4100 bytes on the aligned path.
             var @_Size = @_Count * ((uint)20);
-            return (std.iy*)(@_Size < 4096
+            return (std.RoleNode*)(@_Size < 4096
                 ? (@_Size == 0 ? null : AllocateNew(@_Size))
                 : AllocateAligned(@_Size));
         }
 
-        internal static unsafe std.jh* ConstructJh(std.jh* @_This, std._Zero_then_variadic_args_t @tag)
+        internal static unsafe std.RoleNodeAllocatorPair* ConstructRoleNodeAllocatorPair(std.RoleNodeAllocatorPair* @_This, std._Zero_then_variadic_args_t @tag)
         {
-            ean((std.iz*)@_This);
+            InitRoleTree((std.RoleTree*)@_This);
             return @_This;
         }
 
-        internal static unsafe std.jd* ForwardJd(std.jd* @_Arg)
+        internal static unsafe std.RoleComparator* ForwardRoleComparator(std.RoleComparator* @_Arg)
         {
             return @_Arg;
         }
@@ -605,7 +605,7 @@ using System;
             return @_Arg;
         }
 
-        internal static unsafe void AssignIyPointer(std.iy** @_Left, std.iy** @_Right)
+        internal static unsafe void AssignRoleNodePointer(std.RoleNode** @_Left, std.RoleNode** @_Right)
         {
             *(int*)@_Left = *(int*)@_Right;
         }
@@ -614,11 +614,11 @@ using System;
         /// Returns the previous pointer and stores the new one, in that order, so the caller can
         /// release the old pointer.
         /// </summary>
-        internal static unsafe std.iy* ExchangeIyPointer(std.iy** @_Val, std.iy** @_New_val)
+        internal static unsafe std.RoleNode* ExchangeRoleNodePointer(std.RoleNode** @_Val, std.RoleNode** @_New_val)
         {
             var @_Result = *((int*)@_Val);
             *(int*)@_Val = *((int*)@_New_val);
-            return (std.iy*)@_Result;
+            return (std.RoleNode*)@_Result;
         }
 
         internal static unsafe __MIDL___MIDL_itf_mmdeviceapi_0000_0000_0002* ForwardMidl(__MIDL___MIDL_itf_mmdeviceapi_0000_0000_0002* @_Val)
@@ -626,35 +626,35 @@ using System;
             return @_Val;
         }
 
-        internal static unsafe void ReleaseMidl(std.jc* @allocator, __MIDL___MIDL_itf_mmdeviceapi_0000_0000_0002* @_Ptr)
+        internal static unsafe void ReleaseMidl(std.RoleNodeAllocator* @allocator, __MIDL___MIDL_itf_mmdeviceapi_0000_0000_0002* @_Ptr)
         {
         }
 
         /// <summary>
-        /// Uses the same 20-byte element size and overflow limit as AllocateJcBuffer, so the size
+        /// Uses the same 20-byte element size and overflow limit as AllocateRoleNodes, so the size
         /// passed to free matches the size that was allocated.
         /// </summary>
-        internal static uint ComputeJcByteCount(uint @_Count)
+        internal static uint ComputeRoleNodeByteCount(uint @_Count)
         {
             if (@_Count > ((uint)214748364))
             {
-                @byy();
+                @ThrowLengthError();
             }
             return @_Count * ((uint)20);
         }
 
         /// <summary>
         /// Hands ownership of the element at offset 4 to the caller and leaves the slot empty, so
-        /// FreeKdBuffer then frees nothing.
+        /// FreeRoleNodeHolder then frees nothing.
         /// </summary>
-        internal static unsafe std.iy* ReleaseKdPointer(std.kd* @_This)
+        internal static unsafe std.RoleNode* TakeRoleNodePointer(std.RoleNodeHolder* @_This)
         {
             var @_Result = *(int*)((nint)@_This + 4);
             *(int*)((nint)@_This + 4) = 0;
-            return (std.iy*)@_Result;
+            return (std.RoleNode*)@_Result;
         }
 
-        internal static unsafe std.jc* ForwardJc(std.jc* @_This)
+        internal static unsafe std.RoleNodeAllocator* ForwardRoleNodeAllocator(std.RoleNodeAllocator* @_This)
         {
             return @_This;
         }
@@ -662,7 +662,7 @@ using System;
         /// <summary>
         /// Frees one 20-byte element and only when the slot is non-zero. An empty slot is a no-op.
         /// </summary>
-        internal static unsafe void FreeKdBuffer(std.kd* @_This)
+        internal static unsafe void FreeRoleNodeHolder(std.RoleNodeHolder* @_This)
         {
             var @_Ptr = (uint)*(int*)((nint)@_This + 4);
             if (@_Ptr != 0)
@@ -672,60 +672,60 @@ using System;
             }
         }
 
-        internal static unsafe std.iy** ForwardIyPointer(std.iy** @_Arg)
+        internal static unsafe std.RoleNode** ForwardRoleNodePointer(std.RoleNode** @_Arg)
         {
             return @_Arg;
         }
 
-        internal static unsafe void ReleaseIyPointer(std.iy** @_Obj)
+        internal static unsafe void ReleaseRoleNodePointer(std.RoleNode** @_Obj)
         {
         }
 
-        internal static unsafe std.iy** ForwardIyPointerAlt(std.iy** @_Val)
+        internal static unsafe std.RoleNode** ForwardRoleNodePointerAlt(std.RoleNode** @_Val)
         {
             return @_Val;
         }
 
-        internal static unsafe void* IyPointerToVoid(std.iy** @_It)
+        internal static unsafe void* RoleNodePointerToVoid(std.RoleNode** @_It)
         {
             return @_It;
         }
 
-        internal static unsafe std.iy** ForwardIyPointerArg(std.iy** @_Arg)
+        internal static unsafe std.RoleNode** ForwardRoleNodePointerArg(std.RoleNode** @_Arg)
         {
             return @_Arg;
         }
 
-        internal static unsafe std.iy* ExchangeIyVoid(std.iy** @_Val, void** @_New_val)
+        internal static unsafe std.RoleNode* ExchangeRoleNodeVoid(std.RoleNode** @_Val, void** @_New_val)
         {
             var @_Result = *((int*)@_Val);
             *(int*)@_Val = *((int*)@_New_val);
-            return (std.iy*)@_Result;
+            return (std.RoleNode*)@_Result;
         }
 
         /// <summary>
         /// Clears the slot before allocating so it never holds a stale pointer. The single new
         /// element is taken from the allocator stored at offset 0.
         /// </summary>
-        internal static unsafe void ResetKdBuffer(std.kd* @_This)
+        internal static unsafe void ResetRoleNodeHolder(std.RoleNodeHolder* @_This)
         {
             *(int*)((nint)@_This + 4) = ((int)0);
-            *(int*)((nint)@_This + 4) = (int)AllocateJcBuffer((std.jc*)*((int*)@_This), ((uint)1));
+            *(int*)((nint)@_This + 4) = (int)AllocateRoleNodes((std.RoleNodeAllocator*)*((int*)@_This), ((uint)1));
         }
 
         /// <summary>
         /// Offset 0 holds the allocator and offset 4 holds the owned element pointer. Zero at
         /// offset 4 means nothing is owned.
         /// </summary>
-        internal static unsafe std.kd* InitKd(std.kd* @_This,
-            std.jc* @_Al_)
+        internal static unsafe std.RoleNodeHolder* InitRoleNodeHolder(std.RoleNodeHolder* @_This,
+            std.RoleNodeAllocator* @_Al_)
         {
             *(int*)@_This = ((int)@_Al_);
             *(int*)((nint)@_This + 4) = ((int)0);
             return @_This;
         }
 
-        internal static unsafe void AssignIyPointerCopy(std.iy** @_Left, std.iy** @_Right)
+        internal static unsafe void AssignRoleNodePointerCopy(std.RoleNode** @_Left, std.RoleNode** @_Right)
         {
             *(int*)@_Left = *(int*)@_Right;
         }
@@ -740,7 +740,7 @@ using System;
             return @_Arg;
         }
 
-        internal static unsafe void AssignMidl(std.jc* @allocator, 
+        internal static unsafe void AssignMidl(std.RoleNodeAllocator* @allocator, 
             __MIDL___MIDL_itf_mmdeviceapi_0000_0000_0002* @_Ptr, __MIDL___MIDL_itf_mmdeviceapi_0000_0000_0002* @_Val)
         {
             *(int*)@_Ptr = *(int*)@_Val;
@@ -782,10 +782,10 @@ using System;
             [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool @bSpeaker,
             [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool @bStream)
         {
-            var @listener = (no*)((nint)@_This + 8);
+            var @listener = (PlayerListenerRoot*)((nint)@_This + 8);
             if (ResolveListenerView(@listener) != null)
             {
-                ResolveListener(@listener).@onAudioFileDidStartPlaying(ResolvePlayerView((nn*)((nint)@_This + 4)));
+                ResolveListener(@listener).@onAudioFileDidStartPlaying(ResolvePlayerView((PlayerRoot*)((nint)@_This + 4)));
             }
         }
 
@@ -797,12 +797,12 @@ using System;
             [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool @bSpeaker,
             [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool @bStream)
         {
-            var @listener = (no*)((nint)@_This + 8);
+            var @listener = (PlayerListenerRoot*)((nint)@_This + 8);
             if (ResolveListenerView(@listener) != null)
             {
-                ResolveListener(@listener).@onAudioFileDidStopPlaying(ResolvePlayerView((nn*)((nint)@_This + 4)));
+                ResolveListener(@listener).@onAudioFileDidStopPlaying(ResolvePlayerView((PlayerRoot*)((nint)@_This + 4)));
             }
-            var @pPlayer = (nn*)((nint)@_This + 4);
+            var @pPlayer = (PlayerRoot*)((nint)@_This + 4);
             if (ResolvePlayerView(@pPlayer) != null)
             {
                 ResolvePlayer(@pPlayer).@stopPlaying();
@@ -810,7 +810,7 @@ using System;
         }
 
         [System.Security.SecuritySafeCritical]
-        internal static unsafe Galdevia.ClientServices.Media.AudioFilePlayerListener ResolveListener(no* @_This)
+        internal static unsafe Galdevia.ClientServices.Media.AudioFilePlayerListener ResolveListener(PlayerListenerRoot* @_This)
         {
             // The handle is stored in a 4-byte field, so this layout assumes 32-bit pointers.
             var @handle = System.Runtime.InteropServices.GCHandle.FromIntPtr(new IntPtr(*(int*)@_This));
@@ -818,7 +818,7 @@ using System;
         }
 
         [System.Security.SecuritySafeCritical]
-        internal static unsafe Galdevia.ClientServices.Media.AudioFilePlayerListener ResolveListenerView(no* @_This)
+        internal static unsafe Galdevia.ClientServices.Media.AudioFilePlayerListener ResolveListenerView(PlayerListenerRoot* @_This)
         {
             var @handle = System.Runtime.InteropServices.GCHandle.FromIntPtr(new IntPtr(*(int*)@_This));
             return (Galdevia.ClientServices.Media.AudioFilePlayerListener)@handle.Target;
@@ -826,7 +826,7 @@ using System;
 
         [System.Diagnostics.DebuggerStepThrough]
         [System.Security.SecurityCritical]
-        internal static unsafe void FreeListenerHandle(no* @_This)
+        internal static unsafe void FreeListenerHandle(PlayerListenerRoot* @_This)
         {
             // The field is zeroed after Free so that a later free or resolve does not use a handle
             // that has already been released.
@@ -839,7 +839,7 @@ using System;
         /// it on its own.
         /// </summary>
         [System.Runtime.CompilerServices.SpecialName]
-        internal static unsafe no* AssignListenerHandle(no* @_This, no* @_Right)
+        internal static unsafe PlayerListenerRoot* AssignListenerHandle(PlayerListenerRoot* @_This, PlayerListenerRoot* @_Right)
         {
             var @source = System.Runtime.InteropServices.GCHandle.FromIntPtr(new IntPtr(*(int*)@_Right));
             var @copy = (IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(@source.Target);
@@ -851,7 +851,7 @@ using System;
         /// The object stays reachable from native code until FreeListenerHandle releases this
         /// handle.
         /// </summary>
-        internal static unsafe no* AllocateListenerHandle(no* @_This, 
+        internal static unsafe PlayerListenerRoot* AllocateListenerHandle(PlayerListenerRoot* @_This, 
             Galdevia.ClientServices.Media.AudioFilePlayerListener @_Obj)
         {
             var @handle = (IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(
@@ -859,14 +859,14 @@ using System;
         }
 
         [System.Security.SecuritySafeCritical]
-        internal static unsafe Galdevia.ClientServices.Media.AudioFilePlayer ResolvePlayer(nn* @_This)
+        internal static unsafe Galdevia.ClientServices.Media.AudioFilePlayer ResolvePlayer(PlayerRoot* @_This)
         {
             var @handle = System.Runtime.InteropServices.GCHandle.FromIntPtr(new IntPtr(*(int*)@_This));
             return (Galdevia.ClientServices.Media.AudioFilePlayer)@handle.Target;
         }
 
         [System.Security.SecuritySafeCritical]
-        internal static unsafe Galdevia.ClientServices.Media.AudioFilePlayer ResolvePlayerView(nn* @_This)
+        internal static unsafe Galdevia.ClientServices.Media.AudioFilePlayer ResolvePlayerView(PlayerRoot* @_This)
         {
             var @handle = System.Runtime.InteropServices.GCHandle.FromIntPtr(new IntPtr(*(int*)@_This));
             return (Galdevia.ClientServices.Media.AudioFilePlayer)@handle.Target;
@@ -874,7 +874,7 @@ using System;
 
         [System.Diagnostics.DebuggerStepThrough]
         [System.Security.SecurityCritical]
-        internal static unsafe void FreePlayerHandle(nn* @_This)
+        internal static unsafe void FreePlayerHandle(PlayerRoot* @_This)
         {
             // Zeroing after Free marks the slot as empty.
             System.Runtime.InteropServices.GCHandle.FromIntPtr(new IntPtr(*(int*)@_This)).Free();
@@ -882,7 +882,7 @@ using System;
         }
 
         [System.Runtime.CompilerServices.SpecialName]
-        internal static unsafe nn* AssignPlayerHandle(nn* @_This, nn* @_Right)
+        internal static unsafe PlayerRoot* AssignPlayerHandle(PlayerRoot* @_This, PlayerRoot* @_Right)
         {
             var @source = System.Runtime.InteropServices.GCHandle.FromIntPtr(new IntPtr(*(int*)@_Right));
             var @copy = (IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(@source.Target);
@@ -893,7 +893,7 @@ using System;
         /// <summary>
         /// The player stays reachable from native code until FreePlayerHandle releases this handle.
         /// </summary>
-        internal static unsafe nn* AllocatePlayerHandle(nn* @_This, 
+        internal static unsafe PlayerRoot* AllocatePlayerHandle(PlayerRoot* @_This, 
             Galdevia.ClientServices.Media.AudioFilePlayer @_Obj)
         {
             var @handle = (IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(
@@ -903,19 +903,19 @@ using System;
         /// <summary>
         /// Moves the iterator forward one 4-byte element.
         /// </summary>
-        internal static unsafe std.np* IncrementPointer(std.np* @saved_iter)
+        internal static unsafe std.MediaFormatVectorIterator* IncrementPointer(std.MediaFormatVectorIterator* @saved_iter)
         {
             *(int*)@saved_iter = *((int*)@saved_iter) + 4;
             return @saved_iter;
         }
 
-        internal static unsafe clientsdk.media.CMediaFormat** DereferenceNp(std.np* @_This)
+        internal static unsafe clientsdk.media.CMediaFormat** DereferenceMediaFormatIterator(std.MediaFormatVectorIterator* @_This)
         {
             return (clientsdk.media.CMediaFormat**)*(int*)@_This;
         }
 
         [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-        internal static unsafe bool AreIteratorsNotEqual(std.nq* @_Left, std.nq* @_Right)
+        internal static unsafe bool AreIteratorsNotEqual(std.MediaFormatVectorConstIterator* @_Left, std.MediaFormatVectorConstIterator* @_Right)
         {
             return *(int*)@_Left == *(int*)@_Right ? false : true;
         }
@@ -924,12 +924,12 @@ using System;
         /// Elements are 4-byte pointers, so position n is at the start pointer plus 4 times n. For
         /// example, position 3 is at offset 12.
         /// </summary>
-        internal static unsafe clientsdk.media.CMediaFormat** GetElementAt(std.nr* @_This, uint @_Pos)
+        internal static unsafe clientsdk.media.CMediaFormat** GetElementAt(std.MediaFormatVector* @_This, uint @_Pos)
         {
             return (clientsdk.media.CMediaFormat**)((int)(@_Pos * ((uint)4)) + *(int*)@_This);
         }
 
-        internal static unsafe clientsdk.media.CMediaFormat** GetElementAtView(std.nr* @_This, uint @_Pos)
+        internal static unsafe clientsdk.media.CMediaFormat** GetElementAtView(std.MediaFormatVector* @_This, uint @_Pos)
         {
             return (clientsdk.media.CMediaFormat**)((int)(@_Pos * ((uint)4)) + *(int*)@_This);
         }
@@ -938,20 +938,20 @@ using System;
         /// Layout is first at offset 0, last at offset 4 and end of storage at offset 8. The count
         /// is the byte distance divided by 4, so 12 bytes means 3 formats.
         /// </summary>
-        internal static unsafe uint GetElementCount(std.nr* @_This)
+        internal static unsafe uint GetElementCount(std.MediaFormatVector* @_This)
         {
             return ((uint)((*(int*)((nint)@_This + 4) - *(int*)@_This) >> 2));
         }
 
-        internal static unsafe std.np* GetEndIterator(std.nr* @_This,
-            std.np* @saved_iter)
+        internal static unsafe std.MediaFormatVectorIterator* GetEndIterator(std.MediaFormatVector* @_This,
+            std.MediaFormatVectorIterator* @saved_iter)
         {
             *(int*)@saved_iter = *(int*)((nint)@_This + 4);
             return @saved_iter;
         }
 
-        internal static unsafe std.np* GetBeginIterator(std.nr* @_This,
-            std.np* @saved_iter)
+        internal static unsafe std.MediaFormatVectorIterator* GetBeginIterator(std.MediaFormatVector* @_This,
+            std.MediaFormatVectorIterator* @saved_iter)
         {
             *(int*)@saved_iter = *(int*)@_This;
             return @saved_iter;
@@ -959,7 +959,7 @@ using System;
 
         /// <summary>
         /// Self-assignment is skipped. Otherwise the source's first-to-last range is copied in with
-        /// cku.
+        /// AssignPayloadPairRange.
         /// </summary>
         internal static unsafe CodecMappingList* AssignVector(CodecMappingList* @_This, 
             CodecMappingList* @_Right)
@@ -967,14 +967,14 @@ using System;
             if (((nint)@_This != (nint)@_Right))
             {
                 std.forward_iterator_tag @tag = default(std.forward_iterator_tag);
-                @cku(@_This, *(int*)@_Right, *(int*)((nint)@_Right + 4), @tag);
+                @AssignPayloadPairRange(@_This, *(int*)@_Right, *(int*)((nint)@_Right + 4), @tag);
             }
             return @_This;
         }
 
         internal static unsafe void ReleaseVector(CodecMappingList* @_This)
         {
-            @cgg(@_This);
+            @TidyCodecMappingList(@_This);
         }
 
         /// <summary>
@@ -986,7 +986,7 @@ using System;
         {
             if (((nint)@_This != (nint)@_Right))
             {
-                @cgg(@_This);
+                @TidyCodecMappingList(@_This);
                 (*(int*)@_This) = *(int*)@_Right;
                 (*(int*)((nint)@_This + 4)) = *(int*)((nint)@_Right + 4);
                 (*(int*)((nint)@_This + 8)) = *(int*)((nint)@_Right + 8);
@@ -1030,12 +1030,12 @@ using System;
 
         internal static unsafe void AppendInt(IntVector* @_This, int* @_Val)
         {
-            @cfl(@_This, @_Val);
+            @PushBackInt(@_This, @_Val);
         }
 
         internal static unsafe void ReleaseIntVector(IntVector* @_This)
         {
-            @cgo(@_This);
+            @TidyIntVector(@_This);
         }
 
         /// <summary>
@@ -1065,17 +1065,17 @@ using System;
             return @_This;
         }
 
-        internal static unsafe void ReleaseStringVector(std.nt* @_This)
+        internal static unsafe void ReleaseStringVector(std.StringVector* @_This)
         {
-            @cgs(@_This);
+            @TidyStringVector(@_This);
         }
 
-        internal static unsafe void ReleaseNuVector(KeyBuffer* @_This)
+        internal static unsafe void ReleaseKeyBuffer(KeyBuffer* @_This)
         {
-            @cgw(@_This);
+            @TidyKeyBuffer(@_This);
         }
 
-        internal static unsafe std.np* InitIterator(std.np* @_This, clientsdk.media.CMediaFormat** @_Parg, 
+        internal static unsafe std.MediaFormatVectorIterator* InitIterator(std.MediaFormatVectorIterator* @_This, clientsdk.media.CMediaFormat** @_Parg, 
             std._Container_base0* @container)
         {
             *(int*)@_This = ((int)@_Parg);
@@ -1085,39 +1085,39 @@ using System;
         /// <summary>
         /// Release only runs for a non-zero pointer, so an empty holder is a no-op.
         /// </summary>
-        internal static unsafe void ReleaseNvBuffer(std.nv* @_This)
+        internal static unsafe void ReleaseKeyBufferGuard(std.KeyBufferGuard* @_This)
         {
             var @_Ptr = (uint)*(int*)@_This;
             if (@_Ptr != 0)
             {
-                @cgw((KeyBuffer*)@_Ptr);
+                @TidyKeyBuffer((KeyBuffer*)@_Ptr);
             }
         }
 
-        internal static unsafe void ReleaseNwBuffer(std.nw* @_This)
+        internal static unsafe void ReleaseStringVectorGuard(std.StringVectorGuard* @_This)
         {
             var @_Ptr = (uint)*(int*)@_This;
             if (@_Ptr != 0)
             {
-                @cgs((std.nt*)@_Ptr);
+                @TidyStringVector((std.StringVector*)@_Ptr);
             }
         }
 
-        internal static unsafe void ReleaseNxBuffer(std.nx* @_This)
+        internal static unsafe void ReleaseIntVectorGuard(std.IntVectorGuard* @_This)
         {
             var @_Ptr = (uint)*(int*)@_This;
             if (@_Ptr != 0)
             {
-                @cgo((IntVector*)@_Ptr);
+                @TidyIntVector((IntVector*)@_Ptr);
             }
         }
 
-        internal static unsafe void ReleaseNyBuffer(std.ny* @_This)
+        internal static unsafe void ReleaseCodecMappingListGuard(std.CodecMappingListGuard* @_This)
         {
             var @_Ptr = (uint)*(int*)@_This;
             if (@_Ptr != 0)
             {
-                @cgg((CodecMappingList*)@_Ptr);
+                @TidyCodecMappingList((CodecMappingList*)@_Ptr);
             }
         }
 
@@ -1125,7 +1125,7 @@ using System;
         /// The offset is in elements, so an offset of 2 moves the iterator 8 bytes. A negative
         /// offset moves it backwards.
         /// </summary>
-        internal static unsafe std.np* OffsetIterator(std.np* @_This, 
+        internal static unsafe std.MediaFormatVectorIterator* OffsetIterator(std.MediaFormatVectorIterator* @_This, 
             int @_Off)
         {
             *(int*)@_This = *(int*)@_This + (@_Off << 2);
@@ -1133,47 +1133,47 @@ using System;
         }
 
         [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-        internal static unsafe bool AreIteratorsEqual(std.nq* @_Left, std.nq* @_Right)
+        internal static unsafe bool AreIteratorsEqual(std.MediaFormatVectorConstIterator* @_Left, std.MediaFormatVectorConstIterator* @_Right)
         {
             return *(int*)@_Left == *(int*)@_Right ? true : false;
         }
 
-        internal static unsafe std.nq* AdvanceIterator(std.nq* @_This)
+        internal static unsafe std.MediaFormatVectorConstIterator* AdvanceIterator(std.MediaFormatVectorConstIterator* @_This)
         {
             *(int*)@_This = *(int*)@_This + 4;
             return @_This;
         }
 
-        internal static unsafe clientsdk.media.CMediaFormat** DereferenceNq(std.nq* @_This)
+        internal static unsafe clientsdk.media.CMediaFormat** DereferenceMediaFormatConstIterator(std.MediaFormatVectorConstIterator* @_This)
         {
             return (clientsdk.media.CMediaFormat**)*(int*)@_This;
         }
 
-        internal static unsafe std.nq* InitNqIterator(std.nq* @_This, 
+        internal static unsafe std.MediaFormatVectorConstIterator* InitMediaFormatConstIterator(std.MediaFormatVectorConstIterator* @_This, 
             clientsdk.media.CMediaFormat** @_Parg, std._Container_base0* @_Pvector)
         {
             *(int*)@_This = ((int)@_Parg);
             return @_This;
         }
 
-        internal static unsafe std.nz* CastNrToNz(std.nr* @_This)
+        internal static unsafe std.MediaFormatAllocator* GetMediaFormatAllocator(std.MediaFormatVector* @_This)
         {
-            return ((std.nz*)@_This);
+            return ((std.MediaFormatAllocator*)@_This);
         }
 
-        internal static unsafe void ReleaseFormatRange(std.nr* @_This, clientsdk.media.CMediaFormat** @first,
+        internal static unsafe void ReleaseFormatRange(std.MediaFormatVector* @_This, clientsdk.media.CMediaFormat** @first,
             clientsdk.media.CMediaFormat** @last)
         {
         }
 
-        internal static unsafe PayloadPairCopyTag* CastNsToOa(CodecMappingList* @_This)
+        internal static unsafe PayloadPairAllocator* GetPayloadPairAllocator(CodecMappingList* @_This)
         {
-            return ((PayloadPairCopyTag*)@_This);
+            return ((PayloadPairAllocator*)@_This);
         }
 
-        internal static unsafe PayloadPairCopyTag* CastNsToOaView(CodecMappingList* @_This)
+        internal static unsafe PayloadPairAllocator* GetPayloadPairAllocatorView(CodecMappingList* @_This)
         {
-            return ((PayloadPairCopyTag*)@_This);
+            return ((PayloadPairAllocator*)@_This);
         }
 
         /// <summary>
@@ -1183,17 +1183,17 @@ using System;
         /// </summary>
         internal static unsafe void ReserveVector(CodecMappingList* @_This, uint @_Newcapacity)
         {
-            var @_Newvec = @che((PayloadPairCopyTag*)@_This, @_Newcapacity);
+            var @_Newvec = @AllocatePayloadPairs((PayloadPairAllocator*)@_This, @_Newcapacity);
             (*(int*)@_This) = ((int)@_Newvec);
             (*(int*)((nint)@_This + 4)) = ((int)@_Newvec);
             (*(int*)((nint)@_This + 8)) = ((int)((nint)@_Newvec + (@_Newcapacity << 5)));
         }
 
         internal static unsafe void AssignVectorTagged(CodecMappingList* @_This,
-            CodecMappingList* @_Right, std.go @tag)
+            CodecMappingList* @_Right, std.false_type @tag)
         {
             std.forward_iterator_tag @iteratorTag = default(std.forward_iterator_tag);
-            @cku(@_This, *((int*)@_Right), *(int*)((nint)@_Right + 4), @iteratorTag);
+            @AssignPayloadPairRange(@_This, *((int*)@_Right), *(int*)((nint)@_Right + 4), @iteratorTag);
         }
 
         /// <summary>
@@ -1204,7 +1204,7 @@ using System;
         internal static unsafe void MoveAssignVectorWithAllocator(CodecMappingList* @_This,
             CodecMappingList* @_Right, std._Equal_allocators @tag)
         {
-            @cgg(@_This);
+            @TidyCodecMappingList(@_This);
             *(int*)@_This = *(int*)@_Right;
             *(int*)((nint)@_This + 4) = *(int*)((nint)@_Right + 4);
             *(int*)((nint)@_This + 8) = *(int*)((nint)@_Right + 8);
@@ -1213,19 +1213,19 @@ using System;
             *(int*)((nint)@_Right + 8) = ((int)0);
         }
 
-        internal static unsafe PayloadPairCopyTag* ReturnOaAllocator(PayloadPairCopyTag* @_Left, PayloadPairCopyTag* @_Al)
+        internal static unsafe PayloadPairAllocator* ReturnPayloadPairAllocator(PayloadPairAllocator* @_Left, PayloadPairAllocator* @_Al)
         {
             return @_Left;
         }
 
-        internal static unsafe IntCopyTag* CastNmToOc(IntVector* @_This)
+        internal static unsafe IntAllocator* GetIntAllocator(IntVector* @_This)
         {
-            return ((IntCopyTag*)@_This);
+            return ((IntAllocator*)@_This);
         }
 
-        internal static unsafe IntCopyTag* CastNmToOcView(IntVector* @_This)
+        internal static unsafe IntAllocator* GetIntAllocatorView(IntVector* @_This)
         {
-            return ((IntCopyTag*)@_This);
+            return ((IntAllocator*)@_This);
         }
 
         internal static unsafe void ReleaseIntRange(IntVector* @_This,
@@ -1239,7 +1239,7 @@ using System;
         /// </summary>
         internal static unsafe void ReserveIntVector(IntVector* @_This, uint @_Newcapacity)
         {
-            var @_Newvec = @chi((IntCopyTag*)@_This, @_Newcapacity);
+            var @_Newvec = @AllocateInts((IntAllocator*)@_This, @_Newcapacity);
             (*(int*)@_This) = ((int)@_Newvec);
             (*(int*)((nint)@_This + 4)) = ((int)@_Newvec);
             (*(int*)((nint)@_This + 8)) = ((int)((nint)@_Newvec + (@_Newcapacity << 2)));

@@ -133,12 +133,12 @@ internal sealed unsafe partial class MediaEngine
         Module1.FreeBlock(device);
     }
 
-    private static void AssignString(AttrBase* target, string value)
+    private static void AssignString(StdString* target, string value)
     {
         byte[] bytes = System.Text.Encoding.UTF8.GetBytes(value);
         fixed (byte* chars = bytes)
         {
-            Module1.ccj(target, (sbyte*)chars, (uint)bytes.Length);
+            Module1.AssignStringChars(target, (sbyte*)chars, (uint)bytes.Length);
         }
     }
 

@@ -229,7 +229,7 @@ internal static unsafe partial class NativeMethods
     /// <summary>
     /// The engine keeps the VMon destination it sends to and logs it.
     /// </summary>
-    internal static void EnableVmon(galdevia.IMediaEngineInternal* engine, AttrBase* address, int port)
+    internal static void EnableVmon(galdevia.IMediaEngineInternal* engine, StdString* address, int port)
     {
         MediaEngine state = MediaEngine.From(engine);
         state.VmonAddress = new string(Module1.GetStringChars(address), 0, (int)Module1.GetStringLength(address), System.Text.Encoding.UTF8);

@@ -122,7 +122,7 @@ internal static unsafe partial class Module1
         return AllocateNew(size);
     }
 
-    internal static void cxf(uint block)
+    internal static void FreeHeapBlock(uint block)
     {
         FreeBlock((void*)block);
     }

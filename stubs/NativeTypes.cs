@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Explicit, Size = 12)] public struct AbstractYUVFrame { }
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct AddressGroupAllocator { }
 [StructLayout(LayoutKind.Explicit, Size = 12)] public struct ApplicationCallbackHandler { }
-[StructLayout(LayoutKind.Explicit, Size = 24)] public struct AttrBase { }
+[StructLayout(LayoutKind.Explicit, Size = 24)] public struct StdString { }
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct BufferHandle24 { }
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct BufferHandle40 { }
 [StructLayout(LayoutKind.Explicit, Size = 12)] public struct BufferHolder { }
@@ -18,7 +18,7 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Explicit, Size = 8)] public struct ByteVectorIterator { }
 [StructLayout(LayoutKind.Explicit, Size = 228)] public struct CAudioConfig
 {
-    [FieldOffset(4)] public AttrBase toneFilePath;
+    [FieldOffset(4)] public StdString toneFilePath;
     [FieldOffset(28)] public CPortRangeConfig portRange;
     [FieldOffset(40)] public int dscp;
     [FieldOffset(44)] public int firstPingInterval;
@@ -124,7 +124,7 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct CWebRTCMediaEngine { }
 [StructLayout(LayoutKind.Explicit, Size = 12)] public struct CodecMappingList { }
 [StructLayout(LayoutKind.Explicit, Size = 12)] public struct CountedPointer { }
-[StructLayout(LayoutKind.Explicit, Size = 4)] public struct CryptoInfoCopyTag { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct CryptoInfoAllocator { }
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct Cscpmediadll { }
 [StructLayout(LayoutKind.Explicit, Size = 16)] public struct EqSection { }
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct GeneralPointerIteratorTag { }
@@ -140,18 +140,18 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct IMediaEngineListener { }
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct IRefCount { }
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct IVideoEngine { }
-[StructLayout(LayoutKind.Explicit, Size = 4)] public struct IntCopyTag { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct IntAllocator { }
 [StructLayout(LayoutKind.Explicit, Size = 12)] public struct IntVector { }
 [StructLayout(LayoutKind.Explicit, Size = 12)] public struct KeyBuffer { }
-[StructLayout(LayoutKind.Explicit, Size = 4)] public struct KeyInfoCopyTag { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct KeyInfoAllocator { }
 [StructLayout(LayoutKind.Explicit, Size = 112)] public struct ListenerRegistry { }
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct ManagedBlock { }
 [StructLayout(LayoutKind.Explicit, Size = 12)] public struct ManagedBlockBase { }
 [StructLayout(LayoutKind.Explicit, Size = 8)] public struct MediaServicesRoot { }
 [StructLayout(LayoutKind.Explicit, Size = 12)] public struct MicrophoneDeviceList { }
 [StructLayout(LayoutKind.Explicit, Size = 48)] public struct NV12Frame { }
-[StructLayout(LayoutKind.Explicit, Size = 4)] public struct OperationPointPointerSlot { }
-[StructLayout(LayoutKind.Explicit, Size = 4)] public struct PayloadPairCopyTag { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct OperationPointAllocator { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct PayloadPairAllocator { }
 [StructLayout(LayoutKind.Explicit, Size = 12)] public struct PlaybackDeviceList { }
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct SessionList { }
 [StructLayout(LayoutKind.Explicit, Size = 16)] public struct UninitializedBackout { }
@@ -170,35 +170,35 @@ using System.Runtime.InteropServices;
 }
 [StructLayout(LayoutKind.Explicit, Size = 48)] public struct YUV422Prog { }
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct YUV444Prog { }
-[StructLayout(LayoutKind.Explicit, Size = 4)] public struct YyAllocator { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct BufferHandle24Allocator { }
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct _Value_init_tag { }
 [StructLayout(LayoutKind.Explicit, Size = 8)] public struct __MIDL___MIDL_itf_mmdeviceapi_0000_0000_0002 { }
 [StructLayout(LayoutKind.Explicit, Size = 16)] public struct _variant_t { }
 [StructLayout(LayoutKind.Explicit, Size = 16)] public struct tagVARIANT { }
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct hk { }
-[StructLayout(LayoutKind.Explicit, Size = 68)] public struct hw { }
-[StructLayout(LayoutKind.Explicit, Size = 16)] public struct hx { }
-[StructLayout(LayoutKind.Explicit, Size = 56)] public struct iq { }
-[StructLayout(LayoutKind.Explicit, Size = 8)] public struct nn { }
-[StructLayout(LayoutKind.Explicit, Size = 8)] public struct no { }
-[StructLayout(LayoutKind.Explicit, Size = 4)] public struct pw { }
-[StructLayout(LayoutKind.Explicit, Size = 8)] public struct rc { }
-[StructLayout(LayoutKind.Explicit, Size = 8)] public struct rd { }
-[StructLayout(LayoutKind.Explicit, Size = 8)] public struct re { }
-[StructLayout(LayoutKind.Explicit, Size = 8)] public struct rf { }
-[StructLayout(LayoutKind.Explicit, Size = 8)] public struct rg { }
-[StructLayout(LayoutKind.Explicit, Size = 8)] public struct rh { }
-[StructLayout(LayoutKind.Explicit, Size = 12)] public struct ri { }
-[StructLayout(LayoutKind.Explicit, Size = 8)] public struct rj { }
-[StructLayout(LayoutKind.Explicit, Size = 4)] public struct rk { }
-[StructLayout(LayoutKind.Explicit, Size = 4)] public struct rm { }
-[StructLayout(LayoutKind.Explicit, Size = 4)] public struct rn { }
-[StructLayout(LayoutKind.Explicit, Size = 12)] public struct ro { }
-[StructLayout(LayoutKind.Explicit, Size = 12)] public struct rp { }
-[StructLayout(LayoutKind.Explicit, Size = 12)] public struct rq { }
-[StructLayout(LayoutKind.Explicit, Size = 12)] public struct rr { }
-[StructLayout(LayoutKind.Explicit, Size = 12)] public struct rs { }
-[StructLayout(LayoutKind.Explicit, Size = 12)] public struct rt { }
+[StructLayout(LayoutKind.Explicit, Size = 68)] public struct StringStreamBuffer { }
+[StructLayout(LayoutKind.Explicit, Size = 16)] public struct StreamPosition { }
+[StructLayout(LayoutKind.Explicit, Size = 56)] public struct StreamBuffer { }
+[StructLayout(LayoutKind.Explicit, Size = 8)] public struct PlayerRoot { }
+[StructLayout(LayoutKind.Explicit, Size = 8)] public struct PlayerListenerRoot { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct ConnectionInfo { }
+[StructLayout(LayoutKind.Explicit, Size = 8)] public struct LevelListenerRoot { }
+[StructLayout(LayoutKind.Explicit, Size = 8)] public struct MuteListenerRoot { }
+[StructLayout(LayoutKind.Explicit, Size = 8)] public struct SpeakerEntry { }
+[StructLayout(LayoutKind.Explicit, Size = 8)] public struct SpeakerEntryBase { }
+[StructLayout(LayoutKind.Explicit, Size = 8)] public struct MicrophoneEntry { }
+[StructLayout(LayoutKind.Explicit, Size = 8)] public struct MicrophoneEntryBase { }
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct EqSectionVector { }
+[StructLayout(LayoutKind.Explicit, Size = 8)] public struct SlotBuffer { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct EqSectionAllocator { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct SpeakerEntryAllocator { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] public struct MicrophoneEntryAllocator { }
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct EqSectionAllocatorPair { }
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct SpeakerEntryAllocatorPair { }
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct MicrophoneEntryAllocatorPair { }
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct VectorStorage { }
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct BufferStorage { }
+[StructLayout(LayoutKind.Explicit, Size = 12)] public struct ListStorage { }
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct sRTCPFbAttr { }
 [StructLayout(LayoutKind.Explicit, Size = 4)] public struct sRtcpFbPayloadMode { }
 [StructLayout(LayoutKind.Explicit, Size = 16)] public struct _GUID { }
@@ -220,34 +220,34 @@ public enum etVOICE_ACTIVITY_DETECTION_MODE { etVOICE_ACTIVITY_DETECTION_MODE_OF
 public enum etLAYER_2_PRIORITY { etLAYER2_BEST_EFFORT, etLAYER2_BACKGROUND, etLAYER2_EXCELLENT_EFFORT, etLAYER2_CRITICAL_APPLICATION, etLAYER2_VIDEO, etLAYER2_VOICE, etLAYER2_INTERNETWORK_CONTROL, etLAYER2_NETWORK_CONTROL, etLAYER2_AUTOMATIC }
 namespace std
 {
-    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct dy { }
-    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct jc { }
-    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct iy { }
-    [StructLayout(LayoutKind.Explicit, Size = 8)] public struct np { }
-    [StructLayout(LayoutKind.Explicit, Size = 8)] public struct nq { }
-    [StructLayout(LayoutKind.Explicit, Size = 12)] public struct nr { }
-    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct jd { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct CharAllocator { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct RoleNodeAllocator { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct RoleNode { }
+    [StructLayout(LayoutKind.Explicit, Size = 8)] public struct MediaFormatVectorIterator { }
+    [StructLayout(LayoutKind.Explicit, Size = 8)] public struct MediaFormatVectorConstIterator { }
+    [StructLayout(LayoutKind.Explicit, Size = 12)] public struct MediaFormatVector { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct RoleComparator { }
     [StructLayout(LayoutKind.Explicit, Size = 4)] public struct _Container_base0 { }
-    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct iz { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct RoleTree { }
     [StructLayout(LayoutKind.Explicit, Size = 12)] public struct _Iterator_base12 { }
-    [StructLayout(LayoutKind.Explicit, Size = 12)] public struct kd { }
-    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct ji { }
-    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct jh { }
+    [StructLayout(LayoutKind.Explicit, Size = 12)] public struct RoleNodeHolder { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct RoleComparatorPair { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct RoleNodeAllocatorPair { }
     [StructLayout(LayoutKind.Explicit, Size = 4)] public struct forward_iterator_tag { }
     [StructLayout(LayoutKind.Explicit, Size = 4)] public struct exception_ptr { }
     [StructLayout(LayoutKind.Explicit, Size = 4)] public struct _Zero_then_variadic_args_t { }
-    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct ds { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct CharAllocatorPair { }
     [StructLayout(LayoutKind.Explicit, Size = 4)] public struct _Fake_proxy_ptr_impl { }
-    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct nz { }
-    [StructLayout(LayoutKind.Explicit, Size = 12)] public struct nt { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct MediaFormatAllocator { }
+    [StructLayout(LayoutKind.Explicit, Size = 12)] public struct StringVector { }
     [StructLayout(LayoutKind.Explicit, Size = 4)] public struct hp { }
-    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct hi { }
-    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct go { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct LogMessageBody { }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct false_type { }
     [StructLayout(LayoutKind.Explicit, Size = 4)] public struct _Fake_allocator { }
-    [StructLayout(LayoutKind.Explicit, Size = 8)] public struct ny { }
-    [StructLayout(LayoutKind.Explicit, Size = 8)] public struct nx { }
-    [StructLayout(LayoutKind.Explicit, Size = 8)] public struct nw { }
-    [StructLayout(LayoutKind.Explicit, Size = 8)] public struct nv { }
+    [StructLayout(LayoutKind.Explicit, Size = 8)] public struct CodecMappingListGuard { }
+    [StructLayout(LayoutKind.Explicit, Size = 8)] public struct IntVectorGuard { }
+    [StructLayout(LayoutKind.Explicit, Size = 8)] public struct StringVectorGuard { }
+    [StructLayout(LayoutKind.Explicit, Size = 8)] public struct KeyBufferGuard { }
     [StructLayout(LayoutKind.Explicit, Size = 4)] public struct _One_then_variadic_args_t { }
     [StructLayout(LayoutKind.Explicit, Size = 4)] public struct _Iterator_base0 { }
     [StructLayout(LayoutKind.Explicit, Size = 4)] public struct _Equal_allocators { }
@@ -272,7 +272,7 @@ namespace galdevia
 }
 namespace msclr.interop.details
 {
-    [StructLayout(LayoutKind.Explicit, Size = 8)] public struct dk { }
+    [StructLayout(LayoutKind.Explicit, Size = 8)] public struct char_buffer { }
 }
 namespace stdext
 {
@@ -303,8 +303,8 @@ namespace webrtc
 {
     [StructLayout(LayoutKind.Explicit, Size = 60)] public struct CSpeakerDevice
     {
-        [FieldOffset(4)] public AttrBase name;
-        [FieldOffset(28)] public AttrBase guid;
+        [FieldOffset(4)] public StdString name;
+        [FieldOffset(28)] public StdString guid;
         [FieldOffset(52)] public bool builtIn;
         [FieldOffset(53)] public bool defaultConsole;
         [FieldOffset(54)] public bool defaultCommunications;
@@ -313,8 +313,8 @@ namespace webrtc
     }
     [StructLayout(LayoutKind.Explicit, Size = 60)] public struct CMicrophoneDevice
     {
-        [FieldOffset(4)] public AttrBase name;
-        [FieldOffset(28)] public AttrBase guid;
+        [FieldOffset(4)] public StdString name;
+        [FieldOffset(28)] public StdString guid;
         [FieldOffset(52)] public bool builtIn;
         [FieldOffset(53)] public bool defaultConsole;
         [FieldOffset(54)] public bool defaultCommunications;
@@ -349,11 +349,11 @@ namespace clientsdk.media
 }
 namespace std
 {
-    [StructLayout(LayoutKind.Explicit, Size = 24)] public struct dw
+    [StructLayout(LayoutKind.Explicit, Size = 24)] public struct StringValue
     {
         [StructLayout(LayoutKind.Explicit, Size = 16)] public struct _Bxty { }
     }
-    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct ie
+    [StructLayout(LayoutKind.Explicit, Size = 4)] public struct ostream
     {
         [StructLayout(LayoutKind.Explicit, Size = 8)] public struct sentry { }
     }

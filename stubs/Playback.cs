@@ -166,7 +166,7 @@ internal static unsafe partial class NativeMethods
         return (int)tone < 0 ? -1 : MediaEngine.From(engine).Play(durationMs > 0 ? durationMs : -1, loop, gain, speaker, stream, listener);
     }
 
-    internal static int PlayFile(IAudioEngine* engine, AttrBase* file, bool loop, int durationMs, int gain, bool speaker, bool stream, CAudioFilePlayerListenerProxy* listener)
+    internal static int PlayFile(IAudioEngine* engine, StdString* file, bool loop, int durationMs, int gain, bool speaker, bool stream, CAudioFilePlayerListenerProxy* listener)
     {
         MediaEngine state = MediaEngine.From(engine);
         int length = state.WavLength(new string(Module1.GetStringChars(file), 0, (int)Module1.GetStringLength(file), Encoding.UTF8));
@@ -193,12 +193,12 @@ internal static unsafe partial class Module1
 {
     // The engine's default settings: no loop, no duration, full gain (100), ringer, no stream,
     // no listener. The session id picks no other route here.
-    internal static int cte(IAudioEngine* engine, IAudioEngine.etTONE_TYPE tone, int sessionId)
+    internal static int PlayTone(IAudioEngine* engine, IAudioEngine.etTONE_TYPE tone, int sessionId)
     {
         return NativeMethods.PlayTone(engine, tone, false, 0, 100, false, false, null);
     }
 
-    internal static int ctg(IAudioEngine* engine, AttrBase* file, int sessionId)
+    internal static int PlayFile(IAudioEngine* engine, StdString* file, int sessionId)
     {
         return NativeMethods.PlayFile(engine, file, false, 0, 100, false, false, null);
     }

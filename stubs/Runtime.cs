@@ -24,13 +24,13 @@ internal static unsafe partial class Module1
     internal static bool ExitCallbackRegistered;
     internal static bool UnloadCallbackRegistered;
     internal static bool CexitPending;
-    internal static int FirstCount;
-    internal static int SecondCount;
+    internal static int ExitFlag;
+    internal static int PendingCount;
     internal static int ActiveModuleCount;
-    internal static CrtImplementationDetails.Progress FirstProgress;
-    internal static CrtImplementationDetails.Progress SecondProgress;
-    internal static CrtImplementationDetails.Progress ThirdProgress;
-    internal static CrtImplementationDetails.Progress FourthProgress;
+    internal static CrtImplementationDetails.Progress RegistrationProgress;
+    internal static CrtImplementationDetails.Progress CleanupProgress;
+    internal static CrtImplementationDetails.Progress InitProgress;
+    internal static CrtImplementationDetails.Progress UnloadProgress;
 
     [ThreadStatic] private static void** t_currentException;
 
@@ -116,13 +116,13 @@ internal static unsafe partial class Module1
     }
 
     // Heap.
-    internal static void ThrowVectorTooLong() => byy();
+    internal static void ThrowVectorTooLong() => ThrowLengthError();
 
-    internal static BufferHandle24* AllocateBuffer24Array(YyAllocator* allocator, uint count)
+    internal static BufferHandle24* AllocateBuffer24Array(BufferHandle24Allocator* allocator, uint count)
     {
         if (count > uint.MaxValue / 24)
         {
-            byy();
+            ThrowLengthError();
         }
         return (BufferHandle24*)AllocateOrNull(count * 24);
     }
@@ -148,19 +148,19 @@ internal static unsafe partial class Module1
     internal static void _com_issue_error(int hr) => throw new COMException("COM error 0x" + hr.ToString("X8"), hr);
 
     // Streams. A stand-in output stream's first word is the heap std::string it writes into.
-    internal static ie* cdj(ie* stream, sbyte* chars, uint count)
+    internal static ostream* InsertCharsToStream(ostream* stream, sbyte* chars, uint count)
     {
-        AttrBase* text = (AttrBase*)*(int*)stream;
+        StdString* text = (StdString*)*(int*)stream;
         if (text == null)
         {
-            *(int*)stream = (int)(text = (AttrBase*)AllocateNew(24));
+            *(int*)stream = (int)(text = (StdString*)AllocateNew(24));
             InitSmallString(text);
         }
         uint length = GetStringLength(text);
         sbyte* joined = (sbyte*)AllocateOrNull(length + count);
         memmove(joined, GetStringChars(text), length);
         memmove(joined + length, chars, count);
-        ccj(text, joined, length + count);
+        AssignStringChars(text, joined, length + count);
         DeallocateBytes(joined, length + count);
         return stream;
     }
@@ -168,11 +168,11 @@ internal static unsafe partial class Module1
     /// <summary>
     /// The stream's buffer destructor empties its string; the stream's own one then frees it.
     /// </summary>
-    internal static void cwq(ListenerRegistry* stream)
+    internal static void DestroyStreamStringBuffer(ListenerRegistry* stream)
     {
         if (*(int*)stream != 0)
         {
-            ReleaseString((AttrBase*)*(int*)stream);
+            ReleaseString((StdString*)*(int*)stream);
         }
     }
 
@@ -183,10 +183,10 @@ internal static unsafe partial class Module1
     }
 
     // A stream buffer's get area, as MSVC lays it out: first at 4, next at 20, count left at 36.
-    internal static sbyte* BufferCursor(iq* buffer) => (sbyte*)*(int*)((byte*)buffer + 20);
-    internal static sbyte* BufferLast(iq* buffer) => (sbyte*)*(int*)((byte*)buffer + 4);
+    internal static sbyte* BufferCursor(StreamBuffer* buffer) => (sbyte*)*(int*)((byte*)buffer + 20);
+    internal static sbyte* BufferLast(StreamBuffer* buffer) => (sbyte*)*(int*)((byte*)buffer + 4);
 
-    internal static void BufferResize(iq* buffer, int count)
+    internal static void BufferResize(StreamBuffer* buffer, int count)
     {
         *(int*)((byte*)buffer + 20) += count;
         *(int*)((byte*)buffer + 36) -= count;
@@ -195,15 +195,15 @@ internal static unsafe partial class Module1
     /// <summary>
     /// A container's value starts empty: its head pointer is null.
     /// </summary>
-    internal static void ean(iz* pair) => *(int*)pair = 0;
+    internal static void InitRoleTree(RoleTree* pair) => *(int*)pair = 0;
 
     // std::vector.
     /// <summary>
     /// std::vector of std::string destructor.
     /// </summary>
-    internal static void cgs(nt* vector)
+    internal static void TidyStringVector(StringVector* vector)
     {
-        for (AttrBase* str = (AttrBase*)*(int*)vector; str != (AttrBase*)*(int*)((byte*)vector + 4); str++)
+        for (StdString* str = (StdString*)*(int*)vector; str != (StdString*)*(int*)((byte*)vector + 4); str++)
         {
             ReleaseString(str);
         }
@@ -213,12 +213,12 @@ internal static unsafe partial class Module1
     /// <summary>
     /// std::vector of CKeyInfo (plain data) destructor.
     /// </summary>
-    internal static void cgw(KeyBuffer* vector) => FreeVector(vector);
+    internal static void TidyKeyBuffer(KeyBuffer* vector) => FreeVector(vector);
 
     /// <summary>
     /// std::vector of CKeyInfo assignment; the storage is replaced only when it is too small.
     /// </summary>
-    internal static void cfs(KeyBuffer* left, KeyBuffer* right)
+    internal static void AssignKeyBuffer(KeyBuffer* left, KeyBuffer* right)
     {
         if (left == right)
         {
@@ -228,14 +228,14 @@ internal static unsafe partial class Module1
         int count = (int)((CKeyInfo*)*(int*)((byte*)right + 4) - source);
         if (count > (CKeyInfo*)*(int*)((byte*)left + 8) - (CKeyInfo*)*(int*)left)
         {
-            cgw(left);
+            TidyKeyBuffer(left);
             *(int*)left = (int)AllocateOrNull((uint)(count * sizeof(CKeyInfo)));
             *(int*)((byte*)left + 8) = (int)((CKeyInfo*)*(int*)left + count);
         }
         CKeyInfo* target = (CKeyInfo*)*(int*)left;
         for (int i = 0; i < count; i++)
         {
-            CopyKeyInfo((KeyInfoCopyTag*)left, target + i, source + i);
+            CopyKeyInfo((KeyInfoAllocator*)left, target + i, source + i);
         }
         *(int*)((byte*)left + 4) = (int)(target + count);
     }
@@ -243,7 +243,7 @@ internal static unsafe partial class Module1
     /// <summary>
     /// Moves plain 16-byte sections into new storage; returns the end of the moved range.
     /// </summary>
-    internal static EqSection* czc(EqSection* first, EqSection* last, EqSection* destination, rk* allocator)
+    internal static EqSection* MoveEqSections(EqSection* first, EqSection* last, EqSection* destination, EqSectionAllocator* allocator)
     {
         memmove(destination, first, (uint)((byte*)last - (byte*)first));
         return destination + (last - first);
@@ -277,9 +277,9 @@ internal static unsafe partial class Module1
 
     // Media objects. A media format owns one std::string, at offset 8 (CopyMediaFormat assigns
     // it); its payload type is the int at 4.
-    internal static void VideoFormatRelease(CVideoFormat* self) => ReleaseString((AttrBase*)((byte*)self + 8));
-    internal static void FecFormatRelease(CFECFormat* self) => ReleaseString((AttrBase*)((byte*)self + 8));
-    internal static void RtxFormatRelease(CRTXFormat* self) => ReleaseString((AttrBase*)((byte*)self + 8));
+    internal static void VideoFormatRelease(CVideoFormat* self) => ReleaseString((StdString*)((byte*)self + 8));
+    internal static void FecFormatRelease(CFECFormat* self) => ReleaseString((StdString*)((byte*)self + 8));
+    internal static void RtxFormatRelease(CRTXFormat* self) => ReleaseString((StdString*)((byte*)self + 8));
     internal static void FecFormatSetPayload(CFECFormat* self, etPayloadCode code) => *(int*)((byte*)self + 4) = (int)code;
     internal static void RtxFormatSetPayload(CRTXFormat* self, etPayloadCode code) => *(int*)((byte*)self + 4) = (int)code;
 

@@ -26,7 +26,7 @@ internal static unsafe partial class Module1
     /// <summary>
     /// std::_Xlength_error: a size past what a container can hold.
     /// </summary>
-    internal static void byy()
+    internal static void ThrowLengthError()
     {
         throw new OverflowException("string or vector too long");
     }
@@ -47,11 +47,11 @@ internal static unsafe partial class Module1
     /// std::string::assign(chars, count): up to 15 characters stay inline, more go to a heap
     /// buffer whose pointer is at offset 0; the size is at 16 and the capacity at 20.
     /// </summary>
-    internal static AttrBase* ccj(AttrBase* str, sbyte* chars, uint count)
+    internal static StdString* AssignStringChars(StdString* str, sbyte* chars, uint count)
     {
         if (count > 0x7FFFFFFEu)
         {
-            byy();
+            ThrowLengthError();
         }
         uint capacity = *(uint*)((byte*)str + 20);
         if (count > 15 && count > capacity)
@@ -77,7 +77,7 @@ internal static unsafe partial class Module1
         return str;
     }
 
-    internal static bool cju(AttrBase* left, AttrBase* right)
+    internal static bool StringEquals(StdString* left, StdString* right)
     {
         uint length = GetStringLength(left);
         if (length != GetStringLength(right))
@@ -99,7 +99,7 @@ internal static unsafe partial class Module1
     /// <summary>
     /// std::string destructor: frees a heap buffer and leaves the string empty.
     /// </summary>
-    internal static void ReleaseString(AttrBase* str)
+    internal static void ReleaseString(StdString* str)
     {
         uint capacity = *(uint*)((byte*)str + 20);
         if (capacity >= 16)
@@ -109,11 +109,11 @@ internal static unsafe partial class Module1
         InitSmallString(str);
     }
 
-    internal static int* chi(IntCopyTag* allocator, uint count)
+    internal static int* AllocateInts(IntAllocator* allocator, uint count)
     {
         if (count > 0x3FFFFFFFu)
         {
-            byy();
+            ThrowLengthError();
         }
         return (int*)AllocateOrNull(count * 4);
     }
@@ -121,7 +121,7 @@ internal static unsafe partial class Module1
     /// <summary>
     /// std::vector&lt;int&gt;::push_back; the storage grows by half its capacity.
     /// </summary>
-    internal static void cfl(IntVector* vector, int* value)
+    internal static void PushBackInt(IntVector* vector, int* value)
     {
         int* first = (int*)*(int*)vector;
         int* last = (int*)*(int*)((byte*)vector + 4);
@@ -130,7 +130,7 @@ internal static unsafe partial class Module1
         {
             uint size = (uint)(last - first);
             uint capacity = Math.Max(size + 1, size + size / 2);
-            int* storage = chi((IntCopyTag*)vector, capacity);
+            int* storage = AllocateInts((IntAllocator*)vector, capacity);
             memmove(storage, first, size * 4);
             DeallocateBytes(first, size * 4);
             *(int*)vector = (int)storage;
@@ -151,16 +151,16 @@ internal static unsafe partial class Module1
         words[0] = words[1] = words[2] = 0;
     }
 
-    internal static void cgo(IntVector* vector)
+    internal static void TidyIntVector(IntVector* vector)
     {
         FreeVector(vector);
     }
 
-    internal static CPayloadTypeCodecPair* che(PayloadPairCopyTag* allocator, uint count)
+    internal static CPayloadTypeCodecPair* AllocatePayloadPairs(PayloadPairAllocator* allocator, uint count)
     {
         if (count > 0x7FFFFFFu)
         {
-            byy();
+            ThrowLengthError();
         }
         return (CPayloadTypeCodecPair*)AllocateOrNull(count * 32);
     }
@@ -168,7 +168,7 @@ internal static unsafe partial class Module1
     /// <summary>
     /// A payload type and codec pair is plain data, copied whole.
     /// </summary>
-    internal static void cmr(CPayloadTypeCodecPair* left, CPayloadTypeCodecPair* right)
+    internal static void ConstructPayloadPair(CPayloadTypeCodecPair* left, CPayloadTypeCodecPair* right)
     {
         *left = *right;
     }
@@ -176,19 +176,19 @@ internal static unsafe partial class Module1
     /// <summary>
     /// std::vector of 32-byte pairs: assign(first, last).
     /// </summary>
-    internal static void cku(CodecMappingList* vector, int first, int last, forward_iterator_tag tag)
+    internal static void AssignPayloadPairRange(CodecMappingList* vector, int first, int last, forward_iterator_tag tag)
     {
         uint count = (uint)(last - first) / 32;
         uint capacity = (uint)(*(int*)((byte*)vector + 8) - *(int*)vector) / 32;
         if (count > capacity)
         {
-            cgg(vector);
+            TidyCodecMappingList(vector);
             ReserveVector(vector, count);
         }
         CPayloadTypeCodecPair* target = (CPayloadTypeCodecPair*)*(int*)vector;
         for (uint i = 0; i < count; i++)
         {
-            CopyPayloadPair((PayloadPairCopyTag*)vector, target + i, (CPayloadTypeCodecPair*)first + i);
+            CopyPayloadPair((PayloadPairAllocator*)vector, target + i, (CPayloadTypeCodecPair*)first + i);
         }
         *(int*)((byte*)vector + 4) = (int)(target + count);
     }
@@ -196,12 +196,12 @@ internal static unsafe partial class Module1
     /// <summary>
     /// std::vector of pairs: clear(); the storage stays.
     /// </summary>
-    internal static void cfg(CodecMappingList* vector)
+    internal static void ClearCodecMappingList(CodecMappingList* vector)
     {
         *(int*)((byte*)vector + 4) = *(int*)vector;
     }
 
-    internal static void cgg(CodecMappingList* vector)
+    internal static void TidyCodecMappingList(CodecMappingList* vector)
     {
         FreeVector(vector);
     }
@@ -210,7 +210,7 @@ internal static unsafe partial class Module1
     /// shared_ptr control block release. The stand-in's control blocks are native objects whose
     /// state destroys the shared object; the use count is at offset 4.
     /// </summary>
-    internal static void cmz(uint controlBlock)
+    internal static void ReleaseControlBlock(uint controlBlock)
     {
         if (System.Threading.Interlocked.Decrement(ref *(int*)((byte*)controlBlock + 4)) == 0)
         {
@@ -233,18 +233,18 @@ internal static unsafe partial class Module1
     /// <summary>
     /// std::vector of shared_ptr&lt;CSpeakerDevice&gt; destructor.
     /// </summary>
-    internal static void cxb(PlaybackDeviceList* list)
+    internal static void DestroySpeakerList(PlaybackDeviceList* list)
     {
-        ReleaseSpeakerEntryRange(list, (re*)*(int*)list, (re*)*(int*)((byte*)list + 4));
+        ReleaseSpeakerEntryRange(list, (SpeakerEntry*)*(int*)list, (SpeakerEntry*)*(int*)((byte*)list + 4));
         FreeVector(list);
     }
 
     /// <summary>
     /// std::vector of shared_ptr&lt;CMicrophoneDevice&gt; destructor.
     /// </summary>
-    internal static void cxd(MicrophoneDeviceList* list)
+    internal static void DestroyMicrophoneList(MicrophoneDeviceList* list)
     {
-        ReleaseMicrophoneEntryRange(list, (rg*)*(int*)list, (rg*)*(int*)((byte*)list + 4));
+        ReleaseMicrophoneEntryRange(list, (MicrophoneEntry*)*(int*)list, (MicrophoneEntry*)*(int*)((byte*)list + 4));
         FreeVector(list);
     }
 
@@ -265,10 +265,10 @@ internal static unsafe partial class Module1
     internal static void MediaCapabilitiesIntersect(CMediaCapabilities* self, CMediaCapabilities* source)
     {
         IntVector* codecs = (IntVector*)((byte*)self + 4);
-        cgo(codecs);
+        TidyIntVector(codecs);
         for (int* codec = (int*)*(int*)((byte*)source + 4); codec != (int*)*(int*)((byte*)source + 8); codec++)
         {
-            cfl(codecs, codec);
+            PushBackInt(codecs, codec);
         }
         memmove((byte*)self + 16, (byte*)source + 16, 32);
         AssignVector((CodecMappingList*)((byte*)self + 48), (CodecMappingList*)((byte*)source + 48));
@@ -276,9 +276,9 @@ internal static unsafe partial class Module1
 
     internal static void AudioConfigRelease(CAudioConfig* self)
     {
-        ReleaseString((AttrBase*)((byte*)self + 4));
-        cgo((IntVector*)((byte*)self + 104 + 4));
-        cgg((CodecMappingList*)((byte*)self + 104 + 48));
+        ReleaseString((StdString*)((byte*)self + 4));
+        TidyIntVector((IntVector*)((byte*)self + 104 + 4));
+        TidyCodecMappingList((CodecMappingList*)((byte*)self + 104 + 48));
     }
 
     /// <summary>

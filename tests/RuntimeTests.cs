@@ -10,18 +10,18 @@ namespace Galdevia.ClientServices.Media.Tests
         [Fact]
         public void StringKeepsFifteenCharactersInlineAndMoreInAHeapBufferItReuses()
         {
-            var str = (AttrBase*)Module1.AllocateNew(24);
+            var str = (StdString*)Module1.AllocateNew(24);
             Module1.InitSmallString(str);
             fixed (byte* text = Encoding.ASCII.GetBytes("0123456789abcdefghij"))
             {
-                Module1.ccj(str, (sbyte*)text, 15);
+                Module1.AssignStringChars(str, (sbyte*)text, 15);
                 Assert.True(Module1.GetStringChars(str) == (sbyte*)str);
                 Assert.Equal("0123456789abcde", new string(Module1.GetStringChars(str)));
-                Module1.ccj(str, (sbyte*)text, 16);
+                Module1.AssignStringChars(str, (sbyte*)text, 16);
                 sbyte* heap = Module1.GetStringChars(str);
                 Assert.True(heap == (sbyte*)*(int*)str);
                 Assert.Equal("0123456789abcdef", new string(heap));
-                Module1.ccj(str, (sbyte*)text + 4, 3);
+                Module1.AssignStringChars(str, (sbyte*)text + 4, 3);
                 Assert.True(Module1.GetStringChars(str) == heap);
                 Assert.Equal("456", new string(heap));
                 Assert.Equal(3u, Module1.GetStringLength(str));
@@ -30,7 +30,7 @@ namespace Galdevia.ClientServices.Media.Tests
             Module1.ReleaseString(str);
             Assert.True(Module1.GetStringChars(str) == (sbyte*)str);
             Assert.Equal(0u, Module1.GetStringLength(str));
-            Assert.Throws<OverflowException>(() => Module1.ccj(str, null, 0x7FFFFFFF));
+            Assert.Throws<OverflowException>(() => Module1.AssignStringChars(str, null, 0x7FFFFFFF));
             Module1.FreeBlock(str);
         }
 
@@ -66,7 +66,7 @@ namespace Galdevia.ClientServices.Media.Tests
             var capacities = new List<int>();
             for (int i = 0; i < 10; i++)
             {
-                Module1.cfl(vector, &i);
+                Module1.PushBackInt(vector, &i);
                 capacities.Add((words[2] - words[0]) / 4);
             }
             Assert.Equal(new[] { 1, 2, 3, 4, 6, 6, 9, 9, 9, 13 }, capacities);
@@ -74,7 +74,7 @@ namespace Galdevia.ClientServices.Media.Tests
             {
                 Assert.Equal(i, ((int*)words[0])[i]);
             }
-            Module1.cgo(vector);
+            Module1.TidyIntVector(vector);
             Assert.Equal(new int[3], new[] { words[0], words[1], words[2] });
             Module1.FreeBlock(vector);
         }

@@ -143,7 +143,7 @@ namespace Galdevia.ClientServices.Media
       /// <summary>
       /// Reads an engine string (UTF-8 characters in a std::string)
       /// </summary>
-      internal static unsafe string FromEngineString(AttrBase* value)
+      internal static unsafe string FromEngineString(StdString* value)
       {
          return new string(Module1.GetStringChars(value), 0, (int)Module1.GetStringLength(value), System.Text.Encoding.UTF8);
       }

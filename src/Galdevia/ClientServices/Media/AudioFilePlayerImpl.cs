@@ -217,8 +217,8 @@ namespace Galdevia.ClientServices.Media
          m_nToken = -1;
          // A null listener still gets a handle; the proxy skips a handle whose target is null.
          m_pListenerProxy = (CAudioFilePlayerListenerProxy*)Module1.AllocateNew((uint)sizeof(CAudioFilePlayerListenerProxy));
-         Module1.AllocatePlayerHandle((nn*)((byte*)m_pListenerProxy + 4), this);
-         Module1.AllocateListenerHandle((no*)((byte*)m_pListenerProxy + 8), pAudioFilePlayerListener);
+         Module1.AllocatePlayerHandle((PlayerRoot*)((byte*)m_pListenerProxy + 4), this);
+         Module1.AllocateListenerHandle((PlayerListenerRoot*)((byte*)m_pListenerProxy + 8), pAudioFilePlayerListener);
       }
       /// <summary>
       /// Sets the gain, also on a running playback
@@ -266,12 +266,12 @@ namespace Galdevia.ClientServices.Media
             }
             else
             {
-               AttrBase file;
+               StdString file;
                Module1.InitSmallString(&file);
                byte[] chars = System.Text.Encoding.UTF8.GetBytes(m_strFile);
                fixed (byte* pChars = chars)
                {
-                  Module1.ccj(&file, (sbyte*)pChars, (uint)chars.Length);
+                  Module1.AssignStringChars(&file, (sbyte*)pChars, (uint)chars.Length);
                }
                m_nToken = NativeMethods.PlayFile(m_pAudioEngine, &file, m_bLoop, m_nDuration, m_nGain, m_bUseSpeaker, isUsingStream(), m_pListenerProxy);
                Module1.ReleaseString(&file);
@@ -328,8 +328,8 @@ namespace Galdevia.ClientServices.Media
             if (m_pListenerProxy != null)
             {
                stopPlaying();
-               Module1.FreePlayerHandle((nn*)((byte*)m_pListenerProxy + 4));
-               Module1.FreeListenerHandle((no*)((byte*)m_pListenerProxy + 8));
+               Module1.FreePlayerHandle((PlayerRoot*)((byte*)m_pListenerProxy + 4));
+               Module1.FreeListenerHandle((PlayerListenerRoot*)((byte*)m_pListenerProxy + 8));
                Module1.FreeBlock(m_pListenerProxy);
                m_pListenerProxy = null;
             }

@@ -550,14 +550,14 @@ namespace Galdevia.ClientServices.Media
          {
             // The proxy keeps a GCHandle of the listener at +4
             pProxy = (CLevelListenerProxy*)Module1.AllocateNew( (uint)sizeof( CLevelListenerProxy ) );
-            Module1.CreateLevelListenerHandle( (rc*)( (byte*)pProxy + 4 ), pListener );
+            Module1.CreateLevelListenerHandle( (LevelListenerRoot*)( (byte*)pProxy + 4 ), pListener );
          }
          NativeMethods.SetLevelListener( m_pAudioEngine, pProxy );
 
          // The engine no longer calls the previous proxy
          if( m_pLevelListenerProxy != null )
          {
-            Module1.FreeLevelListenerHandle( (rc*)( (byte*)m_pLevelListenerProxy + 4 ) );
+            Module1.FreeLevelListenerHandle( (LevelListenerRoot*)( (byte*)m_pLevelListenerProxy + 4 ) );
             Module1.FreeBlock( m_pLevelListenerProxy );
          }
          m_pLevelListenerProxy = pProxy;
@@ -577,14 +577,14 @@ namespace Galdevia.ClientServices.Media
          {
             // The proxy keeps a GCHandle of the listener at +4
             pProxy = (CAudioMuteListenerProxy*)Module1.AllocateNew( (uint)sizeof( CAudioMuteListenerProxy ) );
-            Module1.CreateMuteListenerHandle( (rd*)( (byte*)pProxy + 4 ), pListener );
+            Module1.CreateMuteListenerHandle( (MuteListenerRoot*)( (byte*)pProxy + 4 ), pListener );
          }
          NativeMethods.SetMuteListener( m_pAudioEngine, pProxy );
 
          // The engine no longer calls the previous proxy
          if( m_pMuteListenerProxy != null )
          {
-            Module1.FreeMuteListenerHandle( (rd*)( (byte*)m_pMuteListenerProxy + 4 ) );
+            Module1.FreeMuteListenerHandle( (MuteListenerRoot*)( (byte*)m_pMuteListenerProxy + 4 ) );
             Module1.FreeBlock( m_pMuteListenerProxy );
          }
          m_pMuteListenerProxy = pProxy;

@@ -45,12 +45,12 @@ namespace Galdevia.ClientServices.Media
         /// </summary>
         public unsafe void enableVmon(string address, int port)
         {
-            AttrBase nativeAddress;
+            StdString nativeAddress;
             Module1.InitSmallString(&nativeAddress);
             byte[] chars = System.Text.Encoding.UTF8.GetBytes(address);
             fixed (byte* pChars = chars)
             {
-                Module1.ccj(&nativeAddress, (sbyte*)pChars, (uint)chars.Length);
+                Module1.AssignStringChars(&nativeAddress, (sbyte*)pChars, (uint)chars.Length);
             }
             NativeMethods.EnableVmon(m_pMediaEngine, &nativeAddress, port);
             Module1.ReleaseString(&nativeAddress);

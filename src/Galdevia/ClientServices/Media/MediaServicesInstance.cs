@@ -225,7 +225,7 @@ namespace Galdevia.ClientServices.Media
         {
             fixed (byte* toneFilePath = System.Text.Encoding.UTF8.GetBytes(config.toneFilePath ?? ""))
             {
-                Module1.ccj(&pConfig->toneFilePath, (sbyte*)toneFilePath, (uint)System.Text.Encoding.UTF8.GetByteCount(config.toneFilePath ?? ""));
+                Module1.AssignStringChars(&pConfig->toneFilePath, (sbyte*)toneFilePath, (uint)System.Text.Encoding.UTF8.GetByteCount(config.toneFilePath ?? ""));
             }
             pConfig->portRange.minPort = config.minPortRange;
             pConfig->portRange.maxPort = config.maxPortRange;
