@@ -250,7 +250,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>
-    /// std::vector&lt;char&gt; storage release, with the pointer slots Module1.4 reads at 0, 4 and 8.
+    /// std::vector&lt;char&gt; storage release, with the pointer slots Module1's ByteVector members read at 0, 4 and 8.
     /// </summary>
     internal static void TidyVector(ByteVector* vector)
     {
