@@ -710,7 +710,7 @@ internal partial class Module1
 
 	internal static unsafe bool AreCharsEqual(sbyte* _Left, sbyte* _Right)
 	{
-		return (byte)((*_Left == *_Right) ? 1 : 0) != 0;
+		return *_Left == *_Right;
 	}
 
 	internal static unsafe SpeakerEntryAllocator* AsSpeakerEntryVector(PlaybackDeviceList* e)
@@ -805,20 +805,18 @@ internal partial class Module1
 
 	internal static int ComputeOpenModeFlags(int _Mode)
 	{
-		int num = 0;
-		int num2;
+		int num;
 		// Bit 1 of _Mode decides whether the result starts at 0 or 4. Bit 2 clear adds 2, bit 8
 		// carries through as 8, and bit 4 maps to 0x10. For example, a _Mode of 1 yields 2, and a
 		// _Mode of 0 yields 6.
 		if ((_Mode & 1) != 0)
 		{
-			num2 = num;
+			num = 0;
 		}
 		else
 		{
-			num2 = 4;
+			num = 4;
 		}
-		num = num2;
 		if ((_Mode & 2) == 0)
 		{
 			num |= 2;

@@ -199,7 +199,7 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe MediaServicesRoot* StoreMediaServicesHandle(MediaServicesRoot* e, MediaServicesInstance h)
 	{
-		IntPtr handle = GCHandle.ToIntPtr(GCHandle.Alloc((object)h));
+		IntPtr handle = GCHandle.ToIntPtr(GCHandle.Alloc(h));
 		*(void**)e = handle.ToPointer();
 		return e;
 	}
@@ -268,7 +268,7 @@ internal partial class Module1
 
 	internal static unsafe VideoInterfaceRoot* StoreVideoInterfaceHandle(VideoInterfaceRoot* e, VideoInterfaceWin h)
 	{
-		IntPtr handle = GCHandle.ToIntPtr(GCHandle.Alloc((object)h));
+		IntPtr handle = GCHandle.ToIntPtr(GCHandle.Alloc(h));
 		*(void**)e = handle.ToPointer();
 		return e;
 	}
@@ -862,7 +862,7 @@ internal partial class Module1
 	internal static unsafe int KeepAliveCookie(void* cookie)
 	{
 		// Keeps the JIT from optimising this method away. The cookie itself is unused.
-		GC.KeepAlive((object)int.MaxValue);
+		GC.KeepAlive(int.MaxValue);
 		return 0;
 	}
 

@@ -67,7 +67,7 @@ using System;
         internal static unsafe std._Iterator_base12* CopyIteratorBase(std._Iterator_base12* @_This,
             std._Iterator_base12* @_Right)
         {
-            *(int*)((nint)@_This + 4) = ((int)0);
+            *(int*)((nint)@_This + 4) = 0;
             *((int*)@_This) = *((int*)@_Right);
             return @_This;
         }
@@ -124,7 +124,7 @@ using System;
         internal static unsafe sbyte* DetachHandle(msclr.interop.details.char_buffer* @handle)
         {
             var @value = *(int*)@handle;
-            *(int*)@handle = ((int)0);
+            *(int*)@handle = 0;
             return (sbyte*)@value;
         }
 
@@ -172,9 +172,9 @@ using System;
         /// </summary>
         internal static unsafe void InitSmallString(StdString* @_This)
         {
-            *(int*)((nint)@_This + 16) = ((int)0);
-            *(int*)((nint)@_This + 20) = ((int)15);
-            *(sbyte*)@_This = ((sbyte)0);
+            *(int*)((nint)@_This + 16) = 0;
+            *(int*)((nint)@_This + 20) = 15;
+            *(sbyte*)@_This = 0;
         }
 
         internal static unsafe void ResetBuffer(std.StringValue._Bxty* @_Al)
@@ -199,7 +199,7 @@ using System;
 
         internal static unsafe uint* MaxOfUint(uint* @_Left, uint* @_Right)
         {
-            return *(uint*)@_Left < *(uint*)@_Right ? @_Right : @_Left;
+            return *@_Left < *@_Right ? @_Right : @_Left;
         }
 
         internal static unsafe std.CharAllocator* CastStreamToBase(std.CharAllocatorPair* @_This)
@@ -218,7 +218,7 @@ using System;
 
         internal static unsafe uint GetMaxStringSize(StdString* @_This)
         {
-            return ((uint)2147483647);
+            return 2147483647u;
         }
 
         [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -226,7 +226,7 @@ using System;
         {
             // True exactly when the characters live in a separate heap buffer, using the same
             // capacity test as GetStringData.
-            return 16 <= (uint)(*(int*)((nint)@_This + 20)) ? true : false;
+            return 16 <= (uint)(*(int*)((nint)@_This + 20));
         }
 
         internal static unsafe sbyte* AllocateArray(std.CharAllocator* @_Al, uint @_Count)
@@ -239,12 +239,12 @@ using System;
 
         internal static unsafe void CopyChar(sbyte* @_Left, sbyte* @_Right)
         {
-            *(sbyte*)@_Left = *(sbyte*)@_Right;
+            *@_Left = *@_Right;
         }
 
         internal static unsafe uint GetMaxAllocSize(std.CharAllocator* @allocator)
         {
-            return ((uint)4294967295);
+            return 4294967295u;
         }
 
         internal static unsafe std.CharAllocator* ForwardAllocator(std.CharAllocator* @_Arg)
@@ -258,12 +258,12 @@ using System;
 
         internal static unsafe uint* MinOfUint(uint* @_Left, uint* @_Right)
         {
-            return *(uint*)@_Right < *(uint*)@_Left ? @_Right : @_Left;
+            return *@_Right < *@_Left ? @_Right : @_Left;
         }
 
         internal static unsafe void AssignPointer(sbyte** @_Left, sbyte** @_Right)
         {
-            *(sbyte**)@_Left = *(sbyte**)@_Right;
+            *@_Left = *@_Right;
         }
 
         internal static unsafe sbyte* ForwardPointer(sbyte* @_Ptr)
@@ -273,7 +273,7 @@ using System;
 
         internal static unsafe void AssignPointerCopy(sbyte** @_Left, sbyte** @_Right)
         {
-            *(sbyte**)@_Left = *(sbyte**)@_Right;
+            *@_Left = *@_Right;
         }
 
         internal static unsafe std.StringValue* ForwardStringBuffer(std.StringValue* @_Val)
@@ -302,7 +302,7 @@ using System;
 
         internal static unsafe std.StringValue._Bxty* ZeroBxty(std.StringValue._Bxty* @_Ptr)
         {
-            *(int*)@_Ptr = ((int)0);
+            *(int*)@_Ptr = 0;
             return @_Ptr;
         }
 
@@ -374,7 +374,7 @@ using System;
             var @first = (byte*)@rguid1;
             var @second = (byte*)@rguid2;
 
-            for (uint count = ((uint)16); count > 0U; count--)
+            for (uint count = 16u; count > 0U; count--)
             {
                 if (*@first != *@second) return 0;
                 @first++;
@@ -387,7 +387,7 @@ using System;
         [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
         internal static unsafe bool AreGuidsEqual(_GUID* @guidOne, _GUID* @guidOther)
         {
-            return IsEqualGUID(@guidOne, @guidOther) == 0 ? false : true;
+            return IsEqualGUID(@guidOne, @guidOther) != 0;
         }
 
         /// <summary>
@@ -397,8 +397,8 @@ using System;
         /// </summary>
         internal static unsafe sbyte* GetNameAfterColon(sbyte* @pszName)
         {
-            sbyte* @ptr = strrchr((sbyte*)@pszName, 58);
-            return ((@ptr != null) ? ((sbyte*)((nint)@ptr + 1)) : ((sbyte*)((nint)@pszName)));
+            sbyte* @ptr = strrchr(@pszName, ':');
+            return @ptr != null ? @ptr + 1 : @pszName;
         }
 
         internal static unsafe std.LogMessageBody* GetLogMessageBody(galdevia.CLogMessage* @_This)
@@ -437,7 +437,7 @@ using System;
         [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
         internal static unsafe bool IsSentryOk(std.ostream.sentry* @_This)
         {
-            return *(byte*)((nint)@_This + 4) == 0 ? false : true;
+            return *(byte*)((nint)@_This + 4) != 0;
         }
 
         /// <summary>
@@ -469,7 +469,7 @@ using System;
         [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
         internal static unsafe bool AreIntsEqual(int* @_Left, int* @_Right)
         {
-            return *(int*)@_Left == *(int*)@_Right ? true : false;
+            return *@_Left == *@_Right;
         }
 
         /// <summary>
@@ -478,12 +478,12 @@ using System;
         internal static unsafe uint CountStringChars(sbyte* @_First)
         {
             var @_Next = @_First;
-            if (*(sbyte*)@_First != ((sbyte)0))
+            if (*@_First != 0)
             {
                 do
                 {
-                    @_Next = ((sbyte*)((nint)@_Next + 1));
-                } while (*(sbyte*)@_Next != ((sbyte)0));
+                    @_Next++;
+                } while (*@_Next != 0);
             }
             return ((uint)((int)((nint)@_Next - (nint)@_First)));
         }
@@ -494,7 +494,7 @@ using System;
         internal static unsafe sbyte* CopyChars(sbyte* @_First1, sbyte* @_First2,
             uint @_Count)
         {
-            memmove(((void*)@_First1), ((void*)@_First2), _Count);
+            memmove(@_First1, @_First2, _Count);
             return @_First1;
         }
 
@@ -577,13 +577,13 @@ using System;
         /// </summary>
         internal static unsafe std.RoleNode* AllocateRoleNodes(std.RoleNodeAllocator* @allocator, uint @_Count)
         {
-            if (@_Count > ((uint)214748364))
+            if (@_Count > 214748364u)
             {
                 @ThrowLengthError();
             }
             // For example, 3 elements need 60 bytes on the AllocateNew path, and 205 elements need
             // 4100 bytes on the aligned path.
-            var @_Size = @_Count * ((uint)20);
+            var @_Size = @_Count * 20u;
             return (std.RoleNode*)(@_Size < 4096
                 ? (@_Size == 0 ? null : AllocateNew(@_Size))
                 : AllocateAligned(@_Size));
@@ -636,11 +636,11 @@ using System;
         /// </summary>
         internal static uint ComputeRoleNodeByteCount(uint @_Count)
         {
-            if (@_Count > ((uint)214748364))
+            if (@_Count > 214748364u)
             {
                 @ThrowLengthError();
             }
-            return @_Count * ((uint)20);
+            return @_Count * 20u;
         }
 
         /// <summary>
@@ -667,7 +667,7 @@ using System;
             var @_Ptr = (uint)*(int*)((nint)@_This + 4);
             if (@_Ptr != 0)
             {
-                var @_Size = ((uint)20);
+                var @_Size = 20u;
                 @delete((void*)@_Ptr, @_Size);
             }
         }
@@ -709,8 +709,8 @@ using System;
         /// </summary>
         internal static unsafe void ResetRoleNodeHolder(std.RoleNodeHolder* @_This)
         {
-            *(int*)((nint)@_This + 4) = ((int)0);
-            *(int*)((nint)@_This + 4) = (int)AllocateRoleNodes((std.RoleNodeAllocator*)*((int*)@_This), ((uint)1));
+            *(int*)((nint)@_This + 4) = 0;
+            *(int*)((nint)@_This + 4) = (int)AllocateRoleNodes((std.RoleNodeAllocator*)*((int*)@_This), 1u);
         }
 
         /// <summary>
@@ -721,7 +721,7 @@ using System;
             std.RoleNodeAllocator* @_Al_)
         {
             *(int*)@_This = ((int)@_Al_);
-            *(int*)((nint)@_This + 4) = ((int)0);
+            *(int*)((nint)@_This + 4) = 0;
             return @_This;
         }
 
@@ -831,7 +831,7 @@ using System;
             // The field is zeroed after Free so that a later free or resolve does not use a handle
             // that has already been released.
             System.Runtime.InteropServices.GCHandle.FromIntPtr(new IntPtr(*(int*)@_This)).Free();
-            *(int*)@_This = ((int)0);
+            *(int*)@_This = 0;
         }
 
         /// <summary>
@@ -855,7 +855,7 @@ using System;
             Galdevia.ClientServices.Media.AudioFilePlayerListener @_Obj)
         {
             var @handle = (IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(
-                    (object)@_Obj); *(int*)@_This = (int)@handle.ToPointer(); return @_This;
+                    @_Obj); *(int*)@_This = (int)@handle.ToPointer(); return @_This;
         }
 
         [System.Security.SecuritySafeCritical]
@@ -878,7 +878,7 @@ using System;
         {
             // Zeroing after Free marks the slot as empty.
             System.Runtime.InteropServices.GCHandle.FromIntPtr(new IntPtr(*(int*)@_This)).Free();
-            *(int*)@_This = ((int)0);
+            *(int*)@_This = 0;
         }
 
         [System.Runtime.CompilerServices.SpecialName]
@@ -897,7 +897,7 @@ using System;
             Galdevia.ClientServices.Media.AudioFilePlayer @_Obj)
         {
             var @handle = (IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(
-                    (object)@_Obj); *(int*)@_This = (int)@handle.ToPointer(); return @_This;
+                    @_Obj); *(int*)@_This = (int)@handle.ToPointer(); return @_This;
         }
 
         /// <summary>
@@ -917,7 +917,7 @@ using System;
         [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
         internal static unsafe bool AreIteratorsNotEqual(std.MediaFormatVectorConstIterator* @_Left, std.MediaFormatVectorConstIterator* @_Right)
         {
-            return *(int*)@_Left == *(int*)@_Right ? false : true;
+            return *(int*)@_Left != *(int*)@_Right;
         }
 
         /// <summary>
@@ -926,12 +926,12 @@ using System;
         /// </summary>
         internal static unsafe clientsdk.media.CMediaFormat** GetElementAt(std.MediaFormatVector* @_This, uint @_Pos)
         {
-            return (clientsdk.media.CMediaFormat**)((int)(@_Pos * ((uint)4)) + *(int*)@_This);
+            return (clientsdk.media.CMediaFormat**)((int)(@_Pos * 4u) + *(int*)@_This);
         }
 
         internal static unsafe clientsdk.media.CMediaFormat** GetElementAtView(std.MediaFormatVector* @_This, uint @_Pos)
         {
-            return (clientsdk.media.CMediaFormat**)((int)(@_Pos * ((uint)4)) + *(int*)@_This);
+            return (clientsdk.media.CMediaFormat**)((int)(@_Pos * 4u) + *(int*)@_This);
         }
 
         /// <summary>
@@ -990,9 +990,9 @@ using System;
                 (*(int*)@_This) = *(int*)@_Right;
                 (*(int*)((nint)@_This + 4)) = *(int*)((nint)@_Right + 4);
                 (*(int*)((nint)@_This + 8)) = *(int*)((nint)@_Right + 8);
-                (*(int*)@_Right) = ((int)0);
-                (*(int*)((nint)@_Right + 4)) = ((int)0);
-                (*(int*)((nint)@_Right + 8)) = ((int)0);
+                (*(int*)@_Right) = 0;
+                (*(int*)((nint)@_Right + 4)) = 0;
+                (*(int*)((nint)@_Right + 8)) = 0;
             }
             return @_This;
         }
@@ -1005,11 +1005,11 @@ using System;
         internal static unsafe CodecMappingList* MoveConstructVector(CodecMappingList* @_This, CodecMappingList* @_Right)
         {
             var @_Tmp = *(int*)((nint)@_Right + 8);
-            (*(int*)((nint)@_Right + 8)) = ((int)0);
+            (*(int*)((nint)@_Right + 8)) = 0;
             var @_Tmp2 = *(int*)((nint)@_Right + 4);
-            (*(int*)((nint)@_Right + 4)) = ((int)0);
+            (*(int*)((nint)@_Right + 4)) = 0;
             var @_Tmp3 = *(int*)@_Right;
-            (*(int*)@_Right) = ((int)0);
+            (*(int*)@_Right) = 0;
             (*(int*)@_This) = @_Tmp3;
             (*(int*)((nint)@_This + 4)) = @_Tmp2;
             (*(int*)((nint)@_This + 8)) = @_Tmp;
@@ -1022,9 +1022,9 @@ using System;
         /// </summary>
         internal static unsafe CodecMappingList* InitVector(CodecMappingList* @_This)
         {
-            (*(int*)@_This) = ((int)0);
-            (*(int*)((nint)@_This + 4)) = ((int)0);
-            (*(int*)((nint)@_This + 8)) = ((int)0);
+            (*(int*)@_This) = 0;
+            (*(int*)((nint)@_This + 4)) = 0;
+            (*(int*)((nint)@_This + 8)) = 0;
             return @_This;
         }
 
@@ -1046,11 +1046,11 @@ using System;
             IntVector* @_Right)
         {
             var @_Tmp = *(int*)((nint)@_Right + 8);
-            (*(int*)((nint)@_Right + 8)) = ((int)0);
+            (*(int*)((nint)@_Right + 8)) = 0;
             var @_Tmp2 = *(int*)((nint)@_Right + 4);
-            (*(int*)((nint)@_Right + 4)) = ((int)0);
+            (*(int*)((nint)@_Right + 4)) = 0;
             var @_Tmp3 = *(int*)@_Right;
-            (*(int*)@_Right) = ((int)0);
+            (*(int*)@_Right) = 0;
             (*(int*)@_This) = @_Tmp3;
             (*(int*)((nint)@_This + 4)) = @_Tmp2;
             (*(int*)((nint)@_This + 8)) = @_Tmp;
@@ -1059,9 +1059,9 @@ using System;
 
         internal static unsafe IntVector* InitIntVector(IntVector* @_This)
         {
-            (*(int*)@_This) = ((int)0);
-            (*(int*)((nint)@_This + 4)) = ((int)0);
-            (*(int*)((nint)@_This + 8)) = ((int)0);
+            (*(int*)@_This) = 0;
+            (*(int*)((nint)@_This + 4)) = 0;
+            (*(int*)((nint)@_This + 8)) = 0;
             return @_This;
         }
 
@@ -1135,7 +1135,7 @@ using System;
         [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
         internal static unsafe bool AreIteratorsEqual(std.MediaFormatVectorConstIterator* @_Left, std.MediaFormatVectorConstIterator* @_Right)
         {
-            return *(int*)@_Left == *(int*)@_Right ? true : false;
+            return *(int*)@_Left == *(int*)@_Right;
         }
 
         internal static unsafe std.MediaFormatVectorConstIterator* AdvanceIterator(std.MediaFormatVectorConstIterator* @_This)
@@ -1208,9 +1208,9 @@ using System;
             *(int*)@_This = *(int*)@_Right;
             *(int*)((nint)@_This + 4) = *(int*)((nint)@_Right + 4);
             *(int*)((nint)@_This + 8) = *(int*)((nint)@_Right + 8);
-            *(int*)@_Right = ((int)0);
-            *(int*)((nint)@_Right + 4) = ((int)0);
-            *(int*)((nint)@_Right + 8) = ((int)0);
+            *(int*)@_Right = 0;
+            *(int*)((nint)@_Right + 4) = 0;
+            *(int*)((nint)@_Right + 8) = 0;
         }
 
         internal static unsafe PayloadPairAllocator* ReturnPayloadPairAllocator(PayloadPairAllocator* @_Left, PayloadPairAllocator* @_Al)

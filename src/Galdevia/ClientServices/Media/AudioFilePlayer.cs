@@ -97,10 +97,10 @@ namespace Galdevia.ClientServices.Media
         /// <summary>
         /// Specify whether to use the stream for mixing or not.
         /// </summary>
-        /// <param name="useSpeaker"> If true, the player will feed its data into the input of AudioStream. </param>
+        /// <param name="useStream"> If true, the player will feed its data into the input of AudioStream. </param>
         /// <returns> Whether the method is successful or not. </returns>
         [return : MarshalAs(UnmanagedType.U1)] 
-        bool setUseStream([MarshalAs(UnmanagedType.U1)]bool useSpeaker);
+        bool setUseStream([MarshalAs(UnmanagedType.U1)]bool useStream);
 
         /// <summary>
         /// Check whether the stream is used or not.

@@ -73,7 +73,7 @@ namespace Galdevia.ClientServices.Media
       [return: MarshalAs(UnmanagedType.U1)]
       public virtual bool setTone(AudioTone tone)
       {
-         // Every setter follows one rule. A value is accepted only while nothing is playing, and
+         // Every setter but setGain follows one rule. A value is accepted only while nothing is playing, and
          // the return says whether it was taken. On false, the previous value stays in place.
          bool ret = !isPlaying();
          if (ret)
@@ -132,7 +132,7 @@ namespace Galdevia.ClientServices.Media
          return m_bLoop;
       }
       /// <summary>
-      /// Sets duration in seconds for current tone/file
+      /// Sets duration in ms for current tone/file
       /// </summary>
       [return: MarshalAs(UnmanagedType.U1)]
       public virtual bool setDuration(int duration)
@@ -147,7 +147,7 @@ namespace Galdevia.ClientServices.Media
          return ret;
       }
       /// <summary>
-      /// Gets duration in seconds for current tone/file
+      /// Gets duration in ms for current tone/file
       /// </summary>
       public virtual int getDuration()
       {
@@ -185,7 +185,7 @@ namespace Galdevia.ClientServices.Media
          {
             m_bUseStream = useStream;
             // This marks an explicit choice. From now on isUsingStream returns m_bUseStream
-            // instead of deriving it from the speaker flag. Nothing shown here clears it again.
+            // instead of deriving it from the speaker flag. Nothing clears it again.
             m_bUseStreamSet = true;
          }
          return ret;

@@ -13,7 +13,7 @@ namespace Galdevia.ClientServices.Media
         private unsafe galdevia.IMediaEngineInternal* m_pMediaEngine = null;
 
         /// <summary>
-        /// Private, so instances can only be created from inside the class.
+        /// Not used: instances come from the internal constructor.
         /// </summary>
         private DeviceWin()
         {

@@ -61,9 +61,8 @@ namespace Galdevia.ClientServices.Media
         internal unsafe void OnCallbacksPending(IMediaEngine* pEngine)
         {
             // The delegate takes no parameters, so it gets an empty argument array.
-            object[] param = new object[0];
             // the delegate will process all pending messages.
-            m_dispatcher.BeginInvoke(m_processApplicationCallbacks, param);
+            m_dispatcher.BeginInvoke(m_processApplicationCallbacks, new object[0]);
         }
 
         /// <summary>
@@ -195,7 +194,7 @@ namespace Galdevia.ClientServices.Media
         }
 
         /// <summary>
-        /// Tears everything down once, in the reverse order of creation.
+        /// Tears everything down once: the interfaces first, the engine last.
         /// </summary>
         private unsafe void finalizer()
         {
@@ -461,14 +460,14 @@ namespace Galdevia.ClientServices.Media
         /// <summary>
         /// Convert from C# to C++ enum - EchoCancellationMode
         /// </summary>
-        /// <param name="bandwidthMode"></param>
+        /// <param name="mode"></param>
         /// <returns></returns>
-        private etECHO_CANCELLATION_MODE convertEchoCancellationMode(EchoCancellationMode bandwidthMode)
+        private etECHO_CANCELLATION_MODE convertEchoCancellationMode(EchoCancellationMode mode)
         {
             // Values without a case map to DEFAULT. Mobile is an echo cancellation mode of its own
             // here, separate from the mobile mode setting kept in the audio configuration.
             etECHO_CANCELLATION_MODE eEchoCancellationMode;
-            switch (bandwidthMode)
+            switch (mode)
             {
                 case EchoCancellationMode.Off:
                     eEchoCancellationMode = etECHO_CANCELLATION_MODE.etECHO_CANCELLATION_MODE_OFF;
@@ -505,13 +504,13 @@ namespace Galdevia.ClientServices.Media
         /// <summary>
         /// Convert from C# to C++ enum - VoiceActivityDetectionMode
         /// </summary>
-        /// <param name="bandwidthMode"></param>
+        /// <param name="mode"></param>
         /// <returns></returns>
-        private etVOICE_ACTIVITY_DETECTION_MODE convertVoiceActivityDetectionMode(VoiceActivityDetectionMode bandwidthMode)
+        private etVOICE_ACTIVITY_DETECTION_MODE convertVoiceActivityDetectionMode(VoiceActivityDetectionMode mode)
         {
             // Values without a case, including integers cast to the enum, map to DEFAULT.
             etVOICE_ACTIVITY_DETECTION_MODE eVoiceActivityDetectionMode;
-            switch (bandwidthMode)
+            switch (mode)
             {
                 case VoiceActivityDetectionMode.Off:
                     eVoiceActivityDetectionMode = etVOICE_ACTIVITY_DETECTION_MODE.etVOICE_ACTIVITY_DETECTION_MODE_OFF;
@@ -549,14 +548,14 @@ namespace Galdevia.ClientServices.Media
         /// <summary>
         /// Convert from C# to C++ enum - BackgroundNoiseGenerationMode
         /// </summary>
-        /// <param name="bandwidthMode"></param>
+        /// <param name="mode"></param>
         /// <returns></returns>
-        private etBACKGROUND_NOISE_GENERATION_MODE convertBackgroundNoiseGenerationMode(BackgroundNoiseGenerationMode bandwidthMode)
+        private etBACKGROUND_NOISE_GENERATION_MODE convertBackgroundNoiseGenerationMode(BackgroundNoiseGenerationMode mode)
         {
             // Values without a case map to DEFAULT, not to OFF. An unrecognised value therefore
             // leaves the engine's own default behaviour in place.
             etBACKGROUND_NOISE_GENERATION_MODE eBackgroundNoiseGenerationMode;
-            switch (bandwidthMode)
+            switch (mode)
             {
                 case BackgroundNoiseGenerationMode.Off:
                     eBackgroundNoiseGenerationMode = etBACKGROUND_NOISE_GENERATION_MODE.etBACKGROUND_NOISE_GENERATION_MODE_OFF;

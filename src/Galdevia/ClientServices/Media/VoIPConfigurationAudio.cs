@@ -322,8 +322,7 @@ namespace Galdevia.ClientServices.Media
             if (_layer2Priority != p._layer2Priority)
                 return false;
 
-            // Negating both sides gives the same result as comparing the two flags directly.
-            if ((!_automaticDscpConfigurationEnabled ) != !(p._automaticDscpConfigurationEnabled))
+            if (_automaticDscpConfigurationEnabled != p._automaticDscpConfigurationEnabled)
                 return false;
 
 
