@@ -362,10 +362,8 @@ namespace Galdevia.ClientServices.Media
         {
             // The cast unboxes the stored enum and throws InvalidCastException if a value of
             // another enum type was stored.
-            System.Enum virtualBackgroundPerformanceRef = m_virtualBackgroundPerformance;
-
-            if (virtualBackgroundPerformanceRef != null)
-                return (VirtualBackgroundPerformance) virtualBackgroundPerformanceRef;
+            if (m_virtualBackgroundPerformance != null)
+                return (VirtualBackgroundPerformance) m_virtualBackgroundPerformance;
 
             return null;
         }
@@ -442,7 +440,7 @@ namespace Galdevia.ClientServices.Media
         private ReadOnlyObservableCollection<CameraDevice> m_readOnlyCameras = null;
 
         /// <summary>
-        /// Factory created C#-level delegate for video capture success events.
+        /// Delegate the camera source calls with each captured frame's processing and blurring times.
         /// </summary>
         private HandleCapturedFrameCallbackDelegate m_CaptureFrameRateCallbackDelegate = null;
 
@@ -477,12 +475,12 @@ namespace Galdevia.ClientServices.Media
         private float m_fFrameRateThreshold = 0.0f;
 
         /// <summary>
-        /// Accumulates low framerate statuses over 1s
+        /// Seconds counted so far in the current status period (up to StatusPeriod)
         /// </summary>
         private int m_statusCounter = 0;
 
         /// <summary>
-        /// Accumulates violations of framerate and processing time over 1s
+        /// Bad status periods in a row (framerate, processing or blurring time)
         /// </summary>
         private int m_violationLimitCounter = 0;
 
@@ -492,7 +490,7 @@ namespace Galdevia.ClientServices.Media
         private int m_frameCount = 0;
 
         /// <summary>
-        /// Accumulates framerate over 1s.
+        /// Accumulates the per-second framerates over the status period.
         /// </summary>
         private int m_fpsTotal = 0;
 
@@ -507,12 +505,12 @@ namespace Galdevia.ClientServices.Media
         private int m_frameBlurringTime = 0;
 
         /// <summary>
-        /// Current value of frame blurring time
+        /// Accumulates the per-second average blurring time over the status period
         /// </summary>
         private int m_frameBlurringTimeTotal = 0;
 
         /// <summary>
-        /// Current value of frame processing time
+        /// Accumulates the per-second average processing time over the status period
         /// </summary>
         private int m_frameProcessingTimeTotal = 0;
 
@@ -795,9 +793,7 @@ namespace Galdevia.ClientServices.Media
         /// <param name="startDelegate">Function pointer to implementation-level callback.</param>
         public virtual void Start(CameraDevice camera, CameraCaptureStartDelegate startDelegate)
         {
-             // Same values as GetDefault1080pFormat: 1920x1080 at 15 to 30 fps.
-             VideoCaptureFormat format = new VideoCaptureFormat(1920, 1080, 15, 30);
-             Start(camera, format, startDelegate);
+             Start(camera, GetDefault1080pFormat(), startDelegate);
         }
 
         /// <summary>
@@ -886,8 +882,8 @@ namespace Galdevia.ClientServices.Media
                 DirectShowVideoSource* pCamera = m_pCameraSource;
                 if (pCamera != null)
                 {
-                    etVirtualBackgroundMode newMode = Module1.DirectShowSourceGetVirtualBackground(pCamera);
-                    switch (newMode)
+                    etVirtualBackgroundMode nativeMode = Module1.DirectShowSourceGetVirtualBackground(pCamera);
+                    switch (nativeMode)
                     {
                         case etVirtualBackgroundMode.etVirtualBackgroundModeImage:
                             mode = VirtualBackgroundMode.Image;
@@ -1121,7 +1117,7 @@ namespace Galdevia.ClientServices.Media
         {
             // The int is promoted to float. For example, a minimum of 15 fps with a ratio of 0.8
             // gives a threshold of 12.0.
-            return (float) (minFps * frameRateThresholdRatio);
+            return minFps * frameRateThresholdRatio;
         }
 
         /// <summary>

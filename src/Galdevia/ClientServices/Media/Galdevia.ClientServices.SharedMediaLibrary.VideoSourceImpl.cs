@@ -61,8 +61,8 @@ namespace Galdevia.ClientServices.Media
         /// </summary>
         private delegate void ReleaseDelegate();
 
-        /// <Summary>
-        /// Class to implement simple video sinks
+        /// <summary>
+        /// Sink the frames are forwarded to
         /// </summary>
         private VideoSink               _videoSink      = null;
 
@@ -70,7 +70,7 @@ namespace Galdevia.ClientServices.Media
         /// VideoSink GCHandles 
         /// </summary>
         private System.Runtime.InteropServices.GCHandle    _VideoSinkHandle;
-        private System.Runtime.InteropServices.GCHandle    _VideoSinkLocalHandle;
+        private System.Runtime.InteropServices.GCHandle    _handlerHandle;
 
         /// <summary>
         /// Delegates whose function pointers the native source holds
@@ -79,7 +79,7 @@ namespace Galdevia.ClientServices.Media
         private ReleaseDelegate          _releaseDelegate;
 
         /// <summary>
-        /// Constructor for VideoSink (Sync)
+        /// Constructor: frames will be forwarded to videoSink
         /// </summary>
         /// <param name="videoSink"></param>
         public VideoSinkHandler(VideoSink videoSink)
@@ -111,7 +111,7 @@ namespace Galdevia.ClientServices.Media
            _handleVideoFrameDelegate = handleVideoFrame;
            _releaseDelegate = release;
            _VideoSinkHandle = System.Runtime.InteropServices.GCHandle.Alloc(_videoSink);
-           _VideoSinkLocalHandle = System.Runtime.InteropServices.GCHandle.Alloc(this);
+           _handlerHandle = System.Runtime.InteropServices.GCHandle.Alloc(this);
            NativeMethods.VideoSourceSetSink(pVideoSource,
                System.Runtime.InteropServices.Marshal.GetFunctionPointerForDelegate(_handleVideoFrameDelegate),
                System.Runtime.InteropServices.Marshal.GetFunctionPointerForDelegate(_releaseDelegate));
@@ -123,7 +123,7 @@ namespace Galdevia.ClientServices.Media
         private void release()
         {
            _VideoSinkHandle.Free();
-           _VideoSinkLocalHandle.Free();
+           _handlerHandle.Free();
         }
     };
 }

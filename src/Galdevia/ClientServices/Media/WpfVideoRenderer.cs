@@ -177,10 +177,10 @@ namespace Galdevia.ClientServices.Media
                 // m_bitmap is read under m_renderLock, so a caller gets the reference that was
                 // current while the lock was held.
                 Monitor.Enter(m_renderLock);
-				WriteableBitmap returnVal = m_bitmap;
+				WriteableBitmap bitmap = m_bitmap;
                 Monitor.Exit(m_renderLock);
 
-                return returnVal;
+                return bitmap;
 			}
 		}
 		#endregion Accessors
