@@ -107,7 +107,7 @@ internal partial class Module1
 		return false;
 	}
 
-	internal static unsafe IAudioServices* AssignAudioServices(IAudioServices* e, IAudioServices* A_0)
+	internal static unsafe IAudioServices* AssignAudioServices(IAudioServices* e, IAudioServices* source)
 	{
 		return e;
 	}
@@ -118,12 +118,12 @@ internal partial class Module1
 		return ((int*)e)[7];
 	}
 
-	internal static unsafe CTraceroutePerHopInfo* CopyHopInfo(CTraceroutePerHopInfo* e, CTraceroutePerHopInfo* A_0)
+	internal static unsafe CTraceroutePerHopInfo* CopyHopInfo(CTraceroutePerHopInfo* e, CTraceroutePerHopInfo* source)
 	{
 		// The string member at offset 4 is copied first, then the response time at word 7. Both
 		// copies are written into e, which is returned so calls can be chained.
-		AssignString((StdString*)((byte*)e + 4), (StdString*)((byte*)A_0 + 4));
-		((int*)e)[7] = ((int*)A_0)[7];
+		AssignString((StdString*)((byte*)e + 4), (StdString*)((byte*)source + 4));
+		((int*)e)[7] = ((int*)source)[7];
 		return e;
 	}
 
@@ -313,18 +313,18 @@ internal partial class Module1
 		return 0;
 	}
 
-	internal static unsafe IAudioEngine* AssignAudioEngine(IAudioEngine* e, IAudioEngine* A_0)
+	internal static unsafe IAudioEngine* AssignAudioEngine(IAudioEngine* e, IAudioEngine* source)
 	{
 		return e;
 	}
 
-	internal static unsafe IAudioDeviceServices* AssignAudioDeviceServices(IAudioDeviceServices* e, IAudioDeviceServices* A_0)
+	internal static unsafe IAudioDeviceServices* AssignAudioDeviceServices(IAudioDeviceServices* e, IAudioDeviceServices* source)
 	{
 		return e;
 	}
 
 	[SpecialName]
-	internal static unsafe hk* AssignValue(hk* e, hk* A_0)
+	internal static unsafe hk* AssignValue(hk* e, hk* source)
 	{
 		return e;
 	}
@@ -475,16 +475,16 @@ internal partial class Module1
 	internal static unsafe AudioMuteListener ResolveMuteListener(MuteListenerRoot* e)
 	{
 		IntPtr intPtr = new IntPtr((void*)(*(int*)e));
-		GCHandle gCHandle = (GCHandle)intPtr;
-		return (AudioMuteListener)gCHandle.Target;
+		GCHandle handle = (GCHandle)intPtr;
+		return (AudioMuteListener)handle.Target;
 	}
 
 	[SecuritySafeCritical]
 	internal static unsafe AudioMuteListener ResolveMuteListenerTarget(MuteListenerRoot* e)
 	{
 		IntPtr intPtr = new IntPtr((void*)(*(int*)e));
-		GCHandle gCHandle = (GCHandle)intPtr;
-		return (AudioMuteListener)gCHandle.Target;
+		GCHandle handle = (GCHandle)intPtr;
+		return (AudioMuteListener)handle.Target;
 	}
 
 	[DebuggerStepThrough]
@@ -492,22 +492,22 @@ internal partial class Module1
 	internal static unsafe void FreeMuteListenerHandle(MuteListenerRoot* e)
 	{
 		IntPtr intPtr = new IntPtr((void*)(*(int*)e));
-		GCHandle gCHandle = (GCHandle)intPtr;
+		GCHandle handle = (GCHandle)intPtr;
 		// The stored handle is zeroed after Free, so the slot no longer holds a freed handle
 		// value.
-		gCHandle.Free();
+		handle.Free();
 		*(int*)e = 0;
 	}
 
 	[SpecialName]
 	internal static unsafe MuteListenerRoot* AssignMuteListenerHandle(MuteListenerRoot* e, MuteListenerRoot* r)
 	{
-		IntPtr required = new IntPtr((void*)(*(int*)r));
+		IntPtr sourcePtr = new IntPtr((void*)(*(int*)r));
 		IntPtr intPtr;
-		GCHandle gCHandle = (GCHandle)required;
+		GCHandle handle = (GCHandle)sourcePtr;
 		// Copying allocates a fresh GCHandle to the same target instead of sharing the source
 		// handle. Each copy therefore owns its own handle, and each must be freed separately.
-		intPtr = (IntPtr)GCHandle.Alloc(gCHandle.Target);
+		intPtr = (IntPtr)GCHandle.Alloc(handle.Target);
 		*(int*)e = (int)intPtr.ToPointer();
 		return e;
 	}
@@ -525,16 +525,16 @@ internal partial class Module1
 	internal static unsafe LevelListener ResolveLevelListener(LevelListenerRoot* e)
 	{
 		IntPtr intPtr = new IntPtr((void*)(*(int*)e));
-		GCHandle gCHandle = (GCHandle)intPtr;
-		return (LevelListener)gCHandle.Target;
+		GCHandle handle = (GCHandle)intPtr;
+		return (LevelListener)handle.Target;
 	}
 
 	[SecuritySafeCritical]
 	internal static unsafe LevelListener ResolveLevelListenerTarget(LevelListenerRoot* e)
 	{
 		IntPtr intPtr = new IntPtr((void*)(*(int*)e));
-		GCHandle gCHandle = (GCHandle)intPtr;
-		return (LevelListener)gCHandle.Target;
+		GCHandle handle = (GCHandle)intPtr;
+		return (LevelListener)handle.Target;
 	}
 
 	[SecurityCritical]
@@ -542,21 +542,21 @@ internal partial class Module1
 	internal static unsafe void FreeLevelListenerHandle(LevelListenerRoot* e)
 	{
 		IntPtr intPtr = new IntPtr((void*)(*(int*)e));
-		GCHandle gCHandle = (GCHandle)intPtr;
+		GCHandle handle = (GCHandle)intPtr;
 		// Zeroing after Free keeps the slot from holding a freed handle value.
-		gCHandle.Free();
+		handle.Free();
 		*(int*)e = 0;
 	}
 
 	[SpecialName]
 	internal static unsafe LevelListenerRoot* AssignLevelListenerHandle(LevelListenerRoot* e, LevelListenerRoot* r)
 	{
-		IntPtr required = new IntPtr((void*)(*(int*)r));
+		IntPtr sourcePtr = new IntPtr((void*)(*(int*)r));
 		IntPtr intPtr;
-		GCHandle gCHandle = (GCHandle)required;
+		GCHandle handle = (GCHandle)sourcePtr;
 		// Each copy gets its own handle for the same LevelListener target. Freeing one copy leaves
 		// the others valid.
-		intPtr = (IntPtr)GCHandle.Alloc(gCHandle.Target);
+		intPtr = (IntPtr)GCHandle.Alloc(handle.Target);
 		*(int*)e = (int)intPtr.ToPointer();
 		return e;
 	}
@@ -862,7 +862,7 @@ internal partial class Module1
 		return (CSpeakerDevice*)(*(int*)e);
 	}
 
-	internal static unsafe SpeakerEntryAllocatorPair* InitZeroDeviceArray(SpeakerEntryAllocatorPair* e, _Zero_then_variadic_args_t A_0)
+	internal static unsafe SpeakerEntryAllocatorPair* InitZeroDeviceArray(SpeakerEntryAllocatorPair* e, _Zero_then_variadic_args_t tag)
 	{
 		*(int*)e = 0;
 		((int*)e)[1] = 0;
@@ -870,7 +870,7 @@ internal partial class Module1
 		return e;
 	}
 
-	internal static unsafe MicrophoneEntryAllocatorPair* InitZeroListArray(MicrophoneEntryAllocatorPair* e, _Zero_then_variadic_args_t A_0)
+	internal static unsafe MicrophoneEntryAllocatorPair* InitZeroListArray(MicrophoneEntryAllocatorPair* e, _Zero_then_variadic_args_t tag)
 	{
 		*(int*)e = 0;
 		((int*)e)[1] = 0;
@@ -878,7 +878,7 @@ internal partial class Module1
 		return e;
 	}
 
-	internal static unsafe EqSectionAllocatorPair* InitSingleBlock(EqSectionAllocatorPair* e, _One_then_variadic_args_t __unnamed000, EqSectionAllocator* _Val1)
+	internal static unsafe EqSectionAllocatorPair* InitSingleBlock(EqSectionAllocatorPair* e, _One_then_variadic_args_t tag, EqSectionAllocator* _Val1)
 	{
 		*(int*)e = 0;
 		((int*)e)[1] = 0;

@@ -402,7 +402,7 @@ internal partial class Module1
 	{
 	}
 
-	internal static unsafe sbyte* FillUninitialized(ByteVector* e, sbyte* _Dest, uint _Count, _Value_init_tag __unnamed002)
+	internal static unsafe sbyte* FillUninitialized(ByteVector* e, sbyte* _Dest, uint _Count, _Value_init_tag tag)
 	{
 		return ValueConstructBytes(_Dest, _Count, (ByteAllocator*)e);
 	}
@@ -507,7 +507,7 @@ internal partial class Module1
 		return (ByteAllocator*)e;
 	}
 
-	internal static unsafe void CopyRangeUnchecked(ByteVector* e, sbyte* _First, sbyte* _Last, sbyte* _Dest, GeneralPointerIteratorTag __unnamed003)
+	internal static unsafe void CopyRangeUnchecked(ByteVector* e, sbyte* _First, sbyte* _Last, sbyte* _Dest, GeneralPointerIteratorTag tag)
 	{
 		MoveRange(_First, _Last, _Dest, (ByteAllocator*)e);
 	}
@@ -550,9 +550,9 @@ internal partial class Module1
 
 	internal static unsafe sbyte* IdentityBytePointerCopy(sbyte* _Arg) => _Arg;
 
-	internal static unsafe void AssignByte(ByteAllocator* __unnamed000, sbyte* _Ptr, sbyte* _T8)
+	internal static unsafe void AssignByte(ByteAllocator* allocator, sbyte* _Ptr, sbyte* value)
 	{
-		*_Ptr = *_T8;
+		*_Ptr = *value;
 	}
 
 	internal static unsafe ulong GetFrameTimestampZero(IVideoFrame* e) => 0;
@@ -761,9 +761,9 @@ internal partial class Module1
 		return _Marker;
 	}
 
-	internal static unsafe Cscpmediadll* AssignMediaDll(Cscpmediadll* e, Cscpmediadll* A_0) => e;
+	internal static unsafe Cscpmediadll* AssignMediaDll(Cscpmediadll* e, Cscpmediadll* source) => e;
 
-	internal static unsafe Cscpmediadll* MoveMediaDll(Cscpmediadll* e, Cscpmediadll* A_0) => e;
+	internal static unsafe Cscpmediadll* MoveMediaDll(Cscpmediadll* e, Cscpmediadll* source) => e;
 
 	#region Purecall, Security cookie, Reverse P/Invokes
 
@@ -974,7 +974,7 @@ internal partial class Module1
 	[PrePrepareMethod]
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
 	[SecurityCritical]
-	internal static void OnUnloadEvent(object A_0, EventArgs A_1)
+	internal static void OnUnloadEvent(object sender, EventArgs e)
 	{
 		// Runs only when PendingCount is set, and the Interlocked.Exchange on ExitFlag lets just
 		// the first of several unload events through.
